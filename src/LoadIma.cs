@@ -1,0 +1,30 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.UI;
+
+public class LoadIma : MonoBehaviour {
+
+    public Image ima;
+
+	void Start () {
+	
+	}
+        /// <summary>
+        /// Start this with StartCoroutine. The sprite's pivot is Vector2.zero, its bottom-left
+        /// corner.
+        /// </summary>
+        public IEnumerator LoadImage(string url)
+    {
+        WWW w = new WWW(url);//实例化一个WWW
+        yield return w;//返回WWW对象
+        while (w.isDone == false)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+        if (w.isDone) { 
+            ima.sprite = Sprite.Create(w.texture,new Rect(0,0,w.texture.width,w.texture.height) , Vector2.zero);
+         
+        }
+
+    }
+}

@@ -1,0 +1,96 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.UI;
+using System.Collections.Generic;
+/// <summary>
+/// Builds one song row per entry. The count comes from the SongItemManager on this same GameObject,
+/// but the text comes from this panel's own list_SongInfo, so list_SongInfo must hold at least that
+/// many entries.
+/// </summary>
+public class UIPanelMore : MonoBehaviour {
+
+    public Transform VerticalLayout;
+    public Transform panel_LikePlay;
+    public Button search_Btn;
+    public Button back_Btn;
+    public GameObject SongItem;
+    public List<SongItemManager.songInfo>  list_SongInfo = new List<SongItemManager.songInfo>();
+
+
+
+
+    /// <summary>
+    /// Runs every time the panel is shown, so the rows are built again on each show.
+    /// </summary>
+    void OnEnable() {
+
+        Initaization();
+    }
+
+    void Initaization()
+    {
+        Debuger.Log("More界面初始化");
+        // Puts the scroll content back at y = 0 so the list starts from the top.
+        VerticalLayout.localPosition = new Vector3(VerticalLayout.localPosition.x, 0, VerticalLayout.localPosition.z);
+
+        int num = gameObject.GetComponent<SongItemManager>().list_SongInfo.Count;
+        for (int i = 0; i < num; i++) {
+            GameObject item = Instantiate(this.SongItem, Vector3.zero, Quaternion.identity) as GameObject;
+            item.SetActive(true);
+            item.transform.localScale = Vector3.one;
+            item.GetComponent<songItem>().songName.text = list_SongInfo[i].songName;
+            item.GetComponent<songItem>().authorName.text = list_SongInfo[i].authorName;
+            item.GetComponent<songItem>().songLevel.text = list_SongInfo[i].songLevel.ToString();
+
+            // Pictures download in a coroutine per row, so names appear at once and images arrive
+            // later.
+            StartCoroutine(WWWImage(item, list_SongInfo[i].songImage, list_SongInfo[i].authorImage));
+        }
+    }
+    public IEnumerator WWWImage(GameObject go,string url,string url1)
+    {
+        // Both requests start before either is awaited, so the two downloads overlap.
+        WWW w = new WWW(url);
+        WWW m = new WWW(url1);
+
+        yield return w;
+        yield return m;
+        if (w.isDone)
+        {
+            Rect rect = go.GetComponent<songItem>().songImage.GetComponent<RectTransform>().rect;
+            go.GetComponent<songItem>().songImage.sprite = Sprite.Create(w.texture, new Rect(0, 0, w.texture.width, w.texture.height), Vector2.zero);
+        }
+        else
+        {
+            Debuger.Log("eorrSongImage");
+        }
+       
+        if (m.isDone)
+        {
+
+            Rect rect = go.GetComponent<songItem>().authorImage.GetComponent<RectTransform>().rect;
+            go.GetComponent<songItem>().authorImage.sprite = Sprite.Create(m.texture, new Rect(0, 0, m.texture.width, m.texture.height), Vector2.zero);
+        }
+        else
+        {
+            Debuger.Log("eorrAuthorImage");
+        }
+    }
+
+
+
+
+    public void OnClickToSearch() {
+
+    }
+
+
+
+    /// <summary>
+    /// Shows the LikePlay panel before hiding this one.
+    /// </summary>
+    public void OnClickToBack() {
+        panel_LikePlay.gameObject.SetActive(true);
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,93 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.UI;
+
+/// <summary>
+/// One song row in the list, with two pictures, texts and a button that opens the playing screen.
+/// </summary>
+public class songItem : MonoBehaviour {
+
+    public Image songImage;
+    public Image authorImage;
+    public Text songName;
+    public Text authorName;
+    public Text songLevel;
+
+    public GameObject Panel_Playing;
+
+    public void RefreshUI(SongItemManager.songInfo item) {
+        songName.text = item.songName;
+        // Shows "Lv.3" for level 3. int.Parse throws FormatException if the level's text is not an
+        // integer.
+        songLevel.text = "Lv."+int.Parse( item.songLevel.ToString());
+        authorName.text = item.authorName;
+
+    }
+
+
+    
+    /// <summary>
+    /// The pictures load one after the other: the author picture starts only after the song picture
+    /// is done.
+    /// </summary>
+    private IEnumerator LoadPictrue(string url01, string url02)
+    {
+        WWW w = new WWW(url01);
+        yield return w;
+
+        if (w.isDone)
+        {
+            // A URL equal to GameData.InterQZ means no picture, and the sprite is left as it was.
+            if (url01 != GameData.InterQZ)
+            {
+                songImage.sprite = Sprite.Create(w.texture, new Rect(0, 0, w.texture.width, w.texture.height), Vector2.zero);
+            }
+            else {
+                Debuger.Log("无图片！");
+            }
+        }
+        else
+        {
+            Debuger.Log("asd");
+        }
+
+        WWW w2 = new WWW(url02);
+        yield return w2;
+        if (w2.isDone)
+        {
+            if (url02 != GameData.InterQZ)
+            {
+                authorImage.sprite = Sprite.Create(w2.texture, new Rect(0, 0, w2.texture.width, w2.texture.height), Vector2.zero);
+            }
+            else {
+                Debuger.Log("无图片！");
+            }
+        }
+        else
+        {
+            Debuger.Log("asd");
+        }
+    }
+
+
+   
+    public void ClickToPlay()
+    {
+        string name = this.gameObject.name;
+        Debuger.Log("==========="+ name);
+        GameObject go = Instantiate<GameObject>(Panel_Playing);
+        // GameObject.Find only sees active objects, so an active object named "Canvas" must exist,
+        // or this throws.
+        go.transform.SetParent(GameObject.Find("Canvas").transform);
+        go.SetActive(true);
+        go.transform.localPosition = Vector3.zero;
+        go.transform.localScale = Vector3.one;
+        // 0 opens the start panel.
+        go.GetComponent<UIPanelPlaying>().Initaization(0);
+        
+
+
+    }
+
+
+}
