@@ -27,14 +27,17 @@ public class GameData : MonoBehaviour
         FINISHPLAY2,
         RHYTHMPLAY1,
         RHYTHMPLAY2,
-        NORMAL
+        NORMAL,
+        FOLLOWPLAY0 = FOLLOWPLAY1,
+        SERVER = FOLLOWPLAY2
     }
 
     public enum FollowPlayType
     {
         TOGETHER1,
         TOGETHER2Q1,
-        TOGETHER2Q2
+        TOGETHER2Q2,
+        FOLLOW_PLAY = TOGETHER1
     }
 
     public enum HomeworkState
@@ -48,14 +51,16 @@ public class GameData : MonoBehaviour
     {
         STOP,
         PLAYING,
-        PAUSE
+        PAUSE,
+        NULL = STOP
     }
 
     public enum VideoPlayState
     {
         STOP,
         PLAYING,
-        PAUSE
+        PAUSE,
+        NULL = STOP
     }
 
     public static PlayType playType = PlayType.NORMAL;

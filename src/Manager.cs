@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Debuger;
 using UnityEngine.UI;
 using System;
 using System.Net.Sockets;
@@ -40,7 +39,7 @@ public class Manager : MonoBehaviour {
 	// Use this for initialization
 	void Awake() {
 		Screen.sleepTimeout = -1;
-		Debuger.Debuger.EnableLog = false;
+		Debuger.EnableLog = false;
 	}
 
 	void Start () {
@@ -326,11 +325,11 @@ public class Manager : MonoBehaviour {
 		//计算得分
 		float nowTime = Player._instance.LineList[index_01].startTime;
 		float afterTime = Player._instance.LineList[index_01].startTime + Player._instance.LineList[index_01].deltaTime;
-		Debuger.Debuger.Log("按下时间 开始时间：" + GameData.ClickTime + "____" + nowTime);
+		Debuger.Log("按下时间 开始时间：" + GameData.ClickTime + "____" + nowTime);
 			if (Player._instance.shouldClickNum == ClickDown && GameData.ClickTime > nowTime *0.1 && GameData.ClickTime <= nowTime * 1.9)
 			{
-				Debuger.Debuger.Log("++++Time OK++++");
-				Debuger.Debuger.Log("++++Key OK++++");
+				Debuger.Log("++++Time OK++++");
+				Debuger.Log("++++Key OK++++");
 				Score_Pitch += 50;
 				Score_Rhythm += 5f;
 				if (GameData.ClickTime > nowTime*0.4 && GameData.ClickTime <= nowTime * 1.6)
@@ -346,7 +345,7 @@ public class Manager : MonoBehaviour {
 					}
 				}else
 				{
-				Debuger.Debuger.Log("持续时间miss:" + index_01);
+				Debuger.Log("持续时间miss:" + index_01);
 				int i= Player._instance.index_ShowLoG;
 				//判断是否重复
 
@@ -380,7 +379,7 @@ public class Manager : MonoBehaviour {
 				}
 				if (GameData.ClickTime > nowTime * 0.2 && GameData.UpTime <= afterTime * 1.8)
 				{
-					Debuger.Debuger.Log("时间正确");
+					Debuger.Log("时间正确");
 					
 					Score_Timer += 5;
 					if (GameData.ClickTime > nowTime * 0.4 && GameData.UpTime <= afterTime * 1.6)
@@ -399,7 +398,7 @@ public class Manager : MonoBehaviour {
 				}
 				else if (GameData.ClickTime > afterTime + offset || GameData.UpTime < nowTime - offset)
 				{
-					Debuger.Debuger.Log("持续时间miss:" + index_01);
+					Debuger.Log("持续时间miss:" + index_01);
 					int i = Player._instance.index_ShowLoG;
 					if (List_Sign.Count > 0)
 				{
@@ -432,7 +431,7 @@ public class Manager : MonoBehaviour {
 			}
 			else
 			{
-				Debuger.Debuger.Log("时间miss:" + index_01);
+				Debuger.Log("时间miss:" + index_01);
 				
 				int i= Player._instance.index_ShowLoG;
 				//判断是否重复

@@ -2,7 +2,6 @@ using UnityEngine.UI;
 using System.Collections;
 using UnityEngine;
 using LitJson;
-using sytano;
 
 public class RegisterManager : MonoBehaviour
 {

@@ -25,7 +25,7 @@ public class SoundManager : MonoBehaviour
 	}
 	public void PlaySoundByNoteNum(int NoteNum)
     {
-		Debuger.Debuger.Log("Play:" + NoteNum);
+		Debuger.Log("Play:" + NoteNum);
 		  ASs[NoteNum].Play();
 	}
     public void StopSound(int NoteNum)

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using LitJson;
-using sytano;
 
 public class TeacherInfoPanel : MonoBehaviour
 {

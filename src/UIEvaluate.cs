@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using sytano;
 using LitJson;
 
 public class UIEvaluate : MonoBehaviour

@@ -105,7 +105,7 @@ public class USBData : MonoBehaviour
 		byte[] data = new byte[] { 4, 240, 77, 76, 4, 76, 83, 1, 6, 0, 0, 247 };
 		jo.Call("setData", new object[] { (object)data });
 		GameData.isPercussion = true;
-		Debuger.Debuger.Log("打击乐开");
+		Debuger.Log("打击乐开");
 	}
 	//打击乐关
 	public static void PercussionOFF()
@@ -113,6 +113,6 @@ public class USBData : MonoBehaviour
 		byte[] data = new byte[] { 4, 240, 77, 76, 4, 76, 83, 0, 6, 0, 0, 247 };
 		jo.Call("setData", new object[] { (object)data });
 		GameData.isPercussion = false;
-		Debuger.Debuger.Log("打击乐关");
+		Debuger.Log("打击乐关");
 	}
 }

@@ -1,4 +1,3 @@
-using Debuger;
 using System;
 using System.Net;
 using System.Net.NetworkInformation;
@@ -39,23 +38,23 @@ public class Udp
 	static void getIP()
 	{
 		//发送数据线程启动
-		Debuger.Debuger.Log( "发送线程启动");
+		Debuger.Log( "发送线程启动");
 		SendMessagesThread sendTHD = new SendMessagesThread();
 		System.Threading.Thread sendThread = new System.Threading.Thread(sendTHD.run);
 		sendThread.Start();
-		Debuger.Debuger.Log("-----发送数据---");
+		Debuger.Log("-----发送数据---");
 
-		Debuger.Debuger.Log("-----接受数据---");
+		Debuger.Log("-----接受数据---");
 		//接收数据线程启动
 		Thread receiveThread = new Thread(ReceiveMessages);
 		receiveThread.IsBackground = true;
 		receiveThread.Start();
-		Debuger.Debuger.Log("接受线程启动");
+		Debuger.Log("接受线程启动");
 	}
 	public static void link(string account, string pwd)
 	{
 		string Send_str = "xcmd_req:10:cmd=setelianreconnect,ssid=" + account + ",pwd=" + pwd + "," + "\r\n";
-		Debuger.Debuger.Log("请求外网--cmd=setelianreconnect,ssid=" + account);
+		Debuger.Log("请求外网--cmd=setelianreconnect,ssid=" + account);
 		Thread sendThread = new Thread(SendMessages);
 		sendThread.IsBackground = true;
 		sendThread.Start(Send_str);
@@ -63,11 +62,11 @@ public class Udp
 
 	public static void link(string Info)
 	{
-		Debuger.Debuger.Log("请求外网--cmd=" + Info);
+		Debuger.Log("请求外网--cmd=" + Info);
 		Thread sendThread = new Thread(SendMessages);
 		sendThread.IsBackground = true;
 		sendThread.Start(Info);
-		Debuger.Debuger.Log("发送线程启动");
+		Debuger.Log("发送线程启动");
 	}
 	/// <summary>
 	/// 发送数据
@@ -137,7 +136,7 @@ public class Udp
 			if (ip.AddressFamily == AddressFamily.InterNetwork)
 			{
 				hostip = ip.ToString();
-				Debuger.Debuger.Log(ip.ToString()+"----------444-----------------------"+ PianoWifiLink.serverIP);
+				Debuger.Log(ip.ToString()+"----------444-----------------------"+ PianoWifiLink.serverIP);
 				return PianoWifiLink.serverIP.Equals(ip.ToString());
 			}
 		}

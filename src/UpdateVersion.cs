@@ -23,11 +23,11 @@ public class UpdateVersion : MonoBehaviour
 		yield return w;
 		if (w.error != null)
 		{
-			Debuger.Debuger.Log("错误:" + w.error);
+			Debuger.Log("错误:" + w.error);
 		}
 		else
 		{
-			Debuger.Debuger.Log("服务器成功返回:" + w.text);
+			Debuger.Log("服务器成功返回:" + w.text);
 			JsonData jd = JsonMapper.ToObject(w.text);
 			if (jd["code"].ToString().Equals("200"))
 			{
@@ -41,7 +41,7 @@ public class UpdateVersion : MonoBehaviour
 					if (!Application.version.Equals(VersionNum))
 					{
 						VersionUrl = jd["detail"]["url"].ToString();
-						Debuger.Debuger.Log("有新版本");
+						Debuger.Log("有新版本");
 						GameData.ButtonBeGray(Btn_Update, false);
                         IsLevelup = true;
                         Tx_VersionContent.text = "有新的版本需要更新";
@@ -49,7 +49,7 @@ public class UpdateVersion : MonoBehaviour
 					else
 					{
                         IsLevelup = false;
-                        Debuger.Debuger.Log("没有新版本");
+                        Debuger.Log("没有新版本");
 						GameData.ButtonBeGray(Btn_Update, true);
 						Tx_VersionContent.text = "版本编号：v" + Application.version + "\n"+"版本更新时间：" + VersionData + "\n"+ "版本详情：" + "\n" +
                               VersionContent;
@@ -58,7 +58,7 @@ public class UpdateVersion : MonoBehaviour
 			}
 			else
 			{
-                Debuger.Debuger.Log(jd["description"].ToString());
+                Debuger.Log(jd["description"].ToString());
 			}
 		}
 
