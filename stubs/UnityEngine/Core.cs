@@ -61,6 +61,8 @@ namespace UnityEngine
         }
 
         internal virtual Object MemberwiseCopy() { return (Object)MemberwiseClone(); }
+        /// <summary>Called on a copy made by Instantiate once its fields are set.</summary>
+        internal virtual void Cloned() { }
     }
 
     public class GameObject : Object

@@ -300,7 +300,7 @@ namespace UnityEngine
             GameObject copy = CopyTree(go, map);
             copy.name = go.name + "(Clone)";
             foreach (KeyValuePair<Object, Object> p in map.ToArray())
-                if (p.Key is Component) CopyFields(p.Key, p.Value, map);
+                if (p.Key is Component) { CopyFields(p.Key, p.Value, map); p.Value.Cloned(); }
             if (parent != null) { copy.transform.m_Parent = parent; parent.children.Add(copy.transform); }
             else Engine.roots.Add(copy);
             if (copy.activeInHierarchy) Engine.Activate(copy);

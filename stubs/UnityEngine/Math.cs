@@ -152,7 +152,15 @@ namespace UnityEngine
         public static void Log(object message) { Write("", message); }
         public static void LogWarning(object message) { Write("warning: ", message); }
         public static void LogError(object message) { Write("error: ", message); }
-        public static void LogException(Exception e) { Write("exception: ", e); }
+        static string lastException;
+        /// <summary>An exception is written once while it repeats (the console's collapse).</summary>
+        public static void LogException(Exception e)
+        {
+            string text = e.ToString();
+            if (text == lastException) return;
+            lastException = text;
+            Write("exception: ", text);
+        }
         public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
         static void Write(string kind, object message) { lock (writer) writer.WriteLine(kind + message); }
     }

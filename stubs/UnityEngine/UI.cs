@@ -133,6 +133,7 @@ namespace UnityEngine.UI
         }
         /// <summary>A press as the event system delivers it.</summary>
         public void Press() { if (IsInteractable() && gameObject.activeInHierarchy) isOn = !isOn; }
+        internal override void Cloned() { if (m_Group != null) m_Group.toggles.Add(this); }
     }
 
     public class ToggleGroup : UIBehaviour
