@@ -80,6 +80,8 @@ public static class Commands
         string method = parts[0].Substring(parts[0].LastIndexOf('.') + 1);
         Selectable s = go.GetComponent<Selectable>();
         if (s != null && !s.IsInteractable()) throw new InvalidOperationException(go.name + " is not interactable");
+        // the press runs the button's other listeners in the scene first (a panel shown, say)
+        if (s is Button) ((Button)s).Press();
         Component target = null;
         for (Transform t = go.transform; t != null && target == null; t = t.parent) target = t.GetComponent(typeName);
         if (target == null) target = Engine.AllGameObjects().Select(g => g.GetComponent(typeName)).FirstOrDefault(c => c != null);
@@ -142,6 +144,8 @@ public static class Commands
         Image image = go.GetComponent<Image>();
         if (image != null && image.sprite != null) s += " {" + image.sprite.name + "}";
         if (image != null && image.fillAmount < 1) s += " fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture);
+        MediaPlayerCtrl video = go.GetComponent<MediaPlayerCtrl>();
+        if (video != null) s += " [video " + video.m_strFileName + " " + video.GetCurrentState() + " " + video.GetSeekPosition() / 1000 + "s/" + video.GetDuration() / 1000 + "s]";
         Button button = go.GetComponent<Button>();
         if (button != null && !button.IsInteractable()) s += " (disabled)";
         return s;

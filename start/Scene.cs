@@ -114,6 +114,7 @@ public static partial class Scene
 
         BuildLogin(canvas);
         BuildClass(canvas, camera.GetComponent<StudentClient>());
+        BuildInfo(canvas);
 
         Wire();
         foreach (GameObject root in roots) root.SetActive(true);
@@ -172,7 +173,7 @@ public static partial class Scene
         Hidden(Make(home.transform, "panel_Exit"));
         foreach (string b in new[] { "Btn_DemoClass", "Btn_Setting", "Btn_AboutMe", "Btn_LikePlay", "Btn_SNS", "Btn_MusicClass", "Btn_NewSongs", "Btn_HotSongs", "Btn_Exit", "panel_Exit/Btn_Sure", "panel_Exit/Btn_Cancel" })
             Make(home.transform, b, typeof(Button));
-        foreach (string p in new[] { "Panel_DemoClass", "Panel_Setting", "Panel_AboutMe", "Panel_LikePlay", "Panel_SNS", "Panel_MusicClass", "Panel_NewSongs", "Panel_HotSongs" })
+        foreach (string p in new[] { "Panel_DemoClass", "Panel_Setting", "Panel_AboutMe", "Panel_LikePlay", "Panel-Message", "Panel_MusicClass", "Panel_NewSongs", "Panel_HotSongs" })
             Hidden(Make(canvas, p));
 
         Set(pager.GetComponent<HelloPage>(), "Panel_Login", login.gameObject);
@@ -181,7 +182,7 @@ public static partial class Scene
         Set(login, "Panel_HomePage", home.transform);
         Set(login, "Panel_Setting", canvas.Find("Panel_Setting"));
         foreach (string p in new[] { "DemoClass", "Setting", "AboutMe", "LikePlay", "SNS", "MusicClass", "NewSongs", "HotSongs" })
-            Set(home, "panel_" + p, canvas.Find("Panel_" + p));
+            Set(home, "panel_" + p, canvas.Find(p == "SNS" ? "Panel-Message" : "Panel_" + p));
         Set(home, "panel_HomePage", home.transform);
         Set(home, "panel_Login", login.transform);
         Hidden(Make(canvas, "Loading"));

@@ -36,6 +36,7 @@ public abstract class AccountTest : AppTest
     protected const string P = "Canvas/Panel_Login";
 
     protected AccountTest() : base("1=NotFrist\n") { }
+    protected AccountTest(string playerPrefs) : base(playerPrefs) { }
 
     protected void EnterPhone(string phone)
     {
@@ -47,6 +48,22 @@ public abstract class AccountTest : AppTest
     {
         Do("type " + P + "/Panel_PassWord/InputField_PassWord " + password);
         Do("call " + P + "/Panel_PassWord/Btn_PassWord_Login RegisterManager.OnPassWordLoginClick");
+    }
+}
+
+/// <summary>A test that starts logged in as a seeded student, on the home page.</summary>
+public abstract class HomeTest : AccountTest
+{
+    protected HomeTest() : this("13800000001", "123456") { }
+
+    protected HomeTest(string phone, string password) { LogIn(phone, password); }
+
+    protected void LogIn(string phone, string password)
+    {
+        EnterPhone(phone);
+        Until(() => Shown(P + "/Panel_PassWord"));
+        Login(password);
+        Until(() => Shown("Canvas/Panel_HomePage") && !Shown(P));
     }
 }
 

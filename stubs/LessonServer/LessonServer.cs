@@ -32,12 +32,15 @@ public partial class LessonServer
     readonly Dictionary<string, Func<Request, object>> routes = new Dictionary<string, Func<Request, object>>();
     readonly Dictionary<string, string> codes = new Dictionary<string, string>();
     readonly Random random = new Random();
+    readonly string files;
 
     public LessonServer(string dataFile, int port)
     {
         Store = JsonMapper.ToObject(File.ReadAllText(dataFile, Encoding.UTF8));
         listener = new TcpListener(IPAddress.Loopback, port);
+        files = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(dataFile)), "files");
         AccountRoutes();
+        InfoRoutes();
     }
 
     public static void Main(string[] args)
@@ -139,6 +142,9 @@ public partial class LessonServer
         string name = req.Path.TrimEnd('/');
         name = name.Substring(name.LastIndexOf('/') + 1);
         if (routes.TryGetValue(req.Path.TrimEnd('/'), out route) || routes.TryGetValue(name, out route)) return route(req);
+        // the files the lesson host and the video host hold (pictures, videos, MIDI and bar texts)
+        string file = Path.Combine(files, req.Host + req.Path);
+        if (req.Path.Length > 1 && File.Exists(file)) return File.ReadAllBytes(file);
         return null;
     }
 
