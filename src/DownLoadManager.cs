@@ -231,9 +231,7 @@ public class DownLoadManager : MonoBehaviour {
                     else
                     {
                         Debuger.Log("课程栏目数据为空");
-                        // This looks up CourseItem on this object, whereas the other calls look it
-                        // up on transform.parent.
-                        gameObject.GetComponent<CourseItem>().NoNodes();
+                        transform.parent.GetComponent<CourseItem>().NoNodes();
                     }
                 }
             }

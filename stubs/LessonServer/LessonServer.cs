@@ -41,6 +41,7 @@ public partial class LessonServer
         files = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(dataFile)), "files");
         AccountRoutes();
         InfoRoutes();
+        CourseRoutes();
     }
 
     public static void Main(string[] args)
