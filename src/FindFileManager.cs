@@ -67,6 +67,16 @@ public class FindFileManager : MonoBehaviour
 		_instance=this;
     }
     /// <summary>
+    /// 子文件夹按名称排序：下载时按服务器的顺序创建，而文件系统列出的顺序不一定是名称顺序
+    /// </summary>
+    static DirectoryInfo[] Sorted(DirectoryInfo dir)
+    {
+        DirectoryInfo[] dirs = dir.GetDirectories();
+        Array.Sort(dirs, (a, b) => string.CompareOrdinal(a.Name, b.Name));
+        return dirs;
+    }
+
+    /// <summary>
     /// 检查当前课程目录是否存在
     /// </summary>
     public bool FindCourse(string LessonID)
@@ -117,13 +127,13 @@ public class FindFileManager : MonoBehaviour
                 }
                 else if (mDir01.Name.IndexOf("101") > 0)
                 {
-                    // Subfolders are told apart by their position in the order GetDirectories
-                    // returns, not by their names. 0 is the demo, 1 the first follow part, 2 the
-                    // second follow part, 3 and 4 the two accompaniment parts. Renaming folders so
-                    // they sort differently moves files into the wrong slots, and any folder past
-                    // index 4 is ignored.
+                    // Subfolders are told apart by their position when sorted by name (Sorted), not
+                    // by their names. 0 is the demo, 1 the first follow part, 2 the second follow
+                    // part, 3 and 4 the two accompaniment parts. Renaming folders so they sort
+                    // differently moves files into the wrong slots, and any folder past index 4 is
+                    // ignored.
                     int mCom1101 = 0;
-                    foreach (DirectoryInfo mDir02 in mDir01.GetDirectories())
+                    foreach (DirectoryInfo mDir02 in Sorted(mDir01))
                     {
                         switch (mCom1101)
                         {
@@ -227,7 +237,7 @@ public class FindFileManager : MonoBehaviour
                     // fields in the same order, so the folder count and sort order must line up
                     // exactly.
                     int mCom103 = 0;
-					foreach (DirectoryInfo mDir02 in mDir01.GetDirectories())
+					foreach (DirectoryInfo mDir02 in Sorted(mDir01))
 					{
                         switch (mCom103)
                         {
@@ -381,7 +391,7 @@ public class FindFileManager : MonoBehaviour
                     // Only two positions are used here: 0 is the demo list and 1 the four-slot
                     // accompaniment array. Further subfolders are skipped.
                     int mCom105 = 0;
-					foreach (DirectoryInfo mDir02 in mDir01.GetDirectories())
+					foreach (DirectoryInfo mDir02 in Sorted(mDir01))
 					{
                         switch (mCom105)
                         {
@@ -462,7 +472,7 @@ public class FindFileManager : MonoBehaviour
                             // the 0 = video, 1 = Point, 2 = MIDI, 3 = image layout. Other
                             // positions are ignored.
                             int mCom1101 = 0;
-                            foreach (DirectoryInfo mDir03 in mDir02.GetDirectories())
+                            foreach (DirectoryInfo mDir03 in Sorted(mDir02))
                             {
                                 string mPathAddress04 = mPathAddress03 + "/" + mDir03.Name;
                                 switch (mCom1101)
@@ -510,7 +520,7 @@ public class FindFileManager : MonoBehaviour
                             string mPathAddress03 = mPathAddress02 + "/" + mDir02.Name;
                             Debuger.Log("address01: " + mPathAddress03);
                             int mCom1101 = 0;
-                            foreach (DirectoryInfo mDir03 in mDir02.GetDirectories())
+                            foreach (DirectoryInfo mDir03 in Sorted(mDir02))
                             {
                                 string mPathAddress04 = mPathAddress03 + "/" + mDir03.Name;
                                 switch (mCom1101)
@@ -603,7 +613,7 @@ public class FindFileManager : MonoBehaviour
                         else if (mDir02.Name.IndexOf("101") > 0)
                         {
                             int mCom1101 = 0;
-                            foreach (DirectoryInfo mDir03 in mDir02.GetDirectories())
+                            foreach (DirectoryInfo mDir03 in Sorted(mDir02))
                             {
                                 switch (mCom1101)
                                 {
@@ -696,7 +706,7 @@ public class FindFileManager : MonoBehaviour
                             // Only positions 0 to 4 are mapped, into the _Q1 fields. Further
                             // subfolders fall to default and are skipped.
                             int mCom103 = 0;
-                            foreach (DirectoryInfo mDir03 in mDir02.GetDirectories())
+                            foreach (DirectoryInfo mDir03 in Sorted(mDir02))
                             {
                                 switch (mCom103)
                                 {
@@ -787,7 +797,7 @@ public class FindFileManager : MonoBehaviour
                         else if (mDir02.Name.IndexOf("105") > 0)
                         {
                             int mCom105 = 0;
-                            foreach (DirectoryInfo mDir03 in mDir02.GetDirectories())
+                            foreach (DirectoryInfo mDir03 in Sorted(mDir02))
                             {
                                 switch (mCom105)
                                 {

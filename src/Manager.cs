@@ -44,6 +44,7 @@ public class Manager : MonoBehaviour {
 
 	void Start () {
 		_instance = this;
+		InitInstruments();
 		if(Application.platform == RuntimePlatform.Android)
 		{
 			USBData.getKeyIndex();

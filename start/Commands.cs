@@ -110,10 +110,10 @@ public static class Commands
         foreach (IEndDragHandler h in go.GetComponents<IEndDragHandler>()) h.OnEndDrag(e);
     }
 
-    /// <summary>The USB piano plug-in reports a key as "data=9 9f|8f &lt;key hex&gt; &lt;velocity hex&gt;" (key 21 is the lowest).</summary>
+    /// <summary>The USB piano plug-in reports a key as "data=9 9f &lt;key hex&gt; &lt;velocity hex&gt;" down and "data=8 8f ..." up (key 21 is the lowest).</summary>
     static void Piano(string action, int key, int velocity)
     {
-        AndroidJavaObject.SendKey("data=9 " + (action == "down" ? "9f" : "8f") + " " + key.ToString("x2") + " " + velocity.ToString("x2"));
+        AndroidJavaObject.SendKey("data=" + (action == "down" ? "9 9f " : "8 8f ") + key.ToString("x2") + " " + velocity.ToString("x2"));
     }
 
     public static void Show(GameObject from, TextWriter output)

@@ -108,7 +108,7 @@ public static partial class Scene
     {
         roots.Clear();
         Engine.Reset();
-        camera = Make(null, "Main Camera", typeof(Camera), typeof(Manager), typeof(StudentClient), typeof(SoundManager));
+        camera = Make(null, "Main Camera", typeof(Camera), typeof(Manager), typeof(StudentClient), typeof(SoundManager), typeof(FindFileManager));
         camera.tag = "MainCamera";
         Transform canvas = Make(null, "Canvas").transform;
 
@@ -124,15 +124,26 @@ public static partial class Scene
         Set(pager, "toggleArray", canvas.Find("Panel_Hello/Toggles").GetComponentsInChildren<Toggle>().ToArray());
     }
 
-    /// <summary>上课：教师端消息打开的各个面板（StudentClient、InClassManager 读取）</summary>
+    /// <summary>上课：教师端消息打开的各个面板（StudentClient、InClassManager 读取），跟弹的闪图模板，钢琴测试面板</summary>
     static void BuildClass(Transform canvas, StudentClient client)
     {
+        Make(camera.transform, "Signs");
         Transform inClass = Hidden(Make(canvas, "Panel_InClass", typeof(InClassManager))).transform;
+        Make(inClass, "Img_SheetMusic", typeof(Image));
+        GameObject evaluate = Hidden(Make(inClass, "panel_Evaluate", typeof(UIPanelEvaluate)));
+        for (int i = 0; i < 3; i++) Make(evaluate.transform, "Panel_Star/Star" + i, typeof(Image));
+        Hidden(Make(inClass, "Panel_Tips"));
+        Make<Button>(inClass, "Panel_Tips/Btn_Close");
         Transform teacher = Hidden(Make(canvas, "Panel_Teacher", typeof(Player))).transform;
+        Hidden(Make(teacher, "ShowLoG", typeof(Image)));
         Transform video = Hidden(Make(canvas, "Panel_PlayVideo")).transform;
         GameObject player = Make(video, "Video", typeof(RawImage), typeof(MediaPlayerCtrl), typeof(VideoPlay));
         Set(player.GetComponent<VideoPlay>(), "mediaPlayerCtrl", player.GetComponent<MediaPlayerCtrl>());
         Transform song = Hidden(Make(canvas, "Panel_PlaySong", typeof(PlaySongManager))).transform;
+        Make(song, "Signs/Reference");
+        Make(song, "Signs/Line");
+        Set(song.GetComponent<PlaySongManager>(), "Img_Reference", song.Find("Signs/Reference").gameObject);
+        Set(song.GetComponent<PlaySongManager>(), "panel_Evaluate", evaluate);
         Transform screen = Hidden(Make(canvas, "Panel_Screen")).transform;
         foreach (object target in new object[] { client, inClass.GetComponent<InClassManager>() })
         {
@@ -143,7 +154,39 @@ public static partial class Scene
             Set(target, "Panel_Screen", screen);
         }
         Set(teacher.GetComponent<Player>(), "Panel_PlayVideo", video);
-        Set(camera.GetComponent<Manager>(), "Panel_PlayVideo", video);
+        Manager manager = camera.GetComponent<Manager>();
+        Set(manager, "Panel_PlayVideo", video);
+        GameObject sign = Template(canvas, "Img_Sign", typeof(Image));
+        Set(manager, "Img_Sign", sign);
+        Set(song.GetComponent<PlaySongManager>(), "Img_Sign", sign);
+
+        // 跟弹闪图：音符盘（每个音符一张图）、琴键、进度线
+        Transform prefabs = Hidden(Make(canvas, "Prefabs")).transform;
+        Flash<PinaoFlash>(prefabs, "B13_Flash", inClass, 2);
+        Flash<ElasticPinao>(prefabs, "B3_Flash", inClass, 1);
+        Flash<ElasticPinao>(prefabs, "C2_Flash", inClass, 1);
+        Flash<PinaoFlashOneSpectrum>(prefabs, "C3_Flash", inClass, 1);
+        Flash<PinaoFlashDoubleSpectrum>(prefabs, "C4_Flash", inClass, 2);
+        Flash<PinaoFlashDoubleSpectrum>(prefabs, "C5_Flash", inClass, 2);
+        for (int i = 6; i <= 9; i++) Flash<PinaoFlashFourSpectrum>(prefabs, "C" + i + "_Flash", inClass, 4);
+
+        // 钢琴测试面板：灯光、静音、颜色和音色按钮（Manager）
+        Transform piano = Hidden(Make(canvas, "Panel_Piano")).transform;
+        foreach (string b in new[] { "Btn_PutOutAllLight", "Btn_PutUpAllLight", "Btn_AllMute", "Btn_LightRed", "Btn_LightBlue" }) Make(piano, b, typeof(Button));
+        GameObject voice = Template(piano, "Voices/prefab", typeof(Button));
+        Make(voice.transform, "Text", typeof(Text));
+        Set(manager, "prefab", voice);
+        Make(piano, "Keys");
+    }
+
+    static void Flash<T>(Transform prefabs, string name, Transform inClass, int notes) where T : Component
+    {
+        GameObject flash = Make(prefabs, name, typeof(T));
+        for (int n = 1; n <= notes; n++)
+            for (int i = 0; i < 12; i++) Make(flash.transform, "note_" + n + "/" + i, typeof(Image));
+        for (int i = 0; i < 15; i++) Make(flash.transform, "keys_1/" + i, typeof(Image));
+        Make(flash.transform, "Line");
+        Set(inClass.GetComponent<InClassManager>(), name, flash);
     }
 
     static void BuildLogin(Transform canvas)

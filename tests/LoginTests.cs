@@ -58,6 +58,18 @@ public abstract class HomeTest : AccountTest
 
     protected HomeTest(string phone, string password) { LogIn(phone, password); }
 
+    /// <summary>Downloads lesson 1 from the settings' course list, as the student does before class.</summary>
+    protected void DownloadLesson1()
+    {
+        const string S = "Canvas/Panel_Setting";
+        Do("call Canvas/Panel_HomePage/Btn_Setting HomePageManager.OnBtn_SettingClick");
+        Do("click " + S + "/Toggles/Tg_DownLoad");
+        Until(() => Shown(S + "/Panel_DownLoad/Content/#1/Btn_Download"));
+        Do("call " + S + "/Panel_DownLoad/Content/#1/Btn_Download DownLoadManager.ClickToDownLoad");
+        Until(() => Shown(S + "/Panel_DownLoad/Content/#1/Btn_Del"));
+        Do("call " + S + "/Btn_Back UISetting.ClickToBtn_Back");
+    }
+
     protected void LogIn(string phone, string password)
     {
         EnterPhone(phone);
