@@ -26,6 +26,9 @@ public abstract class AppTest : IDisposable
         if (playerPrefs != null) File.WriteAllText(Path.Combine(Data, "PlayerPrefs.txt"), playerPrefs);
         Server = new LessonServer(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data.json"), 0) { Log = TextWriter.Synchronized(ServerLog) };
         Server.Start();
+        // a fresh process: the app's static fields back at their first values
+        foreach (Type t in typeof(GameData).Assembly.GetTypes())
+            if (t.TypeInitializer != null && !t.ContainsGenericParameters) t.TypeInitializer.Invoke(null, null);
         Program.Configure(Data, "http://127.0.0.1:" + Server.Port);
         AndroidJavaObject.output = TextWriter.Null;
         lock (AndroidJavaObject.sent) AndroidJavaObject.sent.Clear();
