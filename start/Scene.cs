@@ -171,12 +171,12 @@ public static partial class Scene
         for (int i = 6; i <= 9; i++) Flash<PinaoFlashFourSpectrum>(prefabs, "C" + i + "_Flash", inClass, 4);
 
         // 钢琴测试面板：灯光、静音、颜色和音色按钮（Manager）
-        Transform piano = Hidden(Make(canvas, "Panel_Piano")).transform;
+        Transform piano = Make(null, "Canvas_Piano").transform;
         foreach (string b in new[] { "Btn_PutOutAllLight", "Btn_PutUpAllLight", "Btn_AllMute", "Btn_LightRed", "Btn_LightBlue" }) Make(piano, b, typeof(Button));
         GameObject voice = Template(piano, "Voices/prefab", typeof(Button));
         Make(voice.transform, "Text", typeof(Text));
         Set(manager, "prefab", voice);
-        Make(piano, "Keys");
+        for (int i = 0; i < 88; i++) Set(Make(piano, "Keys/Key" + i, typeof(Image), typeof(Key)).GetComponent<Key>(), "index", i);
     }
 
     static void Flash<T>(Transform prefabs, string name, Transform inClass, int notes) where T : Component

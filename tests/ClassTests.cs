@@ -3,15 +3,14 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>In class: the teacher station stand-in on 127.0.0.2, the lesson downloaded.</summary>
-public abstract class ClassTest : HomeTest
+public abstract class ClassTest : AccountTest
 {
     protected readonly Teacher Teacher;
 
     protected ClassTest()
     {
         Teacher = new Teacher("127.0.0.2", 8001) { Log = System.IO.TextWriter.Null };
-        StudentClient.client.Close();
-        StudentClient._Init.InitSocket();
+        LogIn("13800000001", "123456");
         Until(() => Heard("1|10|lessonID"));
     }
 
@@ -87,5 +86,86 @@ public class InClassTests : ClassTest
         Send("5|0");
         Send("2|1");
         Assert.True(Shown("Canvas/Panel_InClass/Panel_Tips"));
+    }
+}
+
+public class FollowPlayTests : ClassTest
+{
+    int Count(string message) { lock (Teacher.Received) return Teacher.Received.Count(m => m == message); }
+
+    void Key(int note)
+    {
+        Do("piano down " + note);
+        Do("piano up " + note);
+    }
+
+    [Fact]
+    public void RightKeysAdvanceTheExerciseAndWrongKeysAreReported()
+    {
+        Send("2|289");
+        Send("5|0");
+        Send("1|21,0");
+        Assert.NotNull(Commands.Find("Canvas/Panel_InClass/#3").GetComponent<PinaoFlashOneSpectrum>());
+        Frames(0.6f);
+        int right = Count("1|2|1"), wrong = Count("1|2|0");
+        Key(60);
+        Until(() => Count("1|2|1") == right + 1 && Heard("1|3|0.08333334"));
+        Frames(0.6f);
+        Key(61);
+        Until(() => Count("1|2|0") == wrong + 1);
+        Frames(0.6f);
+        Key(62);
+        Until(() => Heard("1|3|0.1666667"));
+    }
+
+    [Theory]
+    [InlineData("900", typeof(ElasticPinao))]
+    [InlineData("376", typeof(PinaoFlashDoubleSpectrum))]
+    [InlineData("1011", typeof(PinaoFlashFourSpectrum))]
+    public void EachLessonLoadsItsExerciseAndAnswersTheKeys(string lesson, System.Type exercise)
+    {
+        Send("2|" + lesson);
+        Send("5|0");
+        Send("1|21,0");
+        Assert.NotNull(Commands.Find("Canvas/Panel_InClass/#3").GetComponent(exercise));
+        Frames(0.6f);
+        int replies;
+        lock (Teacher.Received) replies = Teacher.Received.Count;
+        Key(60);
+        Until(() => { lock (Teacher.Received) return Teacher.Received.Skip(replies).Any(m => m == "1|2|1" || m == "1|2|0"); });
+    }
+}
+
+public class UsbPianoTests : AppTest
+{
+    const string K = "Canvas_Piano";
+
+    static byte[] Last() { lock (AndroidJavaObject.sent) return AndroidJavaObject.sent[AndroidJavaObject.sent.Count - 1]; }
+
+    [Fact]
+    public void StateLightsVoicesAndScreenKeysReachThePiano()
+    {
+        AndroidJavaObject.SendState("link-success");
+        Frames(0.1f);
+        Assert.True(GameData.isPianoLink);
+        Do("call " + K + "/Btn_LightBlue Manager.OnLightBlueClick");
+        Do("call " + K + "/Btn_PutUpAllLight Manager.OnBtnPutUpAllLightClick");
+        Assert.Equal(new byte[] { 4, 240, 77, 76, 4, 76, 69, 86 + 21, 6, USBData.Blue, 0, 247 }, Last());
+        Do("call " + K + "/Btn_AllMute Manager.OnBtnAllMuteClick");
+        Assert.Equal(new byte[] { 25, 143, 86 + 21, 0 }, Last());
+        Assert.Equal(Instrument.Instruments.Length + 1, Commands.Find(K + "/Voices").transform.childCount);
+        Do("call " + K + "/Voices/#3 Manager.OnMusicTypeClick");
+        Assert.Equal(new byte[] { 4, 240, 77, 76, 4, 76, 70, 2, 6, 1, 0, 247 }, Last());
+        int before;
+        lock (AndroidJavaObject.sent) before = AndroidJavaObject.sent.Count;
+        Do("click " + K + "/Keys/Key39");
+        lock (AndroidJavaObject.sent)
+        {
+            Assert.Equal(new byte[] { 25, 159, 60, 127 }, AndroidJavaObject.sent[before]);
+            Assert.Equal(new byte[] { 25, 143, 60, 0 }, AndroidJavaObject.sent[before + 2]);
+        }
+        AndroidJavaObject.SendState("link-break");
+        Frames(0.1f);
+        Assert.False(GameData.isPianoLink);
     }
 }

@@ -49,14 +49,6 @@ public abstract class AccountTest : AppTest
         Do("type " + P + "/Panel_PassWord/InputField_PassWord " + password);
         Do("call " + P + "/Panel_PassWord/Btn_PassWord_Login RegisterManager.OnPassWordLoginClick");
     }
-}
-
-/// <summary>A test that starts logged in as a seeded student, on the home page.</summary>
-public abstract class HomeTest : AccountTest
-{
-    protected HomeTest() : this("13800000001", "123456") { }
-
-    protected HomeTest(string phone, string password) { LogIn(phone, password); }
 
     /// <summary>Downloads lesson 1 from the settings' course list, as the student does before class.</summary>
     protected void DownloadLesson1()
@@ -77,6 +69,14 @@ public abstract class HomeTest : AccountTest
         Login(password);
         Until(() => Shown("Canvas/Panel_HomePage") && !Shown(P));
     }
+}
+
+/// <summary>A test that starts logged in as a seeded student, on the home page.</summary>
+public abstract class HomeTest : AccountTest
+{
+    protected HomeTest() : this("13800000001", "123456") { }
+
+    protected HomeTest(string phone, string password) { LogIn(phone, password); }
 }
 
 public class LoginTests : AccountTest
