@@ -60,6 +60,7 @@ public class MusicManager : MonoBehaviour {
 		path_txt = FindFileManager._instance.Arr_HomeworkMusic_WanZou[1];
 		path_MIDItxt = FindFileManager._instance.Arr_HomeworkMusic_WanZou[2];
 		path_stave = FindFileManager._instance.Arr_HomeworkMusic_WanZou[3];
+		path_FinishPlayOgg = "file://" + path_FinishPlayVideo;
 		Debuger.Log(path_DemoLesson+"\n"+path_txt+"\n"+path_MIDItxt);
 		Panel_PlayVideo.GetComponent<MusicVideoManager>().Initializtion();	
 	}	

@@ -271,6 +271,7 @@ public class MusicTheoryManager : MonoBehaviour {
         }else {
             // Fraction correct from 0 to 1, e.g. 7 right out of 10 gives 0.7.
             float Result = (float)Score / (float)_List_QuestionID.Count;
+            UIPanelEvaluate.Score = Score;
             Panel_Evaluate.gameObject.SetActive(true);
             Panel_Evaluate.GetComponent<UIPanelEvaluate>().ShowStar(Result);
         }

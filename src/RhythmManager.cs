@@ -75,6 +75,7 @@ public class RhythmManager : MonoBehaviour
         //五线谱
 
         path_stave = FindFileManager._instance.Arr_HomeworkRhythm_WanZou[3];
+        path_FinishPlayOgg = "file://" + path_FinishPlayVideo;
         Debuger.Log(path_DemoLesson + "\n" + path_txt + "\n" + path_MIDItxt);
         // Runs last, after every static path has been set.
         Panel_PlayVideo.GetComponent<MusicVideoManager>().Initializtion();

@@ -92,6 +92,7 @@ public class UIPanelEvaluate : MonoBehaviour {
     public void ShowStar(float _score)
     {
         Debuger.Log("分数评定1： "+_score);
+        _Score = _score;
         int score = 0;
         // Bands: 0 or below gives 0 stars, below 30 gives 1, 30 to under 70 gives 2, and 70 or
         // more gives 3. For example 29.9 gives 1, 30 gives 2 and 70 gives 3. NaN also falls to 0.

@@ -28,6 +28,7 @@ public class UIPanelScore_HwMusic : MonoBehaviour {
 	//刷新页面内容
 	public void RefreshUI (float _Score)
 	{
+		Score = (int)_Score;
 		// Takes a 0–1 fraction: up to 0.3 gives 1 star, up to 0.7 gives 2, above gives 3.
 		if (_Score > 0 && _Score <= 0.3) {
 			starNum = 1;

@@ -115,6 +115,7 @@ public static partial class Scene
         BuildLogin(canvas);
         BuildClass(canvas, camera.GetComponent<StudentClient>());
         BuildInfo(canvas);
+        BuildHomework(canvas);
 
         Wire();
         foreach (GameObject root in roots) root.SetActive(true);

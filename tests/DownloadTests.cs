@@ -21,12 +21,12 @@ public class DownloadTests : HomeTest
     {
         OpenDownloads();
         Do("call " + C + "/#1/Btn_Download DownLoadManager.ClickToDownLoad");
-        Until(() => Shown(C + "/#1/Btn_Del"));
+        Until(() => Shown(C + "/#1/Btn_Del") && LessonFiles("1") == Lesson1Files);
         string files = Path.Combine(AppContextDir(), "files/video.lessons.example/lesson1/");
         Assert.Equal(File.ReadAllBytes(files + "finish2_MIDI.txt"), File.ReadAllBytes(Lesson("1") + "/12,101/12,125,5/finish2_MIDI.txt"));
         Assert.True(File.Exists(Lesson("1") + "/11,100/sing.mp4"));
         Assert.True(File.Exists(Lesson("1") + "/12,101/12,125,5/finish2.png"));
-        Assert.Equal(12, Directory.GetFiles(Lesson("1"), "*", SearchOption.AllDirectories).Length);
+        Assert.True(File.Exists(Lesson("1") + "/14,107/14,142,110/142,1422,2/music_MIDI.txt"));
         Scene.Build();
         LogIn("13800000001", "123456");
         OpenDownloads();

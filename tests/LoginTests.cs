@@ -50,6 +50,15 @@ public abstract class AccountTest : AppTest
         Do("call " + P + "/Panel_PassWord/Btn_PassWord_Login RegisterManager.OnPassWordLoginClick");
     }
 
+    /// <summary>The files of lesson 1's course tree in the lesson server's data.</summary>
+    protected const int Lesson1Files = 22;
+
+    protected static int LessonFiles(string id)
+    {
+        string dir = System.IO.Path.Combine(Application.persistentDataPath, id);
+        return System.IO.Directory.Exists(dir) ? System.IO.Directory.GetFiles(dir, "*", System.IO.SearchOption.AllDirectories).Length : 0;
+    }
+
     /// <summary>Downloads lesson 1 from the settings' course list, as the student does before class.</summary>
     protected void DownloadLesson1()
     {
@@ -58,7 +67,8 @@ public abstract class AccountTest : AppTest
         Do("click " + S + "/Toggles/Tg_DownLoad");
         Until(() => Shown(S + "/Panel_DownLoad/Content/#1/Btn_Download"));
         Do("call " + S + "/Panel_DownLoad/Content/#1/Btn_Download DownLoadManager.ClickToDownLoad");
-        Until(() => Shown(S + "/Panel_DownLoad/Content/#1/Btn_Del"));
+        // the button turns to delete when the count of files arrives, the files go on arriving
+        Until(() => Shown(S + "/Panel_DownLoad/Content/#1/Btn_Del") && LessonFiles("1") == Lesson1Files);
         Do("call " + S + "/Btn_Back UISetting.ClickToBtn_Back");
     }
 

@@ -42,6 +42,7 @@ public partial class LessonServer
         AccountRoutes();
         InfoRoutes();
         CourseRoutes();
+        HomeworkRoutes();
     }
 
     public static void Main(string[] args)
@@ -153,7 +154,7 @@ public partial class LessonServer
     {
         JsonData d = new JsonData();
         d["code"] = code;
-        d["detail"] = detail is JsonData ? (JsonData)detail : new JsonData(detail);
+        d["detail"] = detail == null ? null : detail is JsonData ? (JsonData)detail : new JsonData(detail);
         d["description"] = detail is string ? (string)detail : (code == 200 ? "ok" : "error");
         return d;
     }

@@ -145,6 +145,8 @@ namespace UnityEngine
         internal static void Activate(GameObject go)
         {
             if (!go.activeInHierarchy) return;
+            // children a script shows from its OnEnable are activated by that call, not again here
+            Transform[] kids = go.transform.children.Where(c => c.gameObject.m_Active).ToArray();
             foreach (Component c in go.components.ToArray())
             {
                 MonoBehaviour mb = c as MonoBehaviour;
@@ -152,11 +154,12 @@ namespace UnityEngine
                 if (!mb.awoken) Awaken(mb);
                 else if (mb.enabled) Call(mb, "OnEnable");
             }
-            foreach (Transform child in go.transform.children.ToArray()) if (child.gameObject.m_Active) Activate(child.gameObject);
+            foreach (Transform child in kids) if (child.gameObject.m_Active && child.parent == go.transform) Activate(child.gameObject);
         }
 
         internal static void Deactivate(GameObject go)
         {
+            Transform[] kids = go.transform.children.Where(c => c.gameObject.m_Active).ToArray();
             foreach (Component c in go.components.ToArray())
             {
                 MonoBehaviour mb = c as MonoBehaviour;
@@ -164,7 +167,7 @@ namespace UnityEngine
                 mb.StopAllCoroutines();
                 if (mb.enabled) Call(mb, "OnDisable");
             }
-            foreach (Transform child in go.transform.children.ToArray()) if (child.gameObject.m_Active) Deactivate(child.gameObject);
+            foreach (Transform child in kids) if (child.parent == go.transform) Deactivate(child.gameObject);
         }
 
         internal static void EnableChanged(MonoBehaviour mb, bool enabled)
