@@ -230,12 +230,12 @@ public class LikePlayTipsManager : MonoBehaviour {
                 for (int i = 0; i < jd["data"].Count; i++)
                 {
                     SongItemManager.songInfo item = new SongItemManager.songInfo();
-                    item.authorImage = jd["data"][i]["authorImage"] + string.Empty;
+                    item.authorName = jd["data"][i]["authorName"] + string.Empty;
                     item.authorImage = jd["data"][i]["authorImage"] + string.Empty;
                     item.songImage = jd["data"][i]["songImage"] + string.Empty;
                     item.songName = jd["data"][i]["songName"] + string.Empty;
                     // songLevel must be integer text, or int.Parse throws and the remaining
-                    // entries are not added. authorName is not read from this response.
+                    // entries are not added.
                     item.songLevel = int.Parse(jd["data"][i]["songLevel"].ToString());
                     // The list is never cleared here, so each fetch adds its entries after those
                     // already held.

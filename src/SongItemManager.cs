@@ -262,6 +262,7 @@ public class SongItemManager : MonoBehaviour {
         // The copy is created without a parent. The position and scale are reset after SetParent
         // so the item lines up with its row.
         go = Instantiate(SongItem);
+        go.name = item.songName;
         switch (type)
         {
             case songType.Boutique:

@@ -186,13 +186,11 @@ public class UIMissQuestionItem : MonoBehaviour
 						// panels need the same number of children.
 						for (int j = 0; j < AnswerPanel01.childCount; j++) {
 								if (ans.Length > 1) {
-										// A char compared with a string through Equals is never
-										// true, so this branch does not recolor anything.
-										if (answerString [i].Equals (AnswerPanel02.GetChild (j).gameObject.name.ToString ())) {
+										if (answerString [i].ToString ().Equals (AnswerPanel02.GetChild (j).gameObject.name.ToString ())) {
 												AnswerPanel02.GetChild (j).FindChild ("Image").GetChild (0).GetComponent<Text> ().color = Color.red;
 										}
 								} else {
-										if (answerString [i].Equals (AnswerPanel01.GetChild (j).gameObject.name.ToString ())) {
+										if (answerString [i].ToString ().Equals (AnswerPanel01.GetChild (j).gameObject.name.ToString ())) {
 												AnswerPanel01.GetChild (j).FindChild ("Image").GetChild (0).GetComponent<Text> ().color = Color.red;
 										}
 								}
@@ -202,11 +200,11 @@ public class UIMissQuestionItem : MonoBehaviour
 				for (int m = 0; m < ans.Length; m++) {
 						for (int n = 0; n < AnswerPanel01.childCount; n++) {
 								if (ans.Length > 1) {
-										if (ans [m].Equals (AnswerPanel02.GetChild (n).gameObject.name.ToString ())) {
+										if (ans [m].ToString ().Equals (AnswerPanel02.GetChild (n).gameObject.name.ToString ())) {
 												AnswerPanel02.GetChild (n).FindChild ("Image").GetChild (0).GetComponent<Text> ().color = Color.green;
 										}
 								} else {
-										if (ans [m].Equals (AnswerPanel01.GetChild (n).gameObject.name.ToString ())) {
+										if (ans [m].ToString ().Equals (AnswerPanel01.GetChild (n).gameObject.name.ToString ())) {
 												AnswerPanel01.GetChild (n).FindChild ("Image").GetChild (0).GetComponent<Text> ().color = Color.green;
 										}
 								}

@@ -22,6 +22,7 @@ public class UIPanelMusicTheory : MonoBehaviour {
 	}
 	// Use this for initialization
 	void Start () {
+		LoadMessage();
 	}
 
 	void LoadMessage()

@@ -13,6 +13,7 @@ public class search : MonoBehaviour {
     private List<string> List_SongName = new List<string>();
     private List<string> List_SearchedSongName = new List<string>();
 	void Start () {
+		SongItemManager = GetComponent<SongItemManager>();
 	
 	}
 

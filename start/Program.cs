@@ -15,10 +15,9 @@ public static class Program
         Directory.CreateDirectory(dataDir);
         Application.platform = RuntimePlatform.Android;
         Application.persistentDataPath = Path.Combine(dataDir, "persistent");
-        Application.streamingAssetsPath = Path.Combine(dataDir, "streaming");
+        Application.streamingAssetsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StreamingAssets");
         Application.dataPath = Path.Combine(dataDir, "data");
         Directory.CreateDirectory(Application.persistentDataPath);
-        Directory.CreateDirectory(Application.streamingAssetsPath);
         PlayerPrefs.filePath = Path.Combine(dataDir, "PlayerPrefs.txt");
         PlayerPrefs.Reload();
         Resources.root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources");

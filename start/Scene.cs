@@ -116,6 +116,7 @@ public static partial class Scene
         BuildClass(canvas, camera.GetComponent<StudentClient>());
         BuildInfo(canvas);
         BuildHomework(canvas);
+        BuildSongs(canvas);
 
         Wire();
         foreach (GameObject root in roots) root.SetActive(true);
@@ -217,7 +218,7 @@ public static partial class Scene
         Hidden(Make(home.transform, "panel_Exit"));
         foreach (string b in new[] { "Btn_DemoClass", "Btn_Setting", "Btn_AboutMe", "Btn_LikePlay", "Btn_SNS", "Btn_MusicClass", "Btn_NewSongs", "Btn_HotSongs", "Btn_Exit", "panel_Exit/Btn_Sure", "panel_Exit/Btn_Cancel" })
             Make(home.transform, b, typeof(Button));
-        foreach (string p in new[] { "Panel_DemoClass", "Panel_Setting", "Panel_AboutMe", "Panel_LikePlay", "Panel-Message", "Panel_MusicClass", "Panel_NewSongs", "Panel_HotSongs" })
+        foreach (string p in new[] { "Panel_DemoClass", "Panel_Setting", "Panel_AboutMe", "Panel_LikePlay", "Panel-Message", "Panel_MusicClass", "Panel_NewSongs", "Panel_HotSongs", "Panel_TheoryQuiz" })
             Hidden(Make(canvas, p));
 
         Set(pager.GetComponent<HelloPage>(), "Panel_Login", login.gameObject);

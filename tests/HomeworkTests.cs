@@ -72,7 +72,7 @@ public class TheoryTests : HomeworkTest
         Until(() => Stored("answers").Length == 3 && Stored("results").Length == 1);
         Assert.Equal("2", Stored("results")[0]["score"].ToString());
         Assert.Equal("143", Stored("results")[0]["part_id"].ToString());
-        Assert.Equal(new[] { "A", "AC", "A" }, Stored("answers").Select(a => a["answer"].ToString()).ToArray());
+        Assert.Equal(new[] { "A", "AC", "A" }, Stored("answers").OrderBy(a => a["hid"].ToString()).Select(a => a["answer"].ToString()).ToArray());
         Until(() => Show(H + "/Hw_MusicTheory/Panel_Star/Star0").Contains("{xingxing}"));
         Assert.False(Shown(H + "/Hw_Rhythm/Panel_Lock"));
     }

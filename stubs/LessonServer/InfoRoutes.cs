@@ -60,6 +60,14 @@ public partial class LessonServer
             }
             return Ok(list);
         };
+        // the song list of the other server (203.0.113.10)
+        routes["getExampleCourseList"] = r =>
+        {
+            JsonData d = new JsonData();
+            d["error"] = 0;
+            d["data"] = Store["exampleCourses"];
+            return d;
+        };
         routes["/api/version"] = r =>
         {
             JsonData v = Row("versions", "type", r["type"]);

@@ -1,0 +1,129 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class SongBrowserTests : HomeTest
+{
+    const string P = "Canvas/Panel_LikePlay";
+
+    [Fact]
+    public void RowsPagesSearchAndAPracticeScreen()
+    {
+        Do("call Canvas/Panel_HomePage/Btn_LikePlay HomePageManager.OnBtn_LikePlayClick");
+        string rows = Show(P + "/VerticalLayout");
+        foreach (string song in new[] { "小星星", "两只老虎", "致爱丽丝", "土耳其进行曲" }) Assert.Contains("songName \"" + song + "\"", rows);
+        Assert.Contains("authorName \"贝多芬\"", Show(P + "/VerticalLayout/Obj_rec/欢乐颂"));
+        // the page asks the song server; its rows come with the next visit of the page
+        Do("click " + P + "/Tabs/worldSong");
+        Frames(0.5f);
+        Do("click " + P + "/Tabs/boutique");
+        Do("click " + P + "/Tabs/worldSong");
+        Until(() => Show(P + "/WorldSong").Contains("songImage {song2}"));
+        Assert.Contains("authorName \"勃拉姆斯\"", Show(P + "/WorldSong"));
+        Do("click " + P + "/Tabs/boutique");
+        Do("call " + P + "/Btn_Search search.Btn_Search");
+        Do("type " + P + "/IF_Search 欢乐颂");
+        Do("call " + P + "/Btn_Search search.Btn_Search");
+        Assert.Single(Commands.Find(P + "/VerticalLayout").GetComponentsInChildren<songItem>());
+        Do("call " + P + "/VerticalLayout/Obj_rec/欢乐颂 songItem.ClickToPlay");
+        Assert.True(Shown("Canvas/Panel_Playing(Clone)/Panel_Start"));
+    }
+}
+
+public class PracticeTests : HomeTest
+{
+    const string Q = "Canvas/Panel_Playing(Clone)";
+
+    [Fact]
+    public void StartSettingsAndExitWithConfirm()
+    {
+        Do("call Canvas/Panel_HomePage/Btn_LikePlay HomePageManager.OnBtn_LikePlayClick");
+        Do("call Canvas/Panel_LikePlay/VerticalLayout/Obj_rec/小星星 songItem.ClickToPlay");
+        Frames(1);
+        // the sheet's MIDI text comes from the streaming assets
+        Assert.Equal(1920, MidiFile.totalpulses);
+        Do("call " + Q + "/Panel_Start/Btn_Start UIPanelPlaying.ClickToStart");
+        Assert.Contains("Text \"Stop\"", Show(Q + "/Panel_Start/Btn_Start"));
+        Do("call " + Q + "/settingUI/Btn_Set SettingUI.ClickToSeting");
+        Assert.Equal(300, Commands.Find(Q + "/settingUI").transform.localPosition.x);
+        Do("call " + Q + "/settingUI/Btn_Accompany SettingUI.ClickToAccompany");
+        Assert.Contains("Text \"开\"", Show(Q + "/settingUI/Btn_Accompany"));
+        Do("call " + Q + "/Btn_back UIPanelPlaying.ClickToBack");
+        Assert.True(Shown(Q + "/Panel_Exit"));
+        Do("call " + Q + "/Panel_Exit/Btn_Cancel UIPanelPlaying.ClickToCancel");
+        Assert.False(Shown(Q + "/Panel_Exit"));
+        UIPanelPlaying._instance.Ending();
+        Assert.True(Shown(Q + "/Panel_Evaluate"));
+        Commands.Find(Q + "/Panel_Evaluate").GetComponent<UIEvaluate>().ShowStar(3);
+        Assert.Contains("弹的不错", Show(Q + "/Panel_Evaluate"));
+        Do("call " + Q + "/Btn_back UIPanelPlaying.ClickToBack");
+        Do("call " + Q + "/Panel_Exit/Btn_Sure UIPanelPlaying.ClickToSure");
+        Frames(0.1f);
+        Assert.False(Shown(Q));
+    }
+}
+
+public class TheoryQuizTests : HomeTest
+{
+    const string Z = "Canvas/Panel_TheoryQuiz";
+    const string Q = Z + "/Panel_Question";
+
+    [Fact]
+    public void QuestionsFromTheBundledFileAreMarkedAndMissedOnesReviewed()
+    {
+        Do("call Canvas/Panel_HomePage/Btn_MusicClass HomePageManager.OnBtn_MusicClassClick");
+        Do("click Canvas/Panel_MusicClass/Panel_MusHomePage/Btn_TheoryQuiz");
+        Frames(0.2f);
+        Assert.Equal("http://video.lessons.example/theory/intro.mp4", Commands.Find(Z + "/Panel_Play/playImage").GetComponent<MediaPlayerCtrl>().m_strFileName);
+        Do("click " + Z + "/Btn_Question");
+        Assert.Contains("“Do”在键盘上是哪个键？", Show(Q + "/questionText"));
+        Do("click " + Q + "/AnswerPanel01/B/Toggle");
+        Assert.Equal(Color.red, Commands.Find(Q + "/AnswerPanel01/B/Image/Text").GetComponent<Text>().color);
+        Assert.Equal(Color.green, Commands.Find(Q + "/AnswerPanel01/A/Image/Text").GetComponent<Text>().color);
+        Do("call " + Q + "/Btn_Next UIQuestionPanel.ClickToNext");
+        Assert.True(Shown(Q + "/AnswerPanel02"));
+        Do("click " + Q + "/AnswerPanel02/A/Toggle");
+        Do("click " + Q + "/AnswerPanel02/C/Toggle");
+        Assert.Contains("唱名是", Show(Q + "/answerEx"));
+        Do("call " + Q + "/Btn_Next UIQuestionPanel.ClickToNext");
+        Until(() => Show(Q + "/ImagePanel").Contains("Img_1 {quarter}"));
+        Do("click " + Q + "/AnswerPanel01/B/Toggle");
+        Do("call " + Q + "/Btn_Next UIQuestionPanel.ClickToNext");
+        Assert.True(Show(Q + "/EvaluatePanel").Contains("弹的不错"), Show(Q + "/EvaluatePanel") + UIQuestionPanel.Score);
+        Do("click " + Z + "/Btn_Misstake");
+        UIMissQuestionItem[] missed = Commands.Find(Z + "/Panel_Miss").GetComponentsInChildren<UIMissQuestionItem>();
+        Assert.Equal(2, missed.Length);
+        Assert.Equal(Color.red, missed[0].transform.Find("AnswerPanel01/B/Image/Text").GetComponent<Text>().color);
+        Assert.Equal(Color.green, missed[0].transform.Find("AnswerPanel01/A/Image/Text").GetComponent<Text>().color);
+    }
+}
+
+public class VideoControlTests : HomeTest
+{
+    const string D = "Canvas/Panel_DemoClass/panel_PlayDemo";
+
+    [Fact]
+    public void PauseVolumeSeekAndTime()
+    {
+        Do("call Canvas/Panel_HomePage/Btn_DemoClass HomePageManager.OnBtn_DemoClassClick");
+        Until(() => Commands.Find("Canvas/Panel_DemoClass/panel_Select/Content_Level1").transform.childCount > 0);
+        Do("call Canvas/Panel_DemoClass/panel_Select/Content_Level1/#0 DemoClassManager.OnItemClick");
+        MediaPlayerCtrl video = Commands.Find(D + "/playImage").GetComponent<MediaPlayerCtrl>();
+        Until(() => Show(D).Contains("text_CRTime \"00:00:01\""));
+        Assert.Contains("text_AllTime \"00:01:00\"", Show(D));
+        Do("call " + D + "/btn_Play PanelVideoPlay.OnPlayClick");
+        Assert.Contains("btn_Play {ZanTing}", Show(D));
+        Do("call " + D + "/btn_Play PanelVideoPlay.OnPlayClick");
+        Assert.Contains("btn_Play {BoFang}", Show(D));
+        Do("call " + D + "/btn_Sound PanelVideoPlay.Onbtn_SoundClick");
+        Commands.Find(D + "/slider_Volume").GetComponent<Slider>().value = 0.25f;
+        Do("call " + D + "/btn_Sound PanelVideoPlay.SetVolume");
+        Assert.Equal(0.25f, video.GetVolume());
+        Slider time = Commands.Find(D + "/slider_Time").GetComponent<Slider>();
+        Commands.Find(D + "/slider_Time").GetComponent<ClickObject>().isDrag = true;
+        time.value = 0.5f;
+        Frames(0.1f);
+        Assert.InRange(video.GetSeekPosition(), 30000, 30500);
+    }
+}
