@@ -71,7 +71,7 @@ public static partial class Scene
                     if (c.GetType().Assembly != app) continue;
                     foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                     {
-                        if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.GetValue(c) != null) continue;
+                        if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(HideInInspector), false) || f.GetValue(c) != null) continue;
                         if (EngineType(f.FieldType))
                         {
                             Transform found = FindBelow(c.transform, f.Name);
@@ -117,6 +117,7 @@ public static partial class Scene
         BuildInfo(canvas);
         BuildHomework(canvas);
         BuildSongs(canvas);
+        BuildParts(canvas);
 
         Wire();
         foreach (GameObject root in roots) root.SetActive(true);

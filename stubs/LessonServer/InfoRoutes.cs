@@ -68,6 +68,7 @@ public partial class LessonServer
             d["data"] = Store["exampleCourses"];
             return d;
         };
+        routes["testNet"] = r => Ok("网络正常");
         routes["/api/version"] = r =>
         {
             JsonData v = Row("versions", "type", r["type"]);

@@ -110,9 +110,23 @@ namespace UnityEngine
             if (typeof(Transform).IsAssignableFrom(type)) return transform;
             Component c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
+            EmptySerializedLists(c);
             components.Add(c);
             if (activeInHierarchy) Engine.Awaken(c);
             return c;
+        }
+
+        /// <summary>Unity deserializes a script's public (or [SerializeField]) lists and arrays as empty, never null.</summary>
+        static void EmptySerializedLists(Component c)
+        {
+            if (c.GetType().Assembly == typeof(Object).Assembly) return;
+            foreach (System.Reflection.FieldInfo f in c.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+            {
+                if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsNotSerialized || f.GetValue(c) != null) continue;
+                Type t = f.FieldType;
+                if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
+            }
         }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
