@@ -361,6 +361,7 @@ public class RegisterManager : MonoBehaviour
                     GameData.teacherIP = jd["detail"]["ip"].ToString();
                     GameData.isPing = false;
                     StudentClient._Init.InitSocket();
+                    Link.LinkToTeacher();
                     Debuger.Log("TeacherIP:" + GameData.teacherIP);
                 }
                 else

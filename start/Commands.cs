@@ -18,9 +18,9 @@ public static class Commands
         string rest = w.Length > 2 ? w[2] : null;
         switch (w[0])
         {
-            case "show": Show(w.Length > 1 ? Find(w[1]) : null, output); return 0;
+            case "show": Show(w.Length > 1 ? Find(line.Trim().Substring(5)) : null, output); return 0;
             case "type": Active(w[1]).GetComponent<InputField>().Type(rest ?? ""); return 0;
-            case "click": Click(Active(w[1])); return 0;
+            case "click": Click(Active(line.Trim().Substring(6))); return 0;
             case "call": Call(Active(w[1]), rest); return 0;
             case "drag":
                 string[] d = rest.Split(' ');
@@ -85,8 +85,15 @@ public static class Commands
         Component target = null;
         for (Transform t = go.transform; t != null && target == null; t = t.parent) target = t.GetComponent(typeName);
         if (target == null) target = Engine.AllGameObjects().Select(g => g.GetComponent(typeName)).FirstOrDefault(c => c != null);
-        if (target == null) throw new ArgumentException("no " + typeName);
-        MethodInfo m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).First(x => x.Name == method);
+        // a script's static method (a helper the scene's listener reaches, such as Udp.init)
+        Type helper = target == null ? typeof(GameData).Assembly.GetType(typeName) : null;
+        if (target == null && helper == null) throw new ArgumentException("no " + typeName);
+        MethodInfo m = (helper ?? target.GetType()).GetMethods(BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public).First(x => x.Name == method && x.GetParameters().Length == (parts.Length > 1 ? parts[1].Split(' ').Length : x.GetParameters().Length));
+        if (helper != null)
+        {
+            m.Invoke(null, parts.Length > 1 ? parts[1].Split(' ').Select((a, i) => Convert.ChangeType(a, m.GetParameters()[i].ParameterType, CultureInfo.InvariantCulture)).ToArray() : null);
+            return;
+        }
         ParameterInfo[] ps = m.GetParameters();
         object[] args = new object[ps.Length];
         if (ps.Length == 1)

@@ -9,8 +9,13 @@ using UnityEngine;
 public static class Program
 {
     /// <summary>Settings: the data folder (persistentDataPath, PlayerPrefs) and the lesson server (http_proxy).</summary>
-    public static void Configure(string dataDir, string server)
+    public static void Configure(string dataDir, string server) { Configure(dataDir, server, "127.0.0.3", "127.0.0.3"); }
+
+    /// <summary>The Wi-Fi piano's fixed addresses (10.10.10.254, the broadcast) pointed at this machine.</summary>
+    public static void Configure(string dataDir, string server, string piano, string pianoUdp)
     {
+        PianoWifiLink.serverIP = piano;
+        Udp.udpIP = pianoUdp;
         dataDir = Path.GetFullPath(dataDir);
         Directory.CreateDirectory(dataDir);
         Application.platform = RuntimePlatform.Android;
@@ -26,13 +31,15 @@ public static class Program
 
     public static int Main(string[] args)
     {
-        string data = "run", server = Environment.GetEnvironmentVariable("http_proxy") ?? "http://127.0.0.1:8080";
+        string data = "run", server = Environment.GetEnvironmentVariable("http_proxy") ?? "http://127.0.0.1:8080", piano = "127.0.0.3", pianoUdp = null;
         for (int i = 0; i + 1 < args.Length; i += 2)
         {
             if (args[i] == "--data") data = args[i + 1];
             else if (args[i] == "--server") server = args[i + 1];
+            else if (args[i] == "--piano") piano = args[i + 1];
+            else if (args[i] == "--piano-udp") pianoUdp = args[i + 1];
         }
-        Configure(data, server);
+        Configure(data, server, piano, pianoUdp ?? piano);
         Scene.Build();
 
         Queue<string> lines = new Queue<string>();
@@ -62,6 +69,8 @@ public static class Program
             catch (Exception e) { Console.WriteLine("! " + e.Message); }
         }
         Engine.Quit();
+        // the engine ends the app's threads with it
+        Environment.Exit(0);
         return 0;
     }
 }

@@ -118,6 +118,7 @@ public static partial class Scene
         BuildHomework(canvas);
         BuildSongs(canvas);
         BuildParts(canvas);
+        BuildWifi(canvas);
 
         Wire();
         foreach (GameObject root in roots) root.SetActive(true);

@@ -54,3 +54,36 @@ public static partial class Scene
         foreach (string f in new[] { "B3_Flash", "C3_Flash", "C2_Flash" }) Set(test, f, canvas.Find("Prefabs/" + f).gameObject);
     }
 }
+
+public static partial class Scene
+{
+    /// <summary>The Wi-Fi piano page (its own canvas): find, the list of pianos, link, the keyboard.</summary>
+    static void BuildWifi(Transform canvas)
+    {
+        Transform wifi = Make(null, "Canvas_Wifi").transform;
+        FindAndLink_UIController ui = Make<FindAndLink_UIController>(wifi, "Panel_Find");
+        ui.gameObject.AddComponent<FindAndLink>();
+        ui.gameObject.AddComponent<PianoWifiLink>();
+        Set(ui, "log", Make<Text>(wifi, "Log"));
+        foreach (string b in new[] { "Btn_Find", "Btn_Clear" }) Make(ui.transform, b, typeof(Button));
+        GameObject item = Template(ui.transform, "Content/prefab", typeof(InInterPianoItem));
+        Make(item.transform, "text_Name", typeof(Text));
+        Make(item.transform, "Btn_Link", typeof(Button));
+        Set(ui, "prefab", item);
+        Set(ui, "Content", ui.transform.Find("Content"));
+        // 琴键按名字 "Key (n)" 对应 PianoWifiLink.keys[n]
+        for (int n = 1; n <= 88; n++)
+        {
+            KeyBord_Sprite key = Make<KeyBord_Sprite>(wifi, "Keyboard/Key (" + n + ")");
+            Set(key, "MyKeyBoard", key.gameObject.AddComponent<Image>());
+            int octave = (n + 8) % 12;
+            Set(key, "keyBoard", octave == 1 || octave == 3 || octave == 6 || octave == 8 || octave == 10 ? KeyBord_Sprite.KeyBoard.BLACK : KeyBord_Sprite.KeyBoard.WHITE);
+            foreach (string s in new[] { "whiteUP", "whiteDOWN", "blackUP", "blackDOWN" }) Set(key, s, new Sprite { name = s });
+        }
+
+        // 与教师端的 TCP 连接，Client 每帧读取收到的消息
+        Client client = camera.AddComponent<Client>();
+        camera.AddComponent<Link>();
+        foreach (string p in new[] { "Panel_InClass", "Panel_Teacher", "Panel_PlayVideo", "Panel_PlaySong", "Panel_Screen" }) Set(client, p, canvas.Find(p));
+    }
+}

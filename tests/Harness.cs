@@ -79,6 +79,9 @@ public abstract class AppTest : IDisposable
     public virtual void Dispose()
     {
         if (StudentClient.client != null) { StudentClient.client.Close(); StudentClient.client = null; }
+        // the app's socket threads end with their sockets, as they do when the app quits
+        Link.OnApplicationQuit();
+        PianoWifiLink.destroySocket();
         Engine.Reset();
         Server.Stop();
         try { Directory.Delete(Data, true); } catch (IOException) { }

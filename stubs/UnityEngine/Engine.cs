@@ -191,8 +191,9 @@ namespace UnityEngine
 
         static void StepAll(MonoBehaviour mb, bool endOfFrame)
         {
+            // a coroutine that already ran this frame (started in Update, say) goes on next frame
             foreach (Coroutine c in mb.coroutines.ToArray())
-                if (!c.done && c.endOfFrame == endOfFrame) Step(mb, c);
+                if (!c.done && c.endOfFrame == endOfFrame && (endOfFrame || c.lastStep != frameCount)) Step(mb, c);
             mb.coroutines.RemoveAll(c => c.done);
         }
 
@@ -205,6 +206,7 @@ namespace UnityEngine
             if (w is CustomYieldInstruction && ((CustomYieldInstruction)w).keepWaiting) return;
             if (w is AsyncOperation && !((AsyncOperation)w).isDone) return;
             c.waitFor = null; c.waitUntil = 0; c.endOfFrame = false;
+            c.lastStep = frameCount;
             bool more = false;
             try { more = c.routine.MoveNext(); }
             catch (Exception e) { Debug.LogException(e); }
@@ -262,6 +264,7 @@ namespace UnityEngine
         internal readonly IEnumerator routine;
         internal string methodName;
         internal bool done, endOfFrame;
+        internal int lastStep = -1;
         internal float waitUntil;
         internal object waitFor;
         internal Coroutine(IEnumerator routine) { this.routine = routine; methodName = routine.GetType().Name; int i = methodName.IndexOf('>'); if (methodName.StartsWith("<") && i > 0) methodName = methodName.Substring(1, i - 1); }
