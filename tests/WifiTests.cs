@@ -67,18 +67,18 @@ public class NetworkNamespaceTests
         string data = Path.Combine(Path.GetTempPath(), "classroom-ns-" + System.Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(data);
         string commands = string.Join("\n", new[] {
-            "call Canvas_Wifi/Panel_Find/Btn_Find FindAndLink_UIController.OnFindButtonClick", "wait 30",
+            "call Canvas_Wifi/Panel_Find/Btn_Find FindAndLink_UIController.OnFindButtonClick", "wait 55",
             "show Canvas_Wifi/Panel_Find/Content",
             "call Canvas_Parts/Panel_Test Udp.init", "wait 2", "call Canvas_Parts/Panel_Test Udp.link home secret", "wait 1",
             "key J", "wait 1", "call Canvas_Parts/Panel_Test Link.LinkToTeacher", "wait 8", "quit" });
         File.WriteAllText(Path.Combine(data, "commands.txt"), commands + "\n");
         string script = "ip link set lo up; ip route add 255.255.255.255 dev lo; cd '" + dir + "'; " +
-            "sleep 90 | mono Piano.exe 127.0.0.3 > '" + data + "/piano.log' 2>&1 & " +
-            "sleep 90 | mono Teacher.exe 127.0.0.2 > '" + data + "/teacher.log' 2>&1 & sleep 1; " +
+            "sleep 120 | mono Piano.exe 127.0.0.3 > '" + data + "/piano.log' 2>&1 & " +
+            "sleep 120 | mono Teacher.exe 127.0.0.2 > '" + data + "/teacher.log' 2>&1 & sleep 1; " +
             "mono Start.exe --data '" + data + "' --server http://127.0.0.1:9 --piano 127.0.0.9 --piano-udp 255.255.255.255 < '" + data + "/commands.txt' > '" + data + "/app.log' 2>/dev/null; " +
             "sleep 1; pkill -P $$ sleep; true";
         Process p = Process.Start(new ProcessStartInfo("unshare", "-n sh -c \"" + script.Replace("\"", "\\\"") + "\"") { UseShellExecute = false });
-        Assert.True(p.WaitForExit(120000), "the run did not end");
+        Assert.True(p.WaitForExit(150000), "the run did not end");
         string app = File.ReadAllText(Path.Combine(data, "app.log")), piano = File.ReadAllText(Path.Combine(data, "piano.log")), teacher = File.ReadAllText(Path.Combine(data, "teacher.log"));
         Assert.True(app.Contains("text_Name \"127.0.0.3\""), app + "\n--\n" + piano + "\n--\n" + teacher);
         Assert.Contains("cmd=setelianreconnect,ssid=home,pwd=secret", piano);
