@@ -98,8 +98,8 @@ public static partial class Scene
         Make(questions.transform, "questionText", typeof(Text));
         Make(questions.transform, "answerEx", typeof(Text));
         for (int i = 0; i < 4; i++) Make(questions.transform, "ImagePanel/Img_" + i, typeof(Image));
-        Answers(questions.transform, "AnswerPanel01", "01", questions.ClickToToggle01);
-        Answers(questions.transform, "AnswerPanel02", "02", questions.ClickToToggle02);
+        Answers(questions, "AnswerPanel01", "01", questions.ClickToToggle01);
+        Answers(questions, "AnswerPanel02", "02", questions.ClickToToggle02);
         GameObject evaluate = Hidden(Make(questions.transform, "EvaluatePanel", typeof(UIEvaluate)));
         for (int i = 0; i < 5; i++) Make(evaluate.transform, "Panel_Star/Star" + i, typeof(Image));
         Make(evaluate.transform, "Btn_Next", typeof(Button));
@@ -110,21 +110,21 @@ public static partial class Scene
         Set(miss, "MissQuestionItem", missItem);
         Make(missItem.transform, "questionText/Bg/Text", typeof(Text));
         Make(missItem.transform, "questionText", typeof(Text));
-        Answers(missItem.transform, "AnswerPanel01", "01", null);
-        Answers(missItem.transform, "AnswerPanel02", "02", null);
+        Answers(missItem.GetComponent<UIMissQuestionItem>(), "AnswerPanel01", "01", null);
+        Answers(missItem.GetComponent<UIMissQuestionItem>(), "AnswerPanel02", "02", null);
         Make(quiz.transform, "Btn_Back", typeof(Button));
     }
 
     /// <summary>Options A-D: a Text whose first child "Image" holds the label, and a "Toggle".</summary>
-    static void Answers(Transform parent, string panel, string suffix, Action onToggle)
+    static void Answers(Component owner, string panel, string suffix, Action onToggle)
     {
         foreach (string letter in new[] { "A", "B", "C", "D" })
         {
-            GameObject option = Make(parent, panel + "/" + letter, typeof(Text));
+            GameObject option = Make(owner.transform, panel + "/" + letter, typeof(Text));
             Make(option.transform, "Image/Text", typeof(Text));
             Toggle toggle = Make<Toggle>(option.transform, "Toggle");
             if (onToggle != null) toggle.gameObject.AddComponent<PointerClick>().onClick = onToggle;
-            Set(parent.GetComponent(parent.GetComponent<UIQuestionPanel>() != null ? typeof(UIQuestionPanel) : typeof(UIMissQuestionItem)), "answer_" + letter + suffix, option.GetComponent<Text>());
+            Set(owner, "answer_" + letter + suffix, option.GetComponent<Text>());
         }
     }
 

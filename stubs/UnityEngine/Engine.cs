@@ -200,7 +200,7 @@ namespace UnityEngine
         internal static void Step(MonoBehaviour mb, Coroutine c)
         {
             if (c.done || mb.destroyed) return;
-            if (c.waitUntil > Time.time && c.waitUntil > (float)clock.Elapsed.TotalSeconds) return;
+            if (c.waitUntil > (float)clock.Elapsed.TotalSeconds) return;
             object w = c.waitFor;
             if (w is Coroutine && !((Coroutine)w).done) return;
             if (w is CustomYieldInstruction && ((CustomYieldInstruction)w).keepWaiting) return;
@@ -338,16 +338,18 @@ namespace UnityEngine
         static void CopyFields(Object src, Object dst, Dictionary<Object, Object> map)
         {
             for (Type t = src.GetType(); t != typeof(Object) && t != null; t = t.BaseType)
+            {
+                bool own = t.Assembly == stubs || t.Assembly.GetName().Name == "DOTween" || t.Assembly.GetName().Name == "MediaPlayerCtrl";
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (internals.Contains(f.Name) || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-                    bool own = t.Assembly == stubs || t.Assembly.GetName().Name == "DOTween" || t.Assembly.GetName().Name == "MediaPlayerCtrl";
                     if (!own && !((f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField), false))) continue;
                     if (!own && !Serializable(f.FieldType)) continue;
                     object v = f.GetValue(src);
                     if (v is Events.UnityEventBase) continue;
                     f.SetValue(dst, Remap(v, map));
                 }
+            }
         }
 
         static bool Serializable(Type t)

@@ -111,18 +111,25 @@ namespace UnityEngine
         /// <summary>The folder that holds the project's Resources (src/Resources); the start sets it.</summary>
         public static string root = "Resources";
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+        static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object Load(string path, Type type)
         {
+            // scripts load the same sprite every frame: the folder is listed once per asset
+            string key = root + "|" + path + "|" + type.Name;
+            Object found;
+            if (loaded.TryGetValue(key, out found) && found != null) return found;
             string dir = Path.Combine(root, Path.GetDirectoryName(path) ?? "");
             if (!Directory.Exists(dir)) return null;
             string file = Directory.GetFiles(dir).Where(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(path) && !f.EndsWith(".meta"))
                 .OrderBy(f => Rank(f, type)).FirstOrDefault();
             if (file == null) return null;
             Object o = LoadFile(file, type);
-            return o != null && type.IsInstanceOfType(o) ? o : null;
+            found = o != null && type.IsInstanceOfType(o) ? o : null;
+            if (found != null) loaded[key] = found;
+            return found;
         }
         public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
         public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
