@@ -11,7 +11,7 @@ public class Manager : MonoBehaviour {
 	public int maxLineNum;
 	public GameObject prefab;
 	public int ClickDown;
-	private int index_01;
+	public int index_01;
 	//计算得分
 	public float Score_Pitch;
 	public float Score_Timer;

@@ -44,8 +44,8 @@ public class MusicTheoryManager : MonoBehaviour {
 
     #region 题库初始化
     /// <summary>
-    /// Resets the counters and requests the first question before clearing the chosen options, so
-    /// the clear runs before that request's response can arrive.
+    /// Resets the counters and requests the first question before clearing the chosen options and
+    /// answers, so the clear runs before that request's response can arrive.
     /// </summary>
     public void Initialization(List<string> List_QuestionID)
     {
@@ -57,6 +57,7 @@ public class MusicTheoryManager : MonoBehaviour {
         // An empty list throws here, since index 0 does not exist.
         sendMessage(QuestionNum);
         List_Choose.Clear();
+        List_chooseAnswer.Clear();
         _List_AnswerID.Clear();
         // One answer-record request per question; all run at once and share the loading panel,
         // which hides as soon as any one of them finishes.
@@ -269,9 +270,9 @@ public class MusicTheoryManager : MonoBehaviour {
             Btn_Next.transform.GetChild(0).GetComponent<Text>().text = "完成";
             Btn_Next.enabled = false;
         }else {
-            // Fraction correct from 0 to 1, e.g. 7 right out of 10 gives 0.7.
-            float Result = (float)Score / (float)_List_QuestionID.Count;
-            UIPanelEvaluate.Score = Score;
+            // Percent correct from 0 to 100, e.g. 7 right out of 10 gives 70.
+            float Result = (float)Score / (float)_List_QuestionID.Count * 100;
+            UIPanelEvaluate.Score = (int)Result;
             Panel_Evaluate.gameObject.SetActive(true);
             Panel_Evaluate.GetComponent<UIPanelEvaluate>().ShowStar(Result);
         }

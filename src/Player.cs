@@ -202,6 +202,7 @@ public class Player : MonoBehaviour
             Manager._instance.Score_Pitch = 0;
             Manager._instance.Score_Timer = 0;
             Manager._instance.Score_Rhythm = 0;
+            Manager._instance.index_01 = 0;
         }
     }
 

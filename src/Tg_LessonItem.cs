@@ -286,7 +286,7 @@ public class Tg_LessonItem : MonoBehaviour {
 		{
 			Hw_Music.GetComponent<UIMusicClassShowStar>().Initaization(false,score_Music);
 		}else{Hw_Music.GetComponent<UIMusicClassShowStar>().Initaization(true,0);}
-		// Any finished part unlocks the first active homework child after index 0.
+		// Each part unlocks once the part before it is done.
 		if(isDone01||isDone02||isDone03)
 		{ OpenNextLock();}
 	}
@@ -307,11 +307,12 @@ public class Tg_LessonItem : MonoBehaviour {
 	//打开下一个锁
 	private void OpenNextLock()
 	{
-		for(int a = 1; a<Panel_Homework.childCount;a++)
+		bool[] done = { isDone01, isDone02, isDone03 };
+		for(int a = 1; a<Panel_Homework.childCount-1;a++)
 		{
-			if(Panel_Homework.GetChild(a).gameObject.activeSelf)
+			if(Panel_Homework.GetChild(a).gameObject.activeSelf && done[a-1])
 			{
-				Panel_Homework.GetChild(a).GetComponent<UIMusicClassShowStar>().OpenLock(); break;
+				Panel_Homework.GetChild(a).GetComponent<UIMusicClassShowStar>().OpenLock();
 			}
 		}	
 	}

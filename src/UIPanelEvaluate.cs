@@ -145,8 +145,8 @@ public class UIPanelEvaluate : MonoBehaviour {
         {
 
             
-            float R = Manager._instance.Score_Rhythm;
-            float T = Manager._instance.Score_Timer;
+            float R = Manager._instance.Score_Rhythm / (Player._instance.LineList.Count * 100);
+            float T = Manager._instance.Score_Timer / (Player._instance.LineList.Count * 100);
             ShowSlider2(R, T);
         }
         if (GameData.homeworkState == GameData.HomeworkState.Music)

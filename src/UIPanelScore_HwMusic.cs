@@ -29,12 +29,12 @@ public class UIPanelScore_HwMusic : MonoBehaviour {
 	public void RefreshUI (float _Score)
 	{
 		Score = (int)_Score;
-		// Takes a 0–1 fraction: up to 0.3 gives 1 star, up to 0.7 gives 2, above gives 3.
-		if (_Score > 0 && _Score <= 0.3) {
+		// Takes a 0–100 score: below 30 gives 1 star, below 70 gives 2, 70 and up gives 3.
+		if (_Score > 0 && _Score < 30) {
 			starNum = 1;
-		} else if (_Score > 0.3 && _Score <= 0.7) {
+		} else if (_Score >= 30 && _Score < 70) {
 			starNum = 2;
-		} else if (_Score > 0.7) {
+		} else if (_Score >= 70) {
 			starNum = 3;
 		} else {
 			starNum = 0;

@@ -99,7 +99,7 @@ public static partial class Scene
             UIPanelFinish_HwMusic finish = Make<UIPanelFinish_HwMusic>(score.transform, "Panel_Finish");
             Hidden(finish.gameObject);
             for (int i = 0; i < 3; i++) Make(finish.transform, "Panel_Star/Star" + i, typeof(Image));
-            Make(finish.transform, "Btn_Finish", typeof(Button));
+            foreach (string b in new[] { "Btn_Finish", "Btn_Close" }) Make(finish.transform, b, typeof(Button));
             Set(finish, "Tg_Content", content);
             Set(score, "Panel_PlaySong", song.transform);
             Set(score, "Panel_PlayVideo", video.transform);

@@ -51,12 +51,12 @@ public class TheoryTests : HomeworkTest
         foreach (string o in options) Do("call " + A + kind + "/" + o + " UIAnswer_" + kind + ".ClickToAnswer_" + kind);
     }
 
-    [Fact]
-    public void AnswersAreMarkedScoredAndUploaded()
+    /// <summary>Answers the three questions (the first with first, which shows mark) and goes back to the homework page.</summary>
+    void Quiz(string first, string mark)
     {
         Do("call " + H + "/Hw_MusicTheory HomeworkManager.ClickToBtn_MusTheory");
-        Answer("Text", "A");
-        Assert.Contains("A {yuan3}", Show(A + "Text"));
+        Answer("Text", first);
+        Assert.Contains(mark, Show(A + "Text"));
         Assert.Contains("B {yuan2}", Show(A + "Text"));
         Assert.Contains("正确答案：Re", Show(T + "/AnswerEx"));
         Do("call " + T + "/Btn_Next MusicTheoryManager.ClickToNext");
@@ -69,12 +69,27 @@ public class TheoryTests : HomeworkTest
         Do("call " + T + "/Btn_Next MusicTheoryManager.ClickToNext");
         Assert.True(Shown(M + "/Panel_Evaluate"));
         Do("call " + M + "/Panel_Evaluate/Btn_NextToHomePage UIPanelEvaluate.Btn_NextToHomePage");
+    }
+
+    string[] StoredAnswers() { return Stored("answers").OrderBy(a => a["hid"].ToString()).Select(a => a["answer"].ToString()).ToArray(); }
+
+    [Fact]
+    public void AnswersAreMarkedScoredAndUploadedAndASecondTryScoresAgain()
+    {
+        Quiz("A", "A {yuan3}");
         Until(() => Stored("answers").Length == 3 && Stored("results").Length == 1);
-        Assert.Equal("2", Stored("results")[0]["score"].ToString());
+        Assert.Equal("66", Stored("results")[0]["score"].ToString());
         Assert.Equal("143", Stored("results")[0]["part_id"].ToString());
-        Assert.Equal(new[] { "A", "AC", "A" }, Stored("answers").OrderBy(a => a["hid"].ToString()).Select(a => a["answer"].ToString()).ToArray());
-        Until(() => Show(H + "/Hw_MusicTheory/Panel_Star/Star0").Contains("{xingxing}"));
+        Assert.Equal(new[] { "A", "AC", "A" }, StoredAnswers());
+        Until(() => Show(H + "/Hw_MusicTheory/Panel_Star/Star1").Contains("{xingxing}"));
+        Assert.Contains("Star2 {toumingxingxing}", Show(H + "/Hw_MusicTheory"));
         Assert.False(Shown(H + "/Hw_Rhythm/Panel_Lock"));
+        Assert.True(Shown(H + "/Hw_Music/Panel_Lock"));
+        Quiz("B", "B {yuan2}");
+        Assert.Contains("3颗星", Show(M + "/Panel_Evaluate/text_Evaluate"));
+        Until(() => Stored("results")[0]["score"].ToString() == "100" && StoredAnswers()[0] == "B");
+        Assert.Equal(new[] { "B", "AC", "A" }, StoredAnswers());
+        Until(() => Show(H + "/Hw_MusicTheory/Panel_Star/Star2").Contains("{xingxing}"));
     }
 }
 
@@ -82,40 +97,60 @@ public class PlayedHomeworkTests : HomeworkTest
 {
     const string V = M + "/Panel_PlayVideo_Music";
 
-    /// <summary>Plays along: each note as it lights, or a wrong key instead.</summary>
-    void PlayAlong(bool wrong)
+    /// <summary>Plays along: each note as it lights, or a wrong key instead (every other one when half).</summary>
+    void PlayAlong(bool wrong, bool half = false)
     {
-        int played = -1;
+        int played = Player._instance.shouldClickNum, count = 0;
         Until(() =>
         {
             int key = Player._instance.shouldClickNum;
             if (GameData.MIDIplayState == GameData.MIDIPlayState.PLAYING && key != played && key > 0)
             {
-                int note = key + 21 + (wrong ? 1 : 0);
+                int note = key + 21 + (wrong || half && count++ % 2 == 1 ? 1 : 0);
                 Commands.Run("piano down " + note, System.IO.TextWriter.Null);
                 Frames(0.05f);
                 Commands.Run("piano up " + note, System.IO.TextWriter.Null);
                 played = key;
             }
-            return GameData.isOpenEva;
+            return Shown(M + "/Panel_Evaluate");
         });
     }
 
-    [Fact]
-    public void MusicIsPlayedScoredReplayedAndUploaded()
+    /// <summary>Lit stars on the evaluation, the score panel and the finish panel, after one play of the music.</summary>
+    int[] PlayMusic(bool half)
     {
-        Do("call " + H + "/Hw_Music HomeworkManager.ClickToBtn_Music");
-        Until(() => Video(V).EndsWith("/music_demo.mp4"));
+        const string S = M + "/Panel_Music/Panel_Score_Music";
         Do("call " + V + "/Btn_Next MusicVideoManager.ClickToNext");
         Until(() => Video(V).EndsWith("/music_finish.mp4"));
-        PlayAlong(false);
+        PlayAlong(false, half);
         Assert.True(Manager._instance.Score_Pitch > 0);
         Assert.DoesNotContain("Tx_Pitch \"0%\"", Show(M + "/Panel_Evaluate"));
+        Frames(1.6f);
+        int evaluation = Lit(M + "/Panel_Evaluate/Panel_Star");
         Do("call " + M + "/Panel_Evaluate/Btn_Sure UIPanelEvaluate.ClickToSure");
-        string S = M + "/Panel_Music/Panel_Score_Music";
         Until(() => !Show(S + "/Btn_ListenMus").Contains("disabled"));
-        Assert.True(UIPanelScore_HwMusic.Score > 0);
-        Assert.Equal(3, Commands.Find(S + "/Panel_Star").GetComponentsInChildren<UnityEngine.UI.Image>().Length);
+        int score = Commands.Find(S + "/Panel_Star").GetComponentsInChildren<UnityEngine.UI.Image>().Length;
+        Do("call " + S + "/Btn_Finish UIPanelScore_HwMusic.ClickToBtn_Finish");
+        Frames(1.6f);
+        return new[] { evaluation, score, Lit(S + "/Panel_Finish/Panel_Star") };
+    }
+
+    int Lit(string stars) { return Show(stars).Split(new[] { "{xingxing}" }, System.StringSplitOptions.None).Length - 1; }
+
+    [Fact]
+    public void MusicIsPlayedScoredTwiceWellOnceWorseReplayedAndUploaded()
+    {
+        const string S = M + "/Panel_Music/Panel_Score_Music";
+        Do("call " + H + "/Hw_Music HomeworkManager.ClickToBtn_Music");
+        Until(() => Video(V).EndsWith("/music_demo.mp4"));
+        // well, worse (every other key wrong), well again
+        bool[] half = { false, true, false };
+        for (int i = 0; i < half.Length; i++)
+        {
+            if (i > 0) Do("call " + S + "/Panel_Finish/Btn_Close UIPanelFinish_HwMusic.ClickToBtn_Close");
+            if (i > 0) Do("call " + S + "/Btn_Return UIPanelScore_HwMusic.ClickToBtn_Return");
+            Assert.Equal(half[i] ? new[] { 2, 2, 2 } : new[] { 3, 3, 3 }, PlayMusic(half[i]));
+        }
         int before;
         lock (AndroidJavaObject.sent) before = AndroidJavaObject.sent.Count;
         Do("call " + S + "/Btn_Replay UIPanelScore_HwMusic.ClickToBtn_Replay");
@@ -124,7 +159,6 @@ public class PlayedHomeworkTests : HomeworkTest
         Assert.Equal(new[] { 60, 62, 64, 65, 67 }, replayed());
         Do("call " + S + "/Btn_ListenMus UIPanelScore_HwMusic.ClickToBtn_ListenMus");
         Assert.True(Commands.Find(S + "/Btn_ListenMus").GetComponent<AudioSource>().isPlaying);
-        Do("call " + S + "/Btn_Finish UIPanelScore_HwMusic.ClickToBtn_Finish");
         Do("call " + S + "/Panel_Finish/Btn_Finish UIPanelFinish_HwMusic.ClickToBtn_Finish");
         Until(() => Stored("results").Length == 1);
         JsonData result = Stored("results")[0];
@@ -135,19 +169,27 @@ public class PlayedHomeworkTests : HomeworkTest
     }
 
     [Fact]
-    public void WrongKeysInTheRhythmMarkMistakesAndListenHasTheFinishAudio()
+    public void RhythmWithHalfTheKeysWrongScoresLowOnEveryPanelAndOpensTheMusic()
     {
         Do("call " + H + "/Hw_Rhythm HomeworkManager.ClickToBtn_Rhythm");
         Until(() => Video(V).EndsWith("/rhythm_demo.mp4"));
         Assert.EndsWith("/rhythm_finish.mp4", RhythmManager.path_FinishPlayOgg);
+        Assert.True(Shown(H + "/Hw_Music/Panel_Lock"));
         Do("call " + V + "/Btn_Next MusicVideoManager.ClickToNext");
-        PlayAlong(true);
-        Assert.Equal(0, UnityEngine.Mathf.RoundToInt(Manager._instance.Score_Pitch));
-        Assert.Contains("text_Evaluate \"没获得星星", Show(M + "/Panel_Evaluate"));
+        PlayAlong(false, true);
+        string evaluation = Show(M + "/Panel_Evaluate");
+        Assert.Contains("text_Evaluate \"哇！获得了1颗星", evaluation);
+        foreach (string percent in new[] { "Tx_Rhythm", "Tx_Timer" })
+            Assert.InRange(int.Parse(evaluation.Split(new[] { percent + " \"" }, System.StringSplitOptions.None)[1].Split('%')[0]), 1, 100);
         Do("call " + M + "/Panel_Evaluate/Btn_Sure UIPanelEvaluate.ClickToSure");
         string S = M + "/Panel_Rhythm/Panel_Score_Rhythm";
         Until(() => !Show(S + "/Btn_ListenMus").Contains("disabled"));
-        Assert.Equal(0, UIPanelScore_HwMusic.Score);
+        Assert.Single(Commands.Find(S + "/Panel_Star").GetComponentsInChildren<UnityEngine.UI.Image>());
+        Do("call " + S + "/Btn_Finish UIPanelScore_HwMusic.ClickToBtn_Finish");
+        Do("call " + S + "/Panel_Finish/Btn_Finish UIPanelFinish_HwMusic.ClickToBtn_Finish");
+        Until(() => Stored("results").Length == 1 && Show(H + "/Hw_Rhythm/Panel_Star/Star0").Contains("{xingxing}"));
+        Assert.Equal("141", Stored("results")[0]["part_id"].ToString());
+        Assert.False(Shown(H + "/Hw_Music/Panel_Lock"));
     }
 
     static string Video(string panel) { return Commands.Find(panel + "/Panel_Play_Sheet").GetComponent<MediaPlayerCtrl>().m_strFileName ?? ""; }
