@@ -178,11 +178,8 @@ public class LikePlayTipsManager : MonoBehaviour {
                 break;
         }
 
-        // The coroutine runs only up to its first yield before ShowMusic is called. ShowMusic
-        // therefore shows the list as it was before this request, and songs from this fetch appear
-        // on a later call.
+        // ShowMusic runs once the answer has arrived (end of GetSongsItem).
         StartCoroutine(GetSongsItem());
-        ShowMusic();
        
       
     }
@@ -227,6 +224,7 @@ public class LikePlayTipsManager : MonoBehaviour {
             // JSON value into text for the comparison.
             if ((jd["error"] + string.Empty).Equals("0"))
             {
+                list_SongInfo.Clear();
                 for (int i = 0; i < jd["data"].Count; i++)
                 {
                     SongItemManager.songInfo item = new SongItemManager.songInfo();
@@ -237,19 +235,20 @@ public class LikePlayTipsManager : MonoBehaviour {
                     // songLevel must be integer text, or int.Parse throws and the remaining
                     // entries are not added.
                     item.songLevel = int.Parse(jd["data"][i]["songLevel"].ToString());
-                    // The list is never cleared here, so each fetch adds its entries after those
-                    // already held.
+                    // The list holds this fetch's entries only.
                     list_SongInfo.Add(item);
                 }
+                ShowMusic();
             }
         }
     }
 
     /// <summary>
-    /// 在服务器链接完成之前 执行这段代码
+    /// Shows the fetched songs in place of the rows of an earlier visit.
     /// </summary>
     private void ShowMusic()
     {
+        foreach (Transform row in WorldSong_Page1) Destroy(row.gameObject);
         if (list_SongInfo.Count > 0)
         {
             for (int i = 0; i < list_SongInfo.Count; i++)

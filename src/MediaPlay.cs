@@ -56,9 +56,6 @@ public class MediaPlay : MonoBehaviour
             // Normalised to 0..1, e.g. 30000 of 120000 gives 0.25. A zero duration yields a
             // non-number here.
             slider_Time.value = (float)mediaPlayer.GetSeekPosition() / (float)mediaPlayer.GetDuration();
-            mediaPlayer.Stop();
-            playState = stoped;
-            btn_Play.GetComponent<Image>().sprite = Resources.Load<Sprite>("BoFang");
         }
         text_log.text = slider_Time.value + "";
     }

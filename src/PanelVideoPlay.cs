@@ -46,7 +46,6 @@ public class PanelVideoPlay : MonoBehaviour
         else
         {
             slider_Time.value = ((float)mediaPlayer.GetSeekPosition()) / ((float)mediaPlayer.GetDuration());
-            mediaPlayer.Play();
         }
         text_log.text = slider_Time.value + "";
     }

@@ -148,8 +148,8 @@ public class SongItemManager : MonoBehaviour {
         urlname = string.Empty;
         WWWForm form = new WWWForm();
 
-        // The form sends one field, "URLa", with an empty value. Only an error is logged; the
-        // response body is not parsed.
+        // The form sends one field, "URLa", with an empty value. The answer's songs fill
+        // list_SongInfo, and the UIPanelMore on this object then builds its rows.
         form.AddField("URLa", urlname);
 
         //向服务器发送post请求       
@@ -169,6 +169,25 @@ public class SongItemManager : MonoBehaviour {
         if (!(w.error == null))
         {
             Debuger.Log("错误:" + w.error);
+        }
+        else
+        {
+            JsonData jd = JsonMapper.ToObject(w.text);
+            if ((jd["error"] + string.Empty).Equals("0"))
+            {
+                list_SongInfo.Clear();
+                for (int i = 0; i < jd["data"].Count; i++)
+                {
+                    songInfo item = new songInfo();
+                    item.authorName = jd["data"][i]["authorName"] + string.Empty;
+                    item.authorImage = jd["data"][i]["authorImage"] + string.Empty;
+                    item.songImage = jd["data"][i]["songImage"] + string.Empty;
+                    item.songName = jd["data"][i]["songName"] + string.Empty;
+                    item.songLevel = int.Parse(jd["data"][i]["songLevel"].ToString());
+                    list_SongInfo.Add(item);
+                }
+                GetComponent<UIPanelMore>().Initaization();
+            }
         }
     }
     /// <summary>

@@ -3,9 +3,8 @@ using System.Collections;
 using UnityEngine.UI;
 using System.Collections.Generic;
 /// <summary>
-/// Builds one song row per entry. The count comes from the SongItemManager on this same GameObject,
-/// but the text comes from this panel's own list_SongInfo, so list_SongInfo must hold at least that
-/// many entries.
+/// Builds one song row per entry of the SongItemManager on this same GameObject, once its request
+/// has filled the list.
 /// </summary>
 public class UIPanelMore : MonoBehaviour {
 
@@ -14,28 +13,21 @@ public class UIPanelMore : MonoBehaviour {
     public Button search_Btn;
     public Button back_Btn;
     public GameObject SongItem;
-    public List<SongItemManager.songInfo>  list_SongInfo = new List<SongItemManager.songInfo>();
 
 
 
-
-    /// <summary>
-    /// Runs every time the panel is shown, so the rows are built again on each show.
-    /// </summary>
-    void OnEnable() {
-
-        Initaization();
-    }
-
-    void Initaization()
+    public void Initaization()
     {
         Debuger.Log("More界面初始化");
         // Puts the scroll content back at y = 0 so the list starts from the top.
         VerticalLayout.localPosition = new Vector3(VerticalLayout.localPosition.x, 0, VerticalLayout.localPosition.z);
 
-        int num = gameObject.GetComponent<SongItemManager>().list_SongInfo.Count;
+        List<SongItemManager.songInfo> list_SongInfo = gameObject.GetComponent<SongItemManager>().list_SongInfo;
+        foreach (Transform row in VerticalLayout) Destroy(row.gameObject);
+        int num = list_SongInfo.Count;
         for (int i = 0; i < num; i++) {
             GameObject item = Instantiate(this.SongItem, Vector3.zero, Quaternion.identity) as GameObject;
+            item.transform.SetParent(VerticalLayout);
             item.SetActive(true);
             item.transform.localScale = Vector3.one;
             item.GetComponent<songItem>().songName.text = list_SongInfo[i].songName;

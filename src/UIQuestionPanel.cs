@@ -501,8 +501,8 @@ public class UIQuestionPanel : MonoBehaviour
        answer_D02.transform.FindChild("Toggle").GetComponent<Toggle>().isOn = false;
    }
    /// <summary>
-   /// Moves to the next question; past the last one it shows the rating and resets num and Score
-   /// for the next run.
+   /// Moves to the next question; past the last one it shows the rating and sets the panel back to
+   /// question 1 with full marks for the next run.
    /// </summary>
    public void ClickToNext()
    {
@@ -513,7 +513,9 @@ public class UIQuestionPanel : MonoBehaviour
            Debuger.Log("答题完成");
            GetScore();
            num = 0;
-           Score = 0;
+           Score = UImusicTheory.questionInfo.Count;
+           transform.FindChild("Btn_Next").transform.GetChild(0).GetComponent<Text>().text = "下一题";
+           RefreshUI();
            return;
        }
        else

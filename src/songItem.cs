@@ -74,6 +74,8 @@ public class songItem : MonoBehaviour {
     public void ClickToPlay()
     {
         string name = this.gameObject.name;
+        // The practice panel draws the sheet of this name from the streaming assets.
+        GameData.FileName = name;
         Debuger.Log("==========="+ name);
         GameObject go = Instantiate<GameObject>(Panel_Playing);
         // GameObject.Find only sees active objects, so an active object named "Canvas" must exist,

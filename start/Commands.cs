@@ -110,11 +110,18 @@ public static class Commands
     static void Drag(GameObject go, float dx, float dy)
     {
         PointerEventData e = new PointerEventData(null) { delta = new Vector2(dx, dy) };
+        foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(e);
         foreach (IBeginDragHandler h in go.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(e);
         ScrollRect sr = go.GetComponent<ScrollRect>();
         if (sr != null) sr.normalizedPosition = new Vector2(Mathf.Clamp01(sr.horizontalNormalizedPosition - dx / Screen.width), Mathf.Clamp01(sr.verticalNormalizedPosition - dy / Screen.height));
+        Slider slider = go.GetComponent<Slider>();
+        if (slider != null) slider.normalizedValue += dx / go.GetComponent<RectTransform>().rect.width;
+        Input.mousePosition += new Vector3(dx, dy);
         foreach (IDragHandler h in go.GetComponents<IDragHandler>()) h.OnDrag(e);
+        // the press is held over a frame, so what watches it sees the drag
+        Engine.Frame();
         foreach (IEndDragHandler h in go.GetComponents<IEndDragHandler>()) h.OnEndDrag(e);
+        foreach (IPointerUpHandler h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(e);
     }
 
     /// <summary>The USB piano plug-in reports a key as "data=9 9f &lt;key hex&gt; &lt;velocity hex&gt;" down and "data=8 8f ..." up (key 21 is the lowest).</summary>

@@ -101,6 +101,7 @@ public static partial class Scene
         Answers(questions, "AnswerPanel01", "01", questions.ClickToToggle01);
         Answers(questions, "AnswerPanel02", "02", questions.ClickToToggle02);
         GameObject evaluate = Hidden(Make(questions.transform, "EvaluatePanel", typeof(UIEvaluate)));
+        Set(evaluate.GetComponent<UIEvaluate>(), "Panel_Playing", playing);
         for (int i = 0; i < 5; i++) Make(evaluate.transform, "Panel_Star/Star" + i, typeof(Image));
         Make(evaluate.transform, "Btn_Next", typeof(Button));
         MissAnswerManager miss = Make<MissAnswerManager>(quiz.transform, "Panel_Miss");
@@ -134,8 +135,13 @@ public static partial class Scene
         Set(controls, "mediaPlayer", video);
         Slider time = Make<Slider>(controls.transform, "slider_Time");
         time.gameObject.AddComponent<ClickObject>();
-        Hidden(Make(controls.transform, "slider_Volume", typeof(Slider))).GetComponent<Slider>().value = 1;
+        Slider volume = Hidden(Make(controls.transform, "slider_Volume", typeof(Slider))).GetComponent<Slider>();
+        volume.value = 1;
         foreach (string b in new[] { "btn_Play", "btn_Sound" }) Make(controls.transform, b, typeof(Button));
+        PanelVideoPlay demo = controls as PanelVideoPlay;
+        if (demo == null) return;
+        Set(demo, "slider_Sound", volume);
+        volume.onValueChanged.AddListener(v => demo.SetVolume());
     }
 
     /// <summary>The practice screen a song opens (a prefab the song item copies under the Canvas).</summary>

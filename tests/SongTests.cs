@@ -14,14 +14,26 @@ public class SongBrowserTests : HomeTest
         string rows = Show(P + "/VerticalLayout");
         foreach (string song in new[] { "小星星", "两只老虎", "致爱丽丝", "土耳其进行曲" }) Assert.Contains("songName \"" + song + "\"", rows);
         Assert.Contains("authorName \"贝多芬\"", Show(P + "/VerticalLayout/Obj_rec/欢乐颂"));
-        // the page asks the song server; its rows come with the next visit of the page
-        Do("click " + P + "/Tabs/worldSong");
-        Frames(0.5f);
-        Do("click " + P + "/Tabs/boutique");
-        Do("click " + P + "/Tabs/worldSong");
-        Until(() => Show(P + "/WorldSong").Contains("songImage {song2}"));
-        Assert.Contains("authorName \"勃拉姆斯\"", Show(P + "/WorldSong"));
-        Do("click " + P + "/Tabs/boutique");
+        // the page asks the song server and shows its rows, once each, on every visit
+        for (int visit = 0; visit < 3; visit++)
+        {
+            Do("click " + P + "/Tabs/worldSong");
+            Until(() => Show(P + "/WorldSong").Contains("songImage {song2}"));
+            Frames(0.3f);
+            Assert.Equal(2, Commands.Find(P + "/WorldSong").GetComponentsInChildren<songItem>().Length);
+            Assert.Contains("authorName \"勃拉姆斯\"", Show(P + "/WorldSong"));
+            Do("click " + P + "/Tabs/boutique");
+        }
+        foreach (string more in new[] { "rec", "hot" })
+        {
+            Do("call " + P + "/Btn_" + more + "More LikePlayPanel.On" + "Btn_" + more + "More");
+            string page = "Canvas/Panel_" + more + "More";
+            Until(() => Show(page + "/VerticalLayout").Contains("authorImage {author2}"));
+            Assert.Contains("songName \"小步舞曲\"", Show(page + "/VerticalLayout"));
+            Assert.Contains("songImage {song1}", Show(page + "/VerticalLayout"));
+            Assert.Equal(2, Commands.Find(page + "/VerticalLayout").GetComponentsInChildren<songItem>().Length);
+            Do("call " + page + "/back_Btn UIPanelMore.OnClickToBack");
+        }
         Do("call " + P + "/Btn_Search search.Btn_Search");
         Do("type " + P + "/IF_Search 欢乐颂");
         Do("call " + P + "/Btn_Search search.Btn_Search");
@@ -41,8 +53,13 @@ public class PracticeTests : HomeTest
         Do("call Canvas/Panel_HomePage/Btn_LikePlay HomePageManager.OnBtn_LikePlayClick");
         Do("call Canvas/Panel_LikePlay/VerticalLayout/Obj_rec/小星星 songItem.ClickToPlay");
         Frames(1);
-        // the sheet's MIDI text comes from the streaming assets
-        Assert.Equal(1920, MidiFile.totalpulses);
+        // each song's sheet (MIDI text) comes from the streaming assets, under its name
+        Assert.Equal(3840, MidiFile.totalpulses);
+        Do("call " + Q + "/Btn_back UIPanelPlaying.ClickToBack");
+        Frames(0.1f);
+        Do("call Canvas/Panel_LikePlay/VerticalLayout/Obj_hot/致爱丽丝 songItem.ClickToPlay");
+        Frames(1);
+        Assert.Equal(4800, MidiFile.totalpulses);
         Do("call " + Q + "/Panel_Start/Btn_Start UIPanelPlaying.ClickToStart");
         Assert.Contains("Text \"Stop\"", Show(Q + "/Panel_Start/Btn_Start"));
         Do("call " + Q + "/settingUI/Btn_Set SettingUI.ClickToSeting");
@@ -76,6 +93,7 @@ public class TheoryQuizTests : HomeTest
         Do("click Canvas/Panel_MusicClass/Panel_MusHomePage/Btn_TheoryQuiz");
         Frames(0.2f);
         Assert.Equal("http://video.lessons.example/theory/intro.mp4", Commands.Find(Z + "/Panel_Play/playImage").GetComponent<MediaPlayerCtrl>().m_strFileName);
+        Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING, Commands.Find(Z + "/Panel_Play/playImage").GetComponent<MediaPlayerCtrl>().GetCurrentState());
         Do("click " + Z + "/Btn_Question");
         Assert.Contains("“Do”在键盘上是哪个键？", Show(Q + "/questionText"));
         Do("click " + Q + "/AnswerPanel01/B/Toggle");
@@ -96,6 +114,16 @@ public class TheoryQuizTests : HomeTest
         Assert.Equal(2, missed.Length);
         Assert.Equal(Color.red, missed[0].transform.Find("AnswerPanel01/B/Image/Text").GetComponent<Text>().color);
         Assert.Equal(Color.green, missed[0].transform.Find("AnswerPanel01/A/Image/Text").GetComponent<Text>().color);
+        // a second try, all right, from question 1
+        Assert.Contains("1 / 3", Show(Q + "/questionNum"));
+        foreach (string[] picks in new[] { new[] { "01/A" }, new[] { "02/A", "02/C" }, new[] { "01/B" } })
+        {
+            foreach (string pick in picks) Do("click " + Q + "/AnswerPanel" + pick + "/Toggle");
+            Do("call " + Q + "/Btn_Next UIQuestionPanel.ClickToNext");
+        }
+        Assert.Contains("弹的完美", Show(Q + "/EvaluatePanel"));
+        Do("call " + Q + "/EvaluatePanel/Btn_Next UIEvaluate.ClickToNext");
+        Assert.True(Shown("Canvas/Panel_Playing(Clone)/Panel_Rhythm"));
     }
 }
 
@@ -113,17 +141,18 @@ public class VideoControlTests : HomeTest
         Until(() => Show(D).Contains("text_CRTime \"00:00:01\""));
         Assert.Contains("text_AllTime \"00:01:00\"", Show(D));
         Do("call " + D + "/btn_Play PanelVideoPlay.OnPlayClick");
+        Frames(0.2f);
         Assert.Contains("btn_Play {ZanTing}", Show(D));
+        Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.PAUSED, video.GetCurrentState());
         Do("call " + D + "/btn_Play PanelVideoPlay.OnPlayClick");
         Assert.Contains("btn_Play {BoFang}", Show(D));
+        Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING, video.GetCurrentState());
+        // the slider is 100 wide: half its width seeks half the video
+        Do("drag " + D + "/slider_Time 50 0");
+        Assert.InRange(video.GetSeekPosition(), 30000, 33500);
+        Assert.Contains("text_CRTime \"00:00:3", Show(D));
         Do("call " + D + "/btn_Sound PanelVideoPlay.Onbtn_SoundClick");
-        Commands.Find(D + "/slider_Volume").GetComponent<Slider>().value = 0.25f;
-        Do("call " + D + "/btn_Sound PanelVideoPlay.SetVolume");
-        Assert.Equal(0.25f, video.GetVolume());
-        Slider time = Commands.Find(D + "/slider_Time").GetComponent<Slider>();
-        Commands.Find(D + "/slider_Time").GetComponent<ClickObject>().isDrag = true;
-        time.value = 0.5f;
-        Frames(0.1f);
-        Assert.InRange(video.GetSeekPosition(), 30000, 30500);
+        Do("drag " + D + "/slider_Volume -75 0");
+        Assert.Equal(0.25f, video.GetVolume(), 3);
     }
 }
