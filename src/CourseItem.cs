@@ -121,6 +121,9 @@ public class CourseItem : MonoBehaviour
     }
     public void NoNodes()
     {
+        // The row goes back to before the download (not downloading, Stop hidden), the tip in place
+        // of its download button.
+        ChangeToBtn_DownLoad();
         Btn_Download.gameObject.SetActive(false);
         Tx_Tips.gameObject.SetActive(true);
         Tx_Tips.text = "<color=#FF8000>抱歉，此课程暂无资源</color>";

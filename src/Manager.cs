@@ -87,7 +87,7 @@ public class Manager : MonoBehaviour {
 	{
 		if (Application.platform == RuntimePlatform.Android)
 		{
-			for (int i = 0; i < 87; i++)
+			for (int i = 0; i < 88; i++)
 			{
 				USBData.SetLightOut(i);
 			}
@@ -101,7 +101,7 @@ public class Manager : MonoBehaviour {
 	/// </summary>
 	public void OnBtnPutUpAllLightClick()
 	{
-		for (int i = 0; i < 87; i++)
+		for (int i = 0; i < 88; i++)
 		{
 			USBData.SetLightBright(i);
 		}
@@ -113,7 +113,7 @@ public class Manager : MonoBehaviour {
 	/// </summary>
 	public void OnBtnAllMuteClick()
 	{
-		for (int i = 0; i < 87; i++)
+		for (int i = 0; i < 88; i++)
 		{
 			USBData.KeyMute(i);
 		}

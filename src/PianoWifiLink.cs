@@ -187,6 +187,7 @@ public class PianoWifiLink : MonoBehaviour
             // keys[0] marks the link as up, not a piano key.
             keys[0] = true;
             isLink = true;
+            FindAndLink_UIController.LinkSuccess();
             Debuger.Log(" 连接成功IP: " + serverIP + " 端口 : " + serverPort);
 
 
@@ -222,6 +223,7 @@ public class PianoWifiLink : MonoBehaviour
 
             keys[0] = true;
             isLink = true;
+            FindAndLink_UIController.LinkSuccess();
             Debuger.Log(" 连接成功IP: " + serverIP + " 端口 : " + serverPort);
 
 

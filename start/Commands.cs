@@ -27,6 +27,7 @@ public static class Commands
                 Drag(Active(w[1]), float.Parse(d[0], CultureInfo.InvariantCulture), float.Parse(d[1], CultureInfo.InvariantCulture));
                 return 0;
             case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); return 0;
+            case "piano" when w[1] == "state": AndroidJavaObject.SendState(rest); return 0;
             case "piano": Piano(w[1], int.Parse(rest.Split(' ')[0]), rest.Split(' ').Length > 1 ? int.Parse(rest.Split(' ')[1]) : 100); return 0;
             case "wait": return float.Parse(w[1], CultureInfo.InvariantCulture);
             case "quit": Application.Quit(); return 0;
@@ -132,7 +133,7 @@ public static class Commands
 
     public static void Show(GameObject from, TextWriter output)
     {
-        if (from != null) Show(from.transform, 0, output);
+        if (from != null) { if (from.activeInHierarchy) Show(from.transform, 0, output); }
         else foreach (GameObject root in Engine.AllGameObjects().Where(g => g.transform.parent == null).ToArray()) Show(root.transform, 0, output);
     }
 

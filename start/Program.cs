@@ -66,7 +66,7 @@ public static class Program
             if (cmd == null || cmd.Trim().Length == 0) continue;
             Console.WriteLine("> " + cmd);
             try { waitUntil = Time.realtimeSinceStartup + Commands.Run(cmd, Console.Out); }
-            catch (Exception e) { Console.WriteLine("! " + e.Message); }
+            catch (Exception e) { Console.WriteLine("! " + (e is System.Reflection.TargetInvocationException ? e.InnerException : e).Message); }
         }
         Engine.Quit();
         // the engine ends the app's threads with it

@@ -23,6 +23,36 @@ public abstract class ClassTest : AccountTest
         Frames(1.1f);
     }
 
+    /// <summary>The student plays each note as it lights, until the evaluation opens.</summary>
+    protected void PlayAlong()
+    {
+        int played = -1;
+        Until(() =>
+        {
+            int key = Player._instance.shouldClickNum;
+            if (GameData.MIDIplayState == GameData.MIDIPlayState.PLAYING && key != played && key > 0)
+            {
+                Commands.Run("piano down " + (key + 21), System.IO.TextWriter.Null);
+                Frames(0.05f);
+                Commands.Run("piano up " + (key + 21), System.IO.TextWriter.Null);
+                played = key;
+            }
+            return GameData.isOpenEva;
+        });
+    }
+
+    /// <summary>The teacher starts the play, the student plays it well and sends its score when asked.</summary>
+    protected void PlayAndSendTheScore()
+    {
+        Teacher.Send("9|0");
+        PlayAlong();
+        int score = GameData.List_Score.Single();
+        Assert.True(score > 0);
+        Frames(1.1f);
+        Send("7|0");
+        Until(() => Heard("1|4|" + score));
+    }
+
     protected string Video { get { return Commands.Find("Canvas/Panel_PlayVideo/Video").GetComponent<MediaPlayerCtrl>().m_strFileName; } }
 
     public override void Dispose()
@@ -53,27 +83,8 @@ public class InClassTests : ClassTest
         Assert.EndsWith("/12,125,5/finish2.mp4", Video);
         Assert.Equal(12, GameData.courseID);
         Assert.Equal(5, Player._instance.LineList.Count);
-        Teacher.Send("9|0");
-        // the student plays each note as it lights
-        int played = -1;
-        Until(() =>
-        {
-            int key = Player._instance.shouldClickNum;
-            if (GameData.MIDIplayState == GameData.MIDIPlayState.PLAYING && key != played && key > 0)
-            {
-                Commands.Run("piano down " + (key + 21), System.IO.TextWriter.Null);
-                Frames(0.05f);
-                Commands.Run("piano up " + (key + 21), System.IO.TextWriter.Null);
-                played = key;
-            }
-            return GameData.isOpenEva;
-        });
+        PlayAndSendTheScore();
         Assert.True(Shown("Canvas/Panel_InClass/panel_Evaluate"));
-        int score = GameData.List_Score.Single();
-        Assert.True(score > 0);
-        Frames(1.1f);
-        Send("7|0");
-        Until(() => Heard("1|4|" + score));
         Assert.Contains(Teacher.Received, m => m.StartsWith("1|5|") && m.Contains("|1500|"));
         Send("10|0");
         Assert.False(Shown("Canvas/Panel_InClass"));
@@ -81,8 +92,37 @@ public class InClassTests : ClassTest
     }
 
     [Fact]
-    public void LessonNotDownloadedOpensTheTips()
+    public void TheSecondPieceAndTheRhythmPlayFromTheDownloadedLesson()
     {
+        DownloadLesson1();
+        Send("2|1");
+        Send("5|0");
+        Send("1|61,0");
+        Assert.EndsWith("/1/18,105/18,182,2/rhythm2_finish.mp4", Video);
+        Assert.Equal(18, GameData.courseID);
+        Assert.Equal(3, Player._instance.LineList.Count);
+        PlayAndSendTheScore();
+        Send("1|41,0");
+        Assert.EndsWith("/1/16,103/16,162,2/play2_q1_follow1.mp4", Video);
+        Send("9|0");
+        Until(() => Heard("1|3|0"));
+        foreach (string code in new[] { "42 163,3/play2_q1_follow2", "43 164,4/play2_q1_finish1", "44 165,5/play2_q1_finish2", "45 166,2/play2_q2_follow1",
+            "46 167,3/play2_q2_follow2", "47 168,4/play2_q2_finish1", "48 169,5/play2_q2_finish2" })
+        {
+            Send("1|" + code.Split(' ')[0] + ",0");
+            Assert.EndsWith("/16,103/16," + code.Split(' ')[1] + ".mp4", Video);
+        }
+    }
+
+    [Fact]
+    public void ASecondRunGetsItsIdAgainAndALessonNotDownloadedOpensTheTips()
+    {
+        StudentClient.client.Close();
+        StudentClient.client = null;
+        Scene.Build();
+        LogIn("13800000001", "123456");
+        Until(() => { lock (Teacher.Received) return Teacher.Received.Count(m => m == "1|1|13800000001") == 2; });
+        Assert.Equal("1", StudentClient._Init.StudentId);
         Send("5|0");
         Send("2|1");
         Assert.True(Shown("Canvas/Panel_InClass/Panel_Tips"));
@@ -145,14 +185,14 @@ public class UsbPianoTests : AppTest
     [Fact]
     public void StateLightsVoicesAndScreenKeysReachThePiano()
     {
-        AndroidJavaObject.SendState("link-success");
+        Do("piano state link-success");
         Frames(0.1f);
         Assert.True(GameData.isPianoLink);
         Do("call " + K + "/Btn_LightBlue Manager.OnLightBlueClick");
         Do("call " + K + "/Btn_PutUpAllLight Manager.OnBtnPutUpAllLightClick");
-        Assert.Equal(new byte[] { 4, 240, 77, 76, 4, 76, 69, 86 + 21, 6, USBData.Blue, 0, 247 }, Last());
+        Assert.Equal(new byte[] { 4, 240, 77, 76, 4, 76, 69, 87 + 21, 6, USBData.Blue, 0, 247 }, Last());
         Do("call " + K + "/Btn_AllMute Manager.OnBtnAllMuteClick");
-        Assert.Equal(new byte[] { 25, 143, 86 + 21, 0 }, Last());
+        Assert.Equal(new byte[] { 25, 143, 87 + 21, 0 }, Last());
         Assert.Equal(Instrument.Instruments.Length + 1, Commands.Find(K + "/Voices").transform.childCount);
         Do("call " + K + "/Voices/#3 Manager.OnMusicTypeClick");
         Assert.Equal(new byte[] { 4, 240, 77, 76, 4, 76, 70, 2, 6, 1, 0, 247 }, Last());
@@ -164,7 +204,7 @@ public class UsbPianoTests : AppTest
             Assert.Equal(new byte[] { 25, 159, 60, 127 }, AndroidJavaObject.sent[before]);
             Assert.Equal(new byte[] { 25, 143, 60, 0 }, AndroidJavaObject.sent[before + 2]);
         }
-        AndroidJavaObject.SendState("link-break");
+        Do("piano state link-break");
         Frames(0.1f);
         Assert.False(GameData.isPianoLink);
     }

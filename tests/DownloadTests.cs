@@ -52,13 +52,17 @@ public class DownloadTests : HomeTest
     }
 
     [Fact]
-    public void LessonWithoutNodesSaysItHasNoResources()
+    public void LessonWithoutNodesSaysItHasNoResourcesAndBackStillLeaves()
     {
         OpenDownloads();
         Do("call " + C + "/#2/Btn_Download DownLoadManager.ClickToDownLoad");
         Until(() => Shown(C + "/#2/Tx_Tips"));
         Assert.Contains("此课程暂无资源", Show(C + "/#2/Tx_Tips"));
         Assert.False(Shown(C + "/#2/Btn_Download"));
+        Assert.False(Shown(C + "/#2/Btn_Stop"));
+        Do("call " + S + "/Btn_Back UISetting.ClickToBtn_Back");
+        Assert.False(Shown(S));
+        Assert.True(Shown("Canvas/Panel_HomePage"));
     }
 
     static string AppContextDir() { return System.AppDomain.CurrentDomain.BaseDirectory; }

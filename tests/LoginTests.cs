@@ -51,7 +51,7 @@ public abstract class AccountTest : AppTest
     }
 
     /// <summary>The files of lesson 1's course tree in the lesson server's data.</summary>
-    protected const int Lesson1Files = 22;
+    protected const int Lesson1Files = 48;
 
     protected static int LessonFiles(string id)
     {

@@ -42,10 +42,11 @@ public class PartsTests : AppTest
     {
         Do("click " + K + "/RectDetail");
         Assert.Contains("inputField_Name [bar0]", Show(K + "/RectDetail"));
-        Input.mousePosition = new Vector3(40, 30, 0);
-        Do("drag " + K + "/RectDetail 0 0");
-        Assert.Contains("inputField_PosX [40]", Show(K + "/RectDetail"));
-        Assert.Contains("inputField_PosY [30]", Show(K + "/RectDetail"));
+        // the bar follows the pointer from where it was pressed
+        Vector3 start = Commands.Find(K + "/RectDetail").transform.localPosition;
+        Do("drag " + K + "/RectDetail 40 30");
+        Assert.Contains("inputField_PosX [" + (start.x + 40) + "]", Show(K + "/RectDetail"));
+        Assert.Contains("inputField_PosY [" + (start.y + 30) + "]", Show(K + "/RectDetail"));
     }
 
     [Fact]

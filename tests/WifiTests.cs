@@ -14,6 +14,7 @@ public class WifiPianoTests : AppTest
         {
             Do("key J");
             Until(() => piano.Connected == 1 && PianoWifiLink.isLink);
+            Until(() => Show("Canvas_Wifi/Log").Contains("连接成功"));
             piano.Key(true, 60, 100);
             Until(() => Show("Canvas_Wifi/Keyboard/Key (40)").Contains("{whiteDOWN}"));
             Until(() => { lock (piano.Received) return piano.Received.Any(f => f.SequenceEqual(new byte[] { 0xf0, 0x3d, 0x3d, 60, 1, 0xf7 })); });

@@ -1,10 +1,10 @@
 // Stand-in for the teacher station (a program that commands the students' tablets; not rebuilt).
-// It listens where getIpByClass says the teacher is (127.0.0.x, UDP 8001), answers a student's
-// first datagram with a student id, prints every message a student sends, and sends each line
-// typed on its console ("id|payload") to the students, in the encoding StudentClient reads
-// (UTF-16 little-endian text). On TCP 1110 it takes Link's frames (4-byte big-endian length, then
-// a 4-byte type and UTF-8 text; type -1 is the heartbeat), prints them, and sends the lines typed
-// as "tcp type|text" in the same frames.
+// It listens where getIpByClass says the teacher is (127.0.0.x, UDP 8001), answers each
+// announcement of a student with its id (the same for a known address), prints every message a
+// student sends, and sends each line typed on its console ("id|payload") to the students, in the
+// encoding StudentClient reads (UTF-16 little-endian text). On TCP 1110 it takes Link's frames
+// (4-byte big-endian length, then a 4-byte type and UTF-8 text; type -1 is the heartbeat), prints
+// them, and sends the lines typed as "tcp type|text" in the same frames.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -48,10 +48,9 @@ public class Teacher
             string text = Encoding.Unicode.GetString(data);
             lock (Received) Received.Add(text);
             Log.WriteLine("[teacher] from " + from + ": " + text);
-            bool known;
-            lock (students) { known = students.Contains(from); if (!known) students.Add(from); }
-            // the first datagram announces the student ("<address>上线了"): it gets its id
-            if (!known && text.IndexOf('|') < 0)
+            lock (students) if (!students.Contains(from)) students.Add(from);
+            // a datagram without '|' announces the student ("<address>上线了"): it gets its id
+            if (text.IndexOf('|') < 0)
             {
                 int id;
                 lock (students) id = students.IndexOf(from) + 1;
