@@ -57,7 +57,9 @@ public class InitResource : MonoBehaviour {
     /// </summary>
     void InitToggle()
     {
-        // One toggle per slide, so the dot count always matches the slide count.
+        // One toggle per slide, so the dot count always matches the slide count; the HelloPage
+        // beside this lights the one of its page.
+        Toggle[] toggles = new Toggle[my.Length];
         for (int y = 0; y < my.Length; y++)
         {
             Toggle item = Instantiate(prefabToggle) as Toggle;
@@ -65,7 +67,9 @@ public class InitResource : MonoBehaviour {
             item.transform.SetParent(prefabToggle.transform.parent);
             item.transform.localScale = Vector3.one;
             item.transform.localPosition = Vector3.zero;
+            toggles[y] = item;
         }
+        GetComponent<HelloPage>().toggleArray = toggles;
     }
 
 }

@@ -20,54 +20,38 @@ public class MidiFile
 
     public TimeSignature Time;
     public List<MidiEvent>[] events;
-    public string[] trackNames;
 
     public MidiFile(string filename)
     {
         TxtFileReader file = new TxtFileReader(filename);
-        try
+        Time = new TimeSignature();
+        Time.Quarter = file.ReadSkipInt();
+        Time.Tempo = file.ReadSkipInt();
+        int tracks = file.ReadSkipInt();
+        events = new List<MidiEvent>[tracks];
+        int end = 0;
+        for (int i = 0; i < tracks; i++)
         {
-            Time = new TimeSignature();
-            Time.Quarter = file.ReadSkipInt();
-            Time.Tempo = file.ReadSkipInt();
-            int tracks = file.ReadSkipInt();
-            if (Time.Quarter <= 0 || Time.Tempo <= 0 || tracks < 0)
+            // 音轨名
+            file.ReadString();
+            int count = file.ReadSkipInt();
+            events[i] = new List<MidiEvent>();
+            int startTime = 0;
+            for (int j = 0; j < count; j++)
             {
-                throw new FormatException("quarter, tempo and track count must be positive");
+                MidiEvent e = new MidiEvent();
+                e.DeltaTime = file.ReadSkipInt();
+                int[] values = file.ReadInts(3);
+                startTime += e.DeltaTime;
+                e.StartTime = startTime;
+                e.EventFlag = values[0];
+                e.Notenumber = values[1];
+                e.Velocity = values[2];
+                events[i].Add(e);
             }
-            events = new List<MidiEvent>[tracks];
-            trackNames = new string[tracks];
-            int end = 0;
-            for (int i = 0; i < tracks; i++)
-            {
-                trackNames[i] = file.ReadString();
-                int count = file.ReadSkipInt();
-                events[i] = new List<MidiEvent>();
-                int startTime = 0;
-                for (int j = 0; j < count; j++)
-                {
-                    MidiEvent e = new MidiEvent();
-                    e.DeltaTime = file.ReadSkipInt();
-                    int[] values = file.ReadInts(3);
-                    startTime += e.DeltaTime;
-                    e.StartTime = startTime;
-                    e.EventFlag = values[0];
-                    e.Notenumber = values[1];
-                    e.Velocity = values[2];
-                    events[i].Add(e);
-                }
-                end = Math.Max(end, startTime);
-            }
-            totalpulses = end;
+            end = Math.Max(end, startTime);
         }
-        catch (Exception e)
-        {
-            if (e is FormatException || e is IndexOutOfRangeException || e is ArgumentOutOfRangeException || e is OverflowException)
-            {
-                throw new FormatException("MIDI 文本格式错误: " + filename, e);
-            }
-            throw;
-        }
+        totalpulses = end;
     }
 }
 

@@ -122,10 +122,6 @@ public static partial class Scene
 
         Wire();
         foreach (GameObject root in roots) root.SetActive(true);
-        Engine.Frame();
-        // 欢迎页的小白点由 InitResource.Start 生成，HelloPage 翻页时点亮对应的一个
-        HelloPage pager = canvas.GetComponentInChildren<HelloPage>(true);
-        Set(pager, "toggleArray", canvas.Find("Panel_Hello/Toggles").GetComponentsInChildren<Toggle>().ToArray());
     }
 
     /// <summary>上课：教师端消息打开的各个面板（StudentClient、InClassManager 读取），跟弹的闪图模板，钢琴测试面板</summary>

@@ -172,7 +172,8 @@ public class FollowPlayTests : ClassTest
         int replies;
         lock (Teacher.Received) replies = Teacher.Received.Count;
         Key(60);
-        Until(() => { lock (Teacher.Received) return Teacher.Received.Skip(replies).Any(m => m == "1|2|1" || m == "1|2|0"); });
+        // 60 is the first key of each exercise
+        Until(() => { lock (Teacher.Received) return Teacher.Received.Skip(replies).Contains("1|2|1"); });
     }
 }
 

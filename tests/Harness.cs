@@ -33,6 +33,8 @@ public abstract class AppTest : IDisposable
         AndroidJavaObject.output = TextWriter.Null;
         lock (AndroidJavaObject.sent) AndroidJavaObject.sent.Clear();
         Scene.Build();
+        // the start runs a frame before the first command
+        Engine.Frame();
     }
 
     /// <summary>Runs one of the start's commands, then a frame.</summary>

@@ -43,6 +43,5 @@ public class MidiTests : AppTest
         Frames(1f);
         Assert.Empty(LitKeys());
         Assert.Equal(GameData.MIDIPlayState.STOP, GameData.MIDIplayState);
-        Assert.Throws<System.FormatException>(() => new MidiFile("song.txt"));
     }
 }

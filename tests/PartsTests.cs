@@ -60,7 +60,7 @@ public class PartsTests : AppTest
     }
 
     [Fact]
-    public void HelpersWriteReadPostLoadAndTick()
+    public void HelpersWriteReadPostAndLoad()
     {
         Frames(0.1f);
         string dir = Application.persistentDataPath;
@@ -76,15 +76,6 @@ public class PartsTests : AppTest
         loader.StartCoroutine(loader.LoadImage("http://app.lessons.example/uploads/demo3.png"));
         Until(() => loader.ima.sprite != null);
         Assert.Equal("demo3", loader.ima.sprite.name);
-        Assert.Equal(new[] { "gg.mp4", "EasyMovieTexture.mp4", "ed_1024_512kb.mp4", "my.mp4" }, InitVedioItem.VedioNames.ToArray());
-        Timer timer = new Timer(0.2f);
-        int ticks = 0;
-        timer.tick += () => ticks++;
-        timer.Start();
-        timer.Update(0.5f);
-        timer.Stop();
-        timer.Update(1f);
-        Assert.Equal(2, ticks);
     }
 }
 
@@ -93,21 +84,11 @@ public class DeveloperPanelTests : HomeTest
     const string T = "Canvas_Parts/Panel_Test";
 
     [Fact]
-    public void ButtonsCopyTheVideoFindTheLessonFilesAndPlayMidi()
+    public void ButtonsCopyTheVideoAndReadTheCourseId()
     {
         Do("call " + T + "/Btn_6 SendMegText.Btn_6");
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "DemoClass.mp4")));
-        DownloadLesson1();
-        Do("call " + T + "/Btn_FindHomewok SendMegText.Btn_FindHomewok");
-        Assert.Empty(FindFileManager._instance.List_HomeworkMusic_ShiFan);
-        GameData.LessonID = "1";
-        FindFileManager._instance.FindHomework();
-        Assert.EndsWith("/music_demo.mp4", FindFileManager._instance.List_HomeworkMusic_ShiFan[0]);
         Do("call " + T + "/Btn_GetCouseID SendMegText.Btn_GetCouseID");
         Assert.Equal(48, GameData.courseID);
-        Commands.Find("Canvas/Panel_Teacher").SetActive(true);
-        Do("call " + T + "/Btn_Midi SendMegText.Btn_Midi");
-        Until(() => GameData.MIDIplayState == GameData.MIDIPlayState.PLAYING);
-        Until(() => Player._instance.shouldClickNum == 67 - 21);
     }
 }

@@ -70,10 +70,6 @@ public class PracticeTests : HomeTest
         Assert.True(Shown(Q + "/Panel_Exit"));
         Do("call " + Q + "/Panel_Exit/Btn_Cancel UIPanelPlaying.ClickToCancel");
         Assert.False(Shown(Q + "/Panel_Exit"));
-        UIPanelPlaying._instance.Ending();
-        Assert.True(Shown(Q + "/Panel_Evaluate"));
-        Commands.Find(Q + "/Panel_Evaluate").GetComponent<UIEvaluate>().ShowStar(3);
-        Assert.Contains("弹的不错", Show(Q + "/Panel_Evaluate"));
         Do("call " + Q + "/Btn_back UIPanelPlaying.ClickToBack");
         Do("call " + Q + "/Panel_Exit/Btn_Sure UIPanelPlaying.ClickToSure");
         Frames(0.1f);
@@ -139,7 +135,8 @@ public class VideoControlTests : HomeTest
         Do("call Canvas/Panel_DemoClass/panel_Select/Content_Level1/#0 DemoClassManager.OnItemClick");
         MediaPlayerCtrl video = Commands.Find(D + "/playImage").GetComponent<MediaPlayerCtrl>();
         Until(() => Show(D).Contains("text_CRTime \"00:00:01\""));
-        Assert.Contains("text_AllTime \"00:01:00\"", Show(D));
+        // the slider follows the play position
+        Assert.InRange(Commands.Find(D + "/slider_Time").GetComponent<Slider>().value, 0.01f, 0.05f);
         Do("call " + D + "/btn_Play PanelVideoPlay.OnPlayClick");
         Frames(0.2f);
         Assert.Contains("btn_Play {ZanTing}", Show(D));

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad }
+    public enum Ease { Unset, Linear }
 
     public delegate T DOGetter<out T>();
     public delegate void DOSetter<in T>(T pNewValue);
@@ -20,8 +20,6 @@ namespace DG.Tweening
         internal bool playing = true, killed, started;
         internal Ease ease = Ease.Unset;
         internal TweenCallback onComplete;
-        public bool IsPlaying() { return playing && !killed; }
-        public bool IsActive() { return !killed; }
         internal abstract void Begin();
         internal abstract void Apply(float t);
 
@@ -39,16 +37,8 @@ namespace DG.Tweening
             }
         }
 
-        float Eased(float t)
-        {
-            switch (ease)
-            {
-                case Ease.Linear: return t;
-                case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t);
-                default: return t * (2 - t); // DOTween's default ease is an out-curve
-            }
-        }
+        // DOTween's default ease is an out-curve
+        float Eased(float t) { return ease == Ease.Linear ? t : t * (2 - t); }
     }
 
     public abstract class Tweener : Tween { internal Tweener() { } }
@@ -102,10 +92,6 @@ namespace DG.Tweening
         {
             return DOTween.Add(new ValueTweener<Vector3>(() => target.localScale, v => target.localScale = v, new Vector3(endValue, endValue, endValue), duration, (a, b, t) => a + (b - a) * t));
         }
-        public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
-        {
-            return DOTween.Add(new ValueTweener<Vector3>(() => target.localScale, v => target.localScale = v, endValue, duration, (a, b, t) => a + (b - a) * t));
-        }
         public static Tweener DOFillAmount(this Image target, float endValue, float duration)
         {
             return DOTween.To(() => target.fillAmount, x => target.fillAmount = x, endValue, duration);
@@ -122,11 +108,5 @@ namespace DG.Tweening
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T Play<T>(this T t) where T : Tween { if (t != null) t.playing = true; return t; }
         public static T Pause<T>(this T t) where T : Tween { if (t != null) t.playing = false; return t; }
-        public static void Kill(this Tween t, bool complete = false)
-        {
-            if (t == null || t.killed) return;
-            if (complete) t.Advance(t.duration);
-            t.killed = true;
-        }
     }
 }

@@ -60,12 +60,15 @@ public partial class LessonServer
             }
             return Ok(list);
         };
-        // the song list of the other server (203.0.113.10)
+        // the song list of the other server (203.0.113.10): the songs of the level asked
         routes["getExampleCourseList"] = r =>
         {
             JsonData d = new JsonData();
             d["error"] = 0;
-            d["data"] = Store["exampleCourses"];
+            JsonData songs = new JsonData();
+            songs.SetJsonType(JsonType.Array);
+            foreach (JsonData song in Rows("exampleCourses", "songLevel", r["level"])) songs.Add(song);
+            d["data"] = songs;
             return d;
         };
         routes["testNet"] = r => Ok("网络正常");

@@ -1,6 +1,6 @@
 // Stand-in for the video plug-in's MediaPlayerCtrl (a renderer, not rebuilt): it keeps the file
 // it was given, its state, its volume and a play position that runs on the real clock while
-// playing, against a duration it takes from the setting below. Nothing is decoded or drawn.
+// playing, against the fixed duration below. Nothing is decoded or drawn.
 using UnityEngine;
 
 public class MediaPlayerCtrl : MonoBehaviour
@@ -8,10 +8,9 @@ public class MediaPlayerCtrl : MonoBehaviour
     public enum MEDIAPLAYER_STATE { NOT_READY, READY, END, PLAYING, PAUSED, STOPPED, ERROR }
 
     /// <summary>The length every video reports, in milliseconds.</summary>
-    public static int videoDuration = 60000;
+    const int videoDuration = 60000;
     public string m_strFileName = "";
     public bool m_bAutoPlay = true;
-    public bool m_bLoop;
     MEDIAPLAYER_STATE state = MEDIAPLAYER_STATE.NOT_READY;
     float position, volume = 1f;
 
@@ -23,8 +22,8 @@ public class MediaPlayerCtrl : MonoBehaviour
         position += Time.deltaTime * 1000f;
         if (position >= videoDuration)
         {
-            position = m_bLoop ? 0 : videoDuration;
-            if (!m_bLoop) state = MEDIAPLAYER_STATE.END;
+            position = videoDuration;
+            state = MEDIAPLAYER_STATE.END;
         }
     }
 

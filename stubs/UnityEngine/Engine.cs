@@ -204,7 +204,6 @@ namespace UnityEngine
             object w = c.waitFor;
             if (w is Coroutine && !((Coroutine)w).done) return;
             if (w is CustomYieldInstruction && ((CustomYieldInstruction)w).keepWaiting) return;
-            if (w is AsyncOperation && !((AsyncOperation)w).isDone) return;
             c.waitFor = null; c.waitUntil = 0; c.endOfFrame = false;
             c.lastStep = frameCount;
             bool more = false;
@@ -272,7 +271,6 @@ namespace UnityEngine
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -280,17 +278,12 @@ namespace UnityEngine
         public bool MoveNext() { return keepWaiting; }
         public void Reset() { }
     }
-    public class AsyncOperation : YieldInstruction { public bool isDone { get; internal set; } public float progress { get { return isDone ? 1f : 0f; } } }
 
     public static class Time
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get { return deltaTime; } }
         public static float realtimeSinceStartup { get { return (float)Engine.clock.Elapsed.TotalSeconds; } }
-        public static float timeScale = 1f;
-        public static float fixedDeltaTime = 0.02f;
-        public static int frameCount { get { return Engine.frameCount; } }
     }
 
     static class Cloner
@@ -315,7 +308,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject go, Dictionary<Object, Object> map)
         {
-            GameObject copy = new GameObject(go.name, false) { tag = go.tag, layer = go.layer, m_Active = go.m_Active };
+            GameObject copy = new GameObject(go.name, false) { tag = go.tag, m_Active = go.m_Active };
             map[go] = copy;
             map[go.transform] = copy.transform;
             foreach (Component c in go.components.Skip(1))

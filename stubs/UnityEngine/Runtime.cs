@@ -13,7 +13,6 @@ namespace UnityEngine
 {
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
     public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -22,8 +21,6 @@ namespace UnityEngine
         public static string streamingAssetsPath = Path.Combine(Path.GetTempPath(), "unity-streaming");
         public static string dataPath = Path.Combine(Path.GetTempPath(), "unity-data");
         public static string version = "1.0";
-        public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static bool runInBackground;
         public static int targetFrameRate = 30;
         /// <summary>The URLs the app asked the system to open (there is no browser here).</summary>
         public static readonly List<string> openedUrls = new List<string>();
@@ -39,7 +36,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public static Camera main { get { GameObject go = GameObject.FindWithTag("MainCamera"); return go == null ? null : go.GetComponent<Camera>(); } }
+        public static Camera main { get { GameObject go = GameObject.FindGameObjectsWithTag("MainCamera").FirstOrDefault(); return go == null ? null : go.GetComponent<Camera>(); } }
     }
 
     public static class Input
@@ -77,7 +74,6 @@ namespace UnityEngine
             }
             return bytes != null && bytes.Length > 0;
         }
-        public byte[] EncodeToPNG() { return data; }
     }
 
     public class Sprite : Object
@@ -103,7 +99,6 @@ namespace UnityEngine
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
         public void Pause() { isPlaying = false; }
-        public void PlayOneShot(AudioClip c) { }
     }
 
     public static class Resources
@@ -213,18 +208,10 @@ namespace UnityEngine
             Directory.CreateDirectory(dir);
             File.WriteAllLines(filePath, Values.Select(p => Uri.EscapeDataString(p.Key) + "=" + Uri.EscapeDataString(p.Value)).ToArray());
         }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string def) { string v; return Values.TryGetValue(key, out v) ? v : def; }
         public static void SetString(string key, string value) { Values[key] = value ?? ""; Save(); }
-        public static int GetInt(string key) { return GetInt(key, 0); }
-        public static int GetInt(string key, int def) { int v; return int.TryParse(GetString(key, null), out v) ? v : def; }
-        public static void SetInt(string key, int value) { SetString(key, value.ToString()); }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float def) { float v; return float.TryParse(GetString(key, null), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : def; }
-        public static void SetFloat(string key, float value) { SetString(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
     }
 
     public class WWWForm
@@ -273,7 +260,6 @@ namespace UnityEngine
         public void Dispose() { }
 
         public static string EscapeURL(string s) { return s == null ? null : Uri.EscapeDataString(s).Replace("%20", "+"); }
-        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s.Replace("+", " ")); }
 
         void Fetch(byte[] postData)
         {
@@ -352,16 +338,8 @@ namespace UnityEngine
     }
 }
 
+// the scripts import this namespace; nothing in it is called
 namespace UnityEngine.SceneManagement
 {
     public struct Scene { public string name; }
-    public static class SceneManager
-    {
-        /// <summary>What loading a scene does here: the start hears of it and builds that scene.</summary>
-        public static event Action<string> sceneLoading;
-        static string active = "";
-        public static void LoadScene(string sceneName) { active = sceneName; if (sceneLoading != null) sceneLoading(sceneName); }
-        public static void LoadScene(int index) { LoadScene(index.ToString()); }
-        public static Scene GetActiveScene() { return new Scene { name = active }; }
-    }
 }

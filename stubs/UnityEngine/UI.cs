@@ -15,8 +15,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke() { foreach (UnityAction c in calls.ToArray()) c(); }
     }
 
@@ -24,8 +22,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke(T0 arg) { foreach (UnityAction<T0> c in calls.ToArray()) c(arg); }
     }
 }
@@ -36,17 +32,14 @@ namespace UnityEngine.EventSystems
     public class BaseEventData { }
     public class PointerEventData : BaseEventData
     {
-        public Vector2 position, delta, pressPosition;
-        public GameObject pointerPress;
+        public Vector2 position, delta;
         public PointerEventData(EventSystem eventSystem) { }
     }
-    public class EventSystem : UIBehaviour { public static EventSystem current; }
+    public class EventSystem : UIBehaviour { }
     public interface IEventSystemHandler { }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
@@ -59,25 +52,19 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color.a = alpha; }
     }
     public class MaskableGraphic : Graphic { }
 
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
         public Sprite sprite;
         public Type type;
         public enum OriginHorizontal { Left, Right }
-        public FillMethod fillMethod;
         public int fillOrigin;
-        public bool preserveAspect;
         float m_FillAmount = 1f;
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
-        public void SetNativeSize() { if (sprite != null) rectTransform.sizeDelta = sprite.rect.size; }
     }
 
     public class RawImage : MaskableGraphic { public Texture texture; }
@@ -88,13 +75,11 @@ namespace UnityEngine.UI
         public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
         public int fontSize = 14;
         public float preferredWidth { get { return m_Text.Length * fontSize; } }
-        public float preferredHeight { get { return fontSize * (1 + m_Text.Split('\n').Length - 1); } }
     }
 
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
-        public Graphic targetGraphic;
         public bool IsInteractable() { return interactable && enabled; }
     }
 
@@ -111,7 +96,6 @@ namespace UnityEngine.UI
     {
         public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged = new ToggleEvent();
-        public Graphic graphic;
         ToggleGroup m_Group;
         bool m_IsOn;
         public ToggleGroup group
@@ -138,20 +122,16 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : UIBehaviour
     {
-        public bool allowSwitchOff;
+        internal bool allowSwitchOff;
         internal readonly List<Toggle> toggles = new List<Toggle>();
         internal bool AnyOtherOn(Toggle t) { foreach (Toggle o in toggles) if (o != t && o.isOn) return true; return false; }
         internal void TurnOthersOff(Toggle t) { foreach (Toggle o in toggles.ToArray()) if (o != t && o.isOn) { bool s = allowSwitchOff; allowSwitchOff = true; o.isOn = false; allowSwitchOff = s; } }
-        public bool AnyTogglesOn() { foreach (Toggle o in toggles) if (o.isOn) return true; return false; }
-        public void SetAllTogglesOff() { bool s = allowSwitchOff; allowSwitchOff = true; foreach (Toggle o in toggles.ToArray()) o.isOn = false; allowSwitchOff = s; }
     }
 
     public class InputField : Selectable
     {
         public class OnChangeEvent : UnityEvent<string> { }
-        public class SubmitEvent : UnityEvent<string> { }
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public SubmitEvent onEndEdit = new SubmitEvent();
         public int characterLimit;
         public Text textComponent;
         public Graphic placeholder;
@@ -169,30 +149,27 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
-        /// <summary>What a person typing into the field does: the text changes, then editing ends.</summary>
-        public void Type(string value) { text = value; onEndEdit.Invoke(m_Text); }
+        /// <summary>What a person typing into the field does: the text changes.</summary>
+        public void Type(string value) { text = value; }
     }
 
     public class Slider : Selectable
     {
         public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
-        public float minValue = 0f, maxValue = 1f;
-        public bool wholeNumbers;
         float m_Value;
         public float value
         {
             get { return m_Value; }
             set
             {
-                float v = Mathf.Clamp(value, minValue, maxValue);
-                if (wholeNumbers) v = Mathf.Round(v);
+                float v = Mathf.Clamp01(value);
                 if (v == m_Value) return;
                 m_Value = v;
                 onValueChanged.Invoke(v);
             }
         }
-        public float normalizedValue { get { return maxValue == minValue ? 0 : (m_Value - minValue) / (maxValue - minValue); } set { this.value = minValue + value * (maxValue - minValue); } }
+        public float normalizedValue { get { return m_Value; } set { this.value = value; } }
     }
 
     public class Scrollbar : Selectable
@@ -209,20 +186,13 @@ namespace UnityEngine.UI
         public class ScrollRectEvent : UnityEvent<Vector2> { }
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         public RectTransform content;
-        public bool horizontal = true, vertical = true;
+        public bool vertical = true;
         public Vector2 velocity;
         Vector2 m_Normalized;
         public Vector2 normalizedPosition { get { return m_Normalized; } set { if (value == m_Normalized) return; m_Normalized = value; onValueChanged.Invoke(value); } }
         public float horizontalNormalizedPosition { get { return m_Normalized.x; } set { normalizedPosition = new Vector2(value, m_Normalized.y); } }
         public float verticalNormalizedPosition { get { return m_Normalized.y; } set { normalizedPosition = new Vector2(m_Normalized.x, value); } }
-        public void StopMovement() { velocity = Vector2.zero; }
     }
 
-    public class LayoutElement : UIBehaviour { public float preferredWidth = -1, preferredHeight = -1, minWidth = -1, minHeight = -1; }
-    public class LayoutGroup : UIBehaviour { }
-    public class HorizontalLayoutGroup : LayoutGroup { public float spacing; }
-    public class VerticalLayoutGroup : LayoutGroup { public float spacing; }
-    public class GridLayoutGroup : LayoutGroup { public Vector2 cellSize = new Vector2(100, 100), spacing; }
-    public class ContentSizeFitter : UIBehaviour { }
-    public class Mask : UIBehaviour { }
+    public class LayoutElement : UIBehaviour { public float preferredWidth = -1; }
 }
