@@ -218,29 +218,41 @@ public class LikePlayTipsManager : MonoBehaviour {
         {
             //获取服务器返回的文件(简单格式如Json)
             Debuger.Log("服务器成功返回:" + w.text);
-            JsonData jd = JsonMapper.ToObject(w.text);
-
-            // The server reports success when "error" reads "0". Adding the empty string turns the
-            // JSON value into text for the comparison.
-            if ((jd["error"] + string.Empty).Equals("0"))
+            if (ReadSongs(w.text, list_SongInfo))
             {
-                list_SongInfo.Clear();
-                for (int i = 0; i < jd["data"].Count; i++)
-                {
-                    SongItemManager.songInfo item = new SongItemManager.songInfo();
-                    item.authorName = jd["data"][i]["authorName"] + string.Empty;
-                    item.authorImage = jd["data"][i]["authorImage"] + string.Empty;
-                    item.songImage = jd["data"][i]["songImage"] + string.Empty;
-                    item.songName = jd["data"][i]["songName"] + string.Empty;
-                    // songLevel must be integer text, or int.Parse throws and the remaining
-                    // entries are not added.
-                    item.songLevel = int.Parse(jd["data"][i]["songLevel"].ToString());
-                    // The list holds this fetch's entries only.
-                    list_SongInfo.Add(item);
-                }
                 ShowMusic();
             }
         }
+    }
+
+    /// <summary>
+    /// Puts the songs of a song server answer in list (which then holds this fetch's entries only);
+    /// false when the server reports a failure.
+    /// </summary>
+    public static bool ReadSongs(string text, List<SongItemManager.songInfo> list)
+    {
+        JsonData jd = JsonMapper.ToObject(text);
+
+        // The server reports success when "error" reads "0". Adding the empty string turns the
+        // JSON value into text for the comparison.
+        if (!(jd["error"] + string.Empty).Equals("0"))
+        {
+            return false;
+        }
+        list.Clear();
+        for (int i = 0; i < jd["data"].Count; i++)
+        {
+            SongItemManager.songInfo item = new SongItemManager.songInfo();
+            item.authorName = jd["data"][i]["authorName"] + string.Empty;
+            item.authorImage = jd["data"][i]["authorImage"] + string.Empty;
+            item.songImage = jd["data"][i]["songImage"] + string.Empty;
+            item.songName = jd["data"][i]["songName"] + string.Empty;
+            // songLevel must be integer text, or int.Parse throws and the remaining
+            // entries are not added.
+            item.songLevel = int.Parse(jd["data"][i]["songLevel"].ToString());
+            list.Add(item);
+        }
+        return true;
     }
 
     /// <summary>

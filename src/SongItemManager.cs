@@ -170,24 +170,9 @@ public class SongItemManager : MonoBehaviour {
         {
             Debuger.Log("错误:" + w.error);
         }
-        else
+        else if (LikePlayTipsManager.ReadSongs(w.text, list_SongInfo))
         {
-            JsonData jd = JsonMapper.ToObject(w.text);
-            if ((jd["error"] + string.Empty).Equals("0"))
-            {
-                list_SongInfo.Clear();
-                for (int i = 0; i < jd["data"].Count; i++)
-                {
-                    songInfo item = new songInfo();
-                    item.authorName = jd["data"][i]["authorName"] + string.Empty;
-                    item.authorImage = jd["data"][i]["authorImage"] + string.Empty;
-                    item.songImage = jd["data"][i]["songImage"] + string.Empty;
-                    item.songName = jd["data"][i]["songName"] + string.Empty;
-                    item.songLevel = int.Parse(jd["data"][i]["songLevel"].ToString());
-                    list_SongInfo.Add(item);
-                }
-                GetComponent<UIPanelMore>().Initaization();
-            }
+            GetComponent<UIPanelMore>().Initaization();
         }
     }
     /// <summary>
