@@ -23,29 +23,11 @@ public abstract class ClassTest : AccountTest
         Frames(1.1f);
     }
 
-    /// <summary>The student plays each note as it lights, until the evaluation opens.</summary>
-    protected void PlayAlong()
-    {
-        int played = -1;
-        Until(() =>
-        {
-            int key = Player._instance.shouldClickNum;
-            if (GameData.MIDIplayState == GameData.MIDIPlayState.PLAYING && key != played && key > 0)
-            {
-                Commands.Run("piano down " + (key + 21), System.IO.TextWriter.Null);
-                Frames(0.05f);
-                Commands.Run("piano up " + (key + 21), System.IO.TextWriter.Null);
-                played = key;
-            }
-            return GameData.isOpenEva;
-        });
-    }
-
     /// <summary>The teacher starts the play, the student plays it well and sends its score when asked.</summary>
     protected void PlayAndSendTheScore()
     {
         Teacher.Send("9|0");
-        PlayAlong();
+        PlayAlong(() => GameData.isOpenEva);
         int score = GameData.List_Score.Single();
         Assert.True(score > 0);
         Frames(1.1f);

@@ -66,6 +66,25 @@ public abstract class AppTest : IDisposable
         }
     }
 
+    /// <summary>Plays along on the USB piano: each note as it lights (every other one a key too high when half), until done.</summary>
+    protected static void PlayAlong(Func<bool> done, bool half = false)
+    {
+        int played = Player._instance.shouldClickNum, count = 0;
+        Until(() =>
+        {
+            int key = Player._instance.shouldClickNum;
+            if (GameData.MIDIplayState == GameData.MIDIPlayState.PLAYING && key != played && key > 0)
+            {
+                int note = key + 21 + (half && count++ % 2 == 1 ? 1 : 0);
+                Commands.Run("piano down " + note, TextWriter.Null);
+                Frames(0.05f);
+                Commands.Run("piano up " + note, TextWriter.Null);
+                played = key;
+            }
+            return done();
+        });
+    }
+
     protected static bool Shown(string path)
     {
         try { return Commands.Find(path).activeInHierarchy; } catch (ArgumentException) { return false; }

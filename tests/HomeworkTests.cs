@@ -97,32 +97,13 @@ public class PlayedHomeworkTests : HomeworkTest
 {
     const string V = M + "/Panel_PlayVideo_Music";
 
-    /// <summary>Plays along: each note as it lights, or a wrong key instead (every other one when half).</summary>
-    void PlayAlong(bool wrong, bool half = false)
-    {
-        int played = Player._instance.shouldClickNum, count = 0;
-        Until(() =>
-        {
-            int key = Player._instance.shouldClickNum;
-            if (GameData.MIDIplayState == GameData.MIDIPlayState.PLAYING && key != played && key > 0)
-            {
-                int note = key + 21 + (wrong || half && count++ % 2 == 1 ? 1 : 0);
-                Commands.Run("piano down " + note, System.IO.TextWriter.Null);
-                Frames(0.05f);
-                Commands.Run("piano up " + note, System.IO.TextWriter.Null);
-                played = key;
-            }
-            return Shown(M + "/Panel_Evaluate");
-        });
-    }
-
     /// <summary>Lit stars on the evaluation, the score panel and the finish panel, after one play of the music.</summary>
     int[] PlayMusic(bool half)
     {
         const string S = M + "/Panel_Music/Panel_Score_Music";
         Do("call " + V + "/Btn_Next MusicVideoManager.ClickToNext");
         Until(() => Video(V).EndsWith("/music_finish.mp4"));
-        PlayAlong(false, half);
+        PlayAlong(() => Shown(M + "/Panel_Evaluate"), half);
         Assert.True(Manager._instance.Score_Pitch > 0);
         Assert.DoesNotContain("Tx_Pitch \"0%\"", Show(M + "/Panel_Evaluate"));
         Frames(1.6f);
@@ -176,7 +157,7 @@ public class PlayedHomeworkTests : HomeworkTest
         Assert.EndsWith("/rhythm_finish.mp4", RhythmManager.path_FinishPlayOgg);
         Assert.True(Shown(H + "/Hw_Music/Panel_Lock"));
         Do("call " + V + "/Btn_Next MusicVideoManager.ClickToNext");
-        PlayAlong(false, true);
+        PlayAlong(() => Shown(M + "/Panel_Evaluate"), true);
         string evaluation = Show(M + "/Panel_Evaluate");
         Assert.Contains("text_Evaluate \"哇！获得了1颗星", evaluation);
         foreach (string percent in new[] { "Tx_Rhythm", "Tx_Timer" })
