@@ -12,9 +12,9 @@ public class UIClassGradeItem : MonoBehaviour
         Tx_LessonName.text = Item.name;
         float score = Item.score / 100f;
         int level = 0;
-        if (score > 0 && score <= 0.3) { level = 1; }
-        else if (score > 0.3 && score <= 0.7) { level = 2; }
-        else if (score > 0.7) { level = 3; }
+        if (score > 0 && score <= 0.3f) { level = 1; }
+        else if (score > 0.3f && score <= 0.7f) { level = 2; }
+        else if (score > 0.7f) { level = 3; }
         else { level = 0; }
         for (int i = 0; i < Panel_Star.childCount; i++)
         {

@@ -185,12 +185,12 @@ public class UIPanelEvaluate : MonoBehaviour {
     /// <param name="b"></param>
     public void ShowSlider2(float a,float b)
     {
-        // Rhythm is weighted ×1 and pause ×3. The text is value × 100 cut to an integer; for
-        // example b = 0.2 gives a bar of 0.6 and "60%".
-        Slider_Rhythm.value = a * 1;
-        Slider_Timer.value = b * 3;
-        Tx_Rhythm.text  = ((int)(a*1 * 100)).ToString ()+"%";
-        Tx_Timer.text  = ((int)(b*3 * 100)).ToString () + "%";
+        // Rhythm is weighted ×3 and pause ×5, as in ShowSlider3. The text is value × 100 cut to an
+        // integer; for example b = 0.2 gives a bar of 1 and "100%".
+        Slider_Rhythm.value = a * 3;
+        Slider_Timer.value = b * 5;
+        Tx_Rhythm.text  = ((int)(a*3 * 100)).ToString ()+"%";
+        Tx_Timer.text  = ((int)(b*5 * 100)).ToString () + "%";
     }
     /// <summary>
     /// 视唱界面展示分数（介绍：音准1000的圆环 节奏1000的圆环 停顿1000的圆环 叠加于一起
@@ -354,12 +354,14 @@ public class UIPanelEvaluate : MonoBehaviour {
         // any other state leaves this screen open.
         if (GameData.homeworkState ==GameData .HomeworkState .Rhythm)
         {
+            Panel_Score_Rhythm.gameObject.SetActive(true);
             Panel_Score_Rhythm.GetComponent<UIPanelScore_HwMusic>().RefreshUI(_Score);
             this.gameObject.SetActive(false);
             Panel_PlayVideo_Music.gameObject.SetActive(false);
         }
         if (GameData.homeworkState == GameData.HomeworkState.Music)
         {
+            Panel_Score_Music.gameObject.SetActive(true);
             Panel_Score_Music.GetComponent<UIPanelScore_HwMusic>().RefreshUI(_Score);
             this.gameObject.SetActive(false);
             Panel_PlayVideo_Music.gameObject.SetActive(false);

@@ -89,7 +89,7 @@ public static partial class Scene
             Make(part.transform, "Btn_Back", typeof(Button));
             foreach (string b in new[] { "Btn_Sure", "Btn_Close" }) Make(part.transform, "Panel_Exit/" + b, typeof(Button));
             if (t == typeof(RhythmManager)) Make(part.transform, "Panel_Keyboard");
-            // the score lies under the video panel, which ClickToSure hides to show it
+            // the score lies in the part's panel (the finish popup hides both); ClickToSure shows it and hides the video
             UIPanelScore_HwMusic score = Make<UIPanelScore_HwMusic>(part.transform, "Panel_Score_" + name);
             for (int i = 0; i < 3; i++) Make(score.transform, "Panel_Star/Star" + i, typeof(Image));
             Make(score.transform, "Btn_Replay", typeof(Button), typeof(MIDIRePlay));

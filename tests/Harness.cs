@@ -69,17 +69,19 @@ public abstract class AppTest : IDisposable
     /// <summary>Plays along on the USB piano: each note as it lights (every other one a key too high when half), until done.</summary>
     protected static void PlayAlong(Func<bool> done, bool half = false)
     {
-        int played = Player._instance.shouldClickNum, count = 0;
+        int seen, count = 0;
+        lock (AndroidJavaObject.sent) seen = AndroidJavaObject.sent.Count;
         Until(() =>
         {
-            int key = Player._instance.shouldClickNum;
-            if (GameData.MIDIplayState == GameData.MIDIPlayState.PLAYING && key != played && key > 0)
+            byte[][] lit;
+            // a key lights (the 69 frame in the lit colour) as its note starts
+            lock (AndroidJavaObject.sent) { lit = AndroidJavaObject.sent.Skip(seen).Where(b => b.Length == 12 && b[6] == 69 && (b[9] == USBData.Red || b[9] == USBData.Blue)).ToArray(); seen = AndroidJavaObject.sent.Count; }
+            foreach (byte[] light in GameData.MIDIplayState == GameData.MIDIPlayState.PLAYING ? lit : new byte[0][])
             {
-                int note = key + 21 + (half && count++ % 2 == 1 ? 1 : 0);
+                int note = light[7] + (half && count++ % 2 == 1 ? 1 : 0);
                 Commands.Run("piano down " + note, TextWriter.Null);
                 Frames(0.05f);
                 Commands.Run("piano up " + note, TextWriter.Null);
-                played = key;
             }
             return done();
         });

@@ -118,20 +118,28 @@ public class PlayedHomeworkTests : HomeworkTest
 
     int Lit(string stars) { return Show(stars).Split(new[] { "{xingxing}" }, System.StringSplitOptions.None).Length - 1; }
 
+    void Open(string part, string video)
+    {
+        Until(() => Shown(H + "/Hw_" + part));
+        Do("call " + H + "/Hw_" + part + " HomeworkManager.ClickToBtn_" + part);
+        Until(() => Video(V).EndsWith(video));
+    }
+
     [Fact]
-    public void MusicIsPlayedScoredTwiceWellOnceWorseReplayedAndUploaded()
+    public void MusicIsPlayedWellThenWorseAndUploadedThenWellAgainReplayedAndUploaded()
     {
         const string S = M + "/Panel_Music/Panel_Score_Music";
-        Do("call " + H + "/Hw_Music HomeworkManager.ClickToBtn_Music");
-        Until(() => Video(V).EndsWith("/music_demo.mp4"));
-        // well, worse (every other key wrong), well again
-        bool[] half = { false, true, false };
-        for (int i = 0; i < half.Length; i++)
-        {
-            if (i > 0) Do("call " + S + "/Panel_Finish/Btn_Close UIPanelFinish_HwMusic.ClickToBtn_Close");
-            if (i > 0) Do("call " + S + "/Btn_Return UIPanelScore_HwMusic.ClickToBtn_Return");
-            Assert.Equal(half[i] ? new[] { 2, 2, 2 } : new[] { 3, 3, 3 }, PlayMusic(half[i]));
-        }
+        Open("Music", "/music_demo.mp4");
+        Assert.Equal(new[] { 3, 3, 3 }, PlayMusic(false));
+        Do("call " + S + "/Panel_Finish/Btn_Close UIPanelFinish_HwMusic.ClickToBtn_Close");
+        Do("call " + S + "/Btn_Return UIPanelScore_HwMusic.ClickToBtn_Return");
+        // every other key wrong, uploaded: the upload hides the score panel and the music panel
+        Assert.Equal(new[] { 2, 2, 2 }, PlayMusic(true));
+        Do("call " + S + "/Panel_Finish/Btn_Finish UIPanelFinish_HwMusic.ClickToBtn_Finish");
+        Until(() => Stored("results").Length == 1 && !Shown(M + "/Panel_Music"));
+        string worse = Stored("results")[0]["score"].ToString();
+        Open("Music", "/music_demo.mp4");
+        Assert.Equal(new[] { 3, 3, 3 }, PlayMusic(false));
         int before;
         lock (AndroidJavaObject.sent) before = AndroidJavaObject.sent.Count;
         Do("call " + S + "/Btn_Replay UIPanelScore_HwMusic.ClickToBtn_Replay");
@@ -141,35 +149,42 @@ public class PlayedHomeworkTests : HomeworkTest
         Do("call " + S + "/Btn_ListenMus UIPanelScore_HwMusic.ClickToBtn_ListenMus");
         Assert.True(Commands.Find(S + "/Btn_ListenMus").GetComponent<AudioSource>().isPlaying);
         Do("call " + S + "/Panel_Finish/Btn_Finish UIPanelFinish_HwMusic.ClickToBtn_Finish");
-        Until(() => Stored("results").Length == 1);
+        Until(() => Stored("results")[0]["score"].ToString() != worse);
         JsonData result = Stored("results")[0];
+        Assert.Single(Stored("results"));
         Assert.Equal("142", result["part_id"].ToString());
         Assert.Equal(UIPanelScore_HwMusic.Score.ToString(), result["score"].ToString());
         Assert.StartsWith("39|1500|", result["play_record"].ToString());
         Until(() => !Shown(M + "/Panel_Music"));
     }
 
+    static string Percent(string shown, string label) { return shown.Split(new[] { label }, System.StringSplitOptions.None)[1].Split('%')[0]; }
+
     [Fact]
-    public void RhythmWithHalfTheKeysWrongScoresLowOnEveryPanelAndOpensTheMusic()
+    public void RhythmWithHalfTheKeysWrongScoresHalfOpensTheMusicAndPlayedWellAgainShowsOnePercentEverywhere()
     {
-        Do("call " + H + "/Hw_Rhythm HomeworkManager.ClickToBtn_Rhythm");
-        Until(() => Video(V).EndsWith("/rhythm_demo.mp4"));
+        string S = M + "/Panel_Rhythm/Panel_Score_Rhythm";
+        Open("Rhythm", "/rhythm_demo.mp4");
         Assert.EndsWith("/rhythm_finish.mp4", RhythmManager.path_FinishPlayOgg);
         Assert.True(Shown(H + "/Hw_Music/Panel_Lock"));
-        Do("call " + V + "/Btn_Next MusicVideoManager.ClickToNext");
-        PlayAlong(() => Shown(M + "/Panel_Evaluate"), true);
-        string evaluation = Show(M + "/Panel_Evaluate");
-        Assert.Contains("text_Evaluate \"哇！获得了1颗星", evaluation);
-        foreach (string percent in new[] { "Tx_Rhythm", "Tx_Timer" })
-            Assert.InRange(int.Parse(evaluation.Split(new[] { percent + " \"" }, System.StringSplitOptions.None)[1].Split('%')[0]), 1, 100);
-        Do("call " + M + "/Panel_Evaluate/Btn_Sure UIPanelEvaluate.ClickToSure");
-        string S = M + "/Panel_Rhythm/Panel_Score_Rhythm";
-        Until(() => !Show(S + "/Btn_ListenMus").Contains("disabled"));
-        Assert.Single(Commands.Find(S + "/Panel_Star").GetComponentsInChildren<UnityEngine.UI.Image>());
-        Do("call " + S + "/Btn_Finish UIPanelScore_HwMusic.ClickToBtn_Finish");
-        Do("call " + S + "/Panel_Finish/Btn_Finish UIPanelFinish_HwMusic.ClickToBtn_Finish");
-        Until(() => Stored("results").Length == 1 && Show(H + "/Hw_Rhythm/Panel_Star/Star0").Contains("{xingxing}"));
+        for (int i = 0; i < 2; i++)
+        {
+            if (i > 0) Open("Rhythm", "/rhythm_demo.mp4");
+            Do("call " + V + "/Btn_Next MusicVideoManager.ClickToNext");
+            PlayAlong(() => Shown(M + "/Panel_Evaluate"), i == 0);
+            string evaluation = Show(M + "/Panel_Evaluate");
+            Assert.Contains(i == 0 ? "text_Evaluate \"哇！获得了2颗星" : "text_Evaluate \"哇！获得了3颗星", evaluation);
+            Do("call " + M + "/Panel_Evaluate/Btn_Sure UIPanelEvaluate.ClickToSure");
+            Until(() => !Show(S + "/Btn_ListenMus").Contains("disabled"));
+            Assert.Equal(i == 0 ? 2 : 3, Commands.Find(S + "/Panel_Star").GetComponentsInChildren<UnityEngine.UI.Image>().Length);
+            // the evaluation and the score panel weigh the same per-bar scores alike
+            if (i > 0) Assert.Equal(new[] { Percent(Show(S), "节奏 "), Percent(Show(S), "时值 ") }, new[] { Percent(evaluation, "Tx_Rhythm \""), Percent(evaluation, "Tx_Timer \"") });
+            Do("call " + S + "/Btn_Finish UIPanelScore_HwMusic.ClickToBtn_Finish");
+            Do("call " + S + "/Panel_Finish/Btn_Finish UIPanelFinish_HwMusic.ClickToBtn_Finish");
+            Until(() => Stored("results").Length == 1 && Show(H + "/Hw_Rhythm/Panel_Star/Star" + (i + 1)).Contains("{xingxing}"));
+        }
         Assert.Equal("141", Stored("results")[0]["part_id"].ToString());
+        Assert.Equal("100", Stored("results")[0]["score"].ToString());
         Assert.False(Shown(H + "/Hw_Music/Panel_Lock"));
     }
 

@@ -127,10 +127,10 @@ public class MessageAndGradeTests : HomeTest
         Do("call Canvas/Panel_HomePage/Btn_AboutMe HomePageManager.OnBtn_AboutMeClick");
         Do("click Canvas/Panel_AboutMe/Tabs/Tg_MyGrade");
         string c = "Canvas/Panel_AboutMe/panel_Grade/MyGradeContent";
-        Until(() => Commands.Find(c).transform.childCount == 4);
-        Assert.Equal(3, Commands.Find(c + "/#1/Panel_Star").GetComponentsInChildren<UnityEngine.UI.Image>().Length);
-        Assert.Equal(2, Commands.Find(c + "/#2/Panel_Star").GetComponentsInChildren<UnityEngine.UI.Image>().Length);
-        Assert.Empty(Commands.Find(c + "/#3/Panel_Star").GetComponentsInChildren<UnityEngine.UI.Image>());
+        Until(() => Commands.Find(c).transform.childCount == 5);
+        // 95, 70, 30 and 0: the bands end at 30 and 70
+        for (int i = 1; i < 5; i++)
+            Assert.Equal(4 - i, Commands.Find(c + "/#" + i + "/Panel_Star").GetComponentsInChildren<UnityEngine.UI.Image>().Length);
         Assert.Contains("节奏再稳一些", Show(c + "/#2"));
     }
 }
