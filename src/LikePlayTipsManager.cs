@@ -266,6 +266,7 @@ public class LikePlayTipsManager : MonoBehaviour {
             for (int i = 0; i < list_SongInfo.Count; i++)
             {
                 GameObject go = Instantiate(SongItem, Vector3.zero, Quaternion.identity) as GameObject;
+                go.name = list_SongInfo[i].songName;
                 // Every index, 0 through 4, places the item under WorldSong_Page1.
                 switch (index)
                 {

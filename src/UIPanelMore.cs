@@ -27,6 +27,7 @@ public class UIPanelMore : MonoBehaviour {
         int num = list_SongInfo.Count;
         for (int i = 0; i < num; i++) {
             GameObject item = Instantiate(this.SongItem, Vector3.zero, Quaternion.identity) as GameObject;
+            item.name = list_SongInfo[i].songName;
             item.transform.SetParent(VerticalLayout);
             item.SetActive(true);
             item.transform.localScale = Vector3.one;

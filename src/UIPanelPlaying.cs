@@ -164,14 +164,14 @@ public class UIPanelPlaying : MonoBehaviour {
 
 
     /// <summary>
-    /// Both modes behave the same here: starting only flips the flag and label, and only stopping
-    /// calls Player.
+    /// Both modes behave the same here: starting plays the loaded sheet, stopping stops it.
     /// </summary>
     public void ClickToStart() {
         if (!IsNode) {
             
             if (!isStop) {
                 isStop = true;
+                Player._instance.ClickToPlay();
                 Btn_Start.transform.GetChild(0).GetComponent<Text>().text = "Stop";
      
             }else {
@@ -185,6 +185,7 @@ public class UIPanelPlaying : MonoBehaviour {
         if (!isStop)
         {
             isStop = true;
+            Player._instance.ClickToPlay();
             Btn_Start.transform.GetChild(0).GetComponent<Text>().text = "Stop";
 
         }

@@ -160,7 +160,7 @@ public static class Commands
         if (image != null && image.sprite != null) s += " {" + image.sprite.name + "}";
         if (image != null && image.fillAmount < 1) s += " fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture);
         MediaPlayerCtrl video = go.GetComponent<MediaPlayerCtrl>();
-        if (video != null) s += " [video " + video.m_strFileName + " " + video.GetCurrentState() + " " + video.GetSeekPosition() / 1000 + "s/" + video.GetDuration() / 1000 + "s]";
+        if (video != null) s += " [video " + video.m_strFileName + " " + video.GetCurrentState() + " " + video.GetSeekPosition() / 1000 + "s/" + video.GetDuration() / 1000 + "s" + (video.GetVolume() != 1 ? " volume " + video.GetVolume().ToString("0.##", CultureInfo.InvariantCulture) : "") + "]";
         Button button = go.GetComponent<Button>();
         if (button != null && !button.IsInteractable()) s += " (disabled)";
         return s;

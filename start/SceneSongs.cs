@@ -139,9 +139,9 @@ public static partial class Scene
         volume.value = 1;
         foreach (string b in new[] { "btn_Play", "btn_Sound" }) Make(controls.transform, b, typeof(Button));
         PanelVideoPlay demo = controls as PanelVideoPlay;
-        if (demo == null) return;
-        Set(demo, "slider_Sound", volume);
-        volume.onValueChanged.AddListener(v => demo.SetVolume());
+        MediaPlay quiz = controls as MediaPlay;
+        volume.onValueChanged.AddListener(v => { if (demo != null) demo.SetVolume(); else quiz.SetVolume(); });
+        if (demo != null) Set(demo, "slider_Sound", volume);
     }
 
     /// <summary>The practice screen a song opens (a prefab the song item copies under the Canvas).</summary>

@@ -21,17 +21,27 @@ public class SongBrowserTests : HomeTest
             Until(() => Show(P + "/WorldSong").Contains("songImage {song2}"));
             Frames(0.3f);
             Assert.Equal(2, Commands.Find(P + "/WorldSong").GetComponentsInChildren<songItem>().Length);
-            Assert.Contains("authorName \"勃拉姆斯\"", Show(P + "/WorldSong"));
+            Assert.Contains("authorName \"莫扎特\"", Show(P + "/WorldSong"));
             Do("click " + P + "/Tabs/boutique");
         }
+        // a server row opens its own sheet
+        Do("click " + P + "/Tabs/worldSong");
+        Until(() => Show(P + "/WorldSong").Contains("songImage {song2}"));
+        Do("call " + P + "/WorldSong/VerticalLayout/WorldSong_Page1/土耳其进行曲 songItem.ClickToPlay");
+        Frames(1);
+        Assert.Equal(2880, MidiFile.totalpulses);
+        Do("call Canvas/Panel_Playing(Clone)/Btn_back UIPanelPlaying.ClickToBack");
         foreach (string more in new[] { "rec", "hot" })
         {
             Do("call " + P + "/Btn_" + more + "More LikePlayPanel.On" + "Btn_" + more + "More");
             string page = "Canvas/Panel_" + more + "More";
             Until(() => Show(page + "/VerticalLayout").Contains("authorImage {author2}"));
-            Assert.Contains("songName \"小步舞曲\"", Show(page + "/VerticalLayout"));
             Assert.Contains("songImage {song1}", Show(page + "/VerticalLayout"));
             Assert.Equal(2, Commands.Find(page + "/VerticalLayout").GetComponentsInChildren<songItem>().Length);
+            Do("call " + page + "/VerticalLayout/粉刷匠 songItem.ClickToPlay");
+            Frames(1);
+            Assert.Equal(3840, MidiFile.totalpulses);
+            Do("call Canvas/Panel_Playing(Clone)/Btn_back UIPanelPlaying.ClickToBack");
             Do("call " + page + "/back_Btn UIPanelMore.OnClickToBack");
         }
         Do("call " + P + "/Btn_Search search.Btn_Search");
@@ -60,14 +70,27 @@ public class PracticeTests : HomeTest
         Do("call Canvas/Panel_LikePlay/VerticalLayout/Obj_hot/致爱丽丝 songItem.ClickToPlay");
         Frames(1);
         Assert.Equal(4800, MidiFile.totalpulses);
+        int before;
+        lock (AndroidJavaObject.sent) before = AndroidJavaObject.sent.Count;
+        System.Func<int[]> lit = () => { lock (AndroidJavaObject.sent) return AndroidJavaObject.sent.Skip(before).Where(b => b.Length == 12 && b[6] == 69 && b[9] == USBData.Red).Select(b => (int)b[7]).ToArray(); };
         Do("call " + Q + "/Panel_Start/Btn_Start UIPanelPlaying.ClickToStart");
         Assert.Contains("Text \"Stop\"", Show(Q + "/Panel_Start/Btn_Start"));
+        // the sheet plays: its keys light on the USB piano until Stop
+        Until(() => lit().Length >= 2);
+        Assert.Equal(new[] { 76, 75 }, lit().Take(2));
+        Do("call " + Q + "/Panel_Start/Btn_Start UIPanelPlaying.ClickToStart");
+        int played = lit().Length;
+        Frames(1);
+        Assert.Equal(played, lit().Length);
+        Do("call " + Q + "/Panel_Start/Btn_Start UIPanelPlaying.ClickToStart");
+        Assert.Equal(GameData.MIDIPlayState.PLAYING, GameData.MIDIplayState);
         Do("call " + Q + "/settingUI/Btn_Set SettingUI.ClickToSeting");
         Assert.Equal(300, Commands.Find(Q + "/settingUI").transform.localPosition.x);
         Do("call " + Q + "/settingUI/Btn_Accompany SettingUI.ClickToAccompany");
         Assert.Contains("Text \"开\"", Show(Q + "/settingUI/Btn_Accompany"));
         Do("call " + Q + "/Btn_back UIPanelPlaying.ClickToBack");
         Assert.True(Shown(Q + "/Panel_Exit"));
+        Assert.Equal(GameData.MIDIPlayState.PAUSE, GameData.MIDIplayState);
         Do("call " + Q + "/Panel_Exit/Btn_Cancel UIPanelPlaying.ClickToCancel");
         Assert.False(Shown(Q + "/Panel_Exit"));
         Do("call " + Q + "/Btn_back UIPanelPlaying.ClickToBack");
@@ -90,6 +113,9 @@ public class TheoryQuizTests : HomeTest
         Frames(0.2f);
         Assert.Equal("http://video.lessons.example/theory/intro.mp4", Commands.Find(Z + "/Panel_Play/playImage").GetComponent<MediaPlayerCtrl>().m_strFileName);
         Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING, Commands.Find(Z + "/Panel_Play/playImage").GetComponent<MediaPlayerCtrl>().GetCurrentState());
+        Do("call " + Z + "/Panel_Play/btn_Sound MediaPlay.Onbtn_SoundClick");
+        Do("drag " + Z + "/Panel_Play/slider_Volume -50 0");
+        Assert.Equal(0.5f, Commands.Find(Z + "/Panel_Play/playImage").GetComponent<MediaPlayerCtrl>().GetVolume(), 3);
         Do("click " + Z + "/Btn_Question");
         Assert.Contains("“Do”在键盘上是哪个键？", Show(Q + "/questionText"));
         Do("click " + Q + "/AnswerPanel01/B/Toggle");
@@ -120,6 +146,9 @@ public class TheoryQuizTests : HomeTest
         Assert.Contains("弹的完美", Show(Q + "/EvaluatePanel"));
         Do("call " + Q + "/EvaluatePanel/Btn_Next UIEvaluate.ClickToNext");
         Assert.True(Shown("Canvas/Panel_Playing(Clone)/Panel_Rhythm"));
+        // no song chosen: the rhythm practice loads the streaming assets' unnamed sheet
+        Frames(1);
+        Assert.Equal(1440, MidiFile.totalpulses);
     }
 }
 
