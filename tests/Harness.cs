@@ -73,18 +73,25 @@ public abstract class AppTest : IDisposable
         lock (AndroidJavaObject.sent) seen = AndroidJavaObject.sent.Count;
         Until(() =>
         {
-            byte[][] lit;
-            // a key lights (the 69 frame in the lit colour) as its note starts
-            lock (AndroidJavaObject.sent) { lit = AndroidJavaObject.sent.Skip(seen).Where(b => b.Length == 12 && b[6] == 69 && (b[9] == USBData.Red || b[9] == USBData.Blue)).ToArray(); seen = AndroidJavaObject.sent.Count; }
-            foreach (byte[] light in GameData.MIDIplayState == GameData.MIDIPlayState.PLAYING ? lit : new byte[0][])
+            int[] lit;
+            lock (AndroidJavaObject.sent) { lit = LitKeys(seen); seen = AndroidJavaObject.sent.Count; }
+            foreach (int key in GameData.MIDIplayState == GameData.MIDIPlayState.PLAYING ? lit : new int[0])
             {
-                int note = light[7] + (half && count++ % 2 == 1 ? 1 : 0);
+                int note = key + (half && count++ % 2 == 1 ? 1 : 0);
                 Commands.Run("piano down " + note, TextWriter.Null);
                 Frames(0.05f);
                 Commands.Run("piano up " + note, TextWriter.Null);
             }
             return done();
         });
+    }
+
+    /// <summary>The keys (MIDI notes) lit on the USB piano, from the first-th frame sent on.</summary>
+    protected static int[] LitKeys(int first = 0)
+    {
+        // SetLightBright frames: 4 240 77 76 4 76 69 <key> 6 <colour>, colour 1 (red) when lit
+        lock (AndroidJavaObject.sent)
+            return AndroidJavaObject.sent.Skip(first).Where(b => b.Length == 12 && b[6] == 69 && b[9] == USBData.Red).Select(b => (int)b[7]).ToArray();
     }
 
     protected static bool Shown(string path)

@@ -12,13 +12,6 @@ public class MidiTests : AppTest
         return path;
     }
 
-    static int[] LitKeys()
-    {
-        // SetLightBright frames: 4 240 77 76 4 76 69 <key> 6 <colour>, colour 1 (red) when lit
-        lock (AndroidJavaObject.sent)
-            return AndroidJavaObject.sent.Where(b => b.Length == 12 && b[6] == 69 && b[9] == USBData.Red).Select(b => (int)b[7]).ToArray();
-    }
-
     [Fact]
     public void PlaysTheNotesInTimeAndStopsAtTheEnd()
     {

@@ -72,16 +72,15 @@ public class PracticeTests : HomeTest
         Assert.Equal(4800, MidiFile.totalpulses);
         int before;
         lock (AndroidJavaObject.sent) before = AndroidJavaObject.sent.Count;
-        System.Func<int[]> lit = () => { lock (AndroidJavaObject.sent) return AndroidJavaObject.sent.Skip(before).Where(b => b.Length == 12 && b[6] == 69 && b[9] == USBData.Red).Select(b => (int)b[7]).ToArray(); };
         Do("call " + Q + "/Panel_Start/Btn_Start UIPanelPlaying.ClickToStart");
         Assert.Contains("Text \"Stop\"", Show(Q + "/Panel_Start/Btn_Start"));
         // the sheet plays: its keys light on the USB piano until Stop
-        Until(() => lit().Length >= 2);
-        Assert.Equal(new[] { 76, 75 }, lit().Take(2));
+        Until(() => LitKeys(before).Length >= 2);
+        Assert.Equal(new[] { 76, 75 }, LitKeys(before).Take(2));
         Do("call " + Q + "/Panel_Start/Btn_Start UIPanelPlaying.ClickToStart");
-        int played = lit().Length;
+        int played = LitKeys(before).Length;
         Frames(1);
-        Assert.Equal(played, lit().Length);
+        Assert.Equal(played, LitKeys(before).Length);
         Do("call " + Q + "/Panel_Start/Btn_Start UIPanelPlaying.ClickToStart");
         Assert.Equal(GameData.MIDIPlayState.PLAYING, GameData.MIDIplayState);
         Do("call " + Q + "/settingUI/Btn_Set SettingUI.ClickToSeting");
