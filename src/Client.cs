@@ -18,8 +18,7 @@ public class Client : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Messages are "id#text" with an integer id. Any other form throws before anything is
-        // removed, so the same list is read again next frame.
+        // Messages are "id#text" with an integer id. Any other form is removed unread.
         List<string> _String = new List<string>();
         lock (Link.activeLock)
         {
@@ -28,7 +27,8 @@ public class Client : MonoBehaviour
                 for (int i = 0; i < Link.active.Count; i++)
                 {
                     string[] Strs = Link.active[i].Split('#');
-                    getMes(int.Parse(Strs[0]), Strs[1]);
+                    int id;
+                    if (Strs.Length > 1 && int.TryParse(Strs[0], out id)) getMes(id, Strs[1]);
                     _String.Add(Link.active[i]);
                 }
             }

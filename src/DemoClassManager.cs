@@ -176,7 +176,8 @@ public class DemoClassManager : MonoBehaviour
         {
             if (url != GameData.InterQZ)
             {
-                go.GetComponent<DemoClassItem>().image_Pic.sprite = Sprite.Create(w.texture, new Rect(0, 0, w.texture.width, w.texture.height), Vector2.zero);
+                Texture2D tex = w.texture;
+                go.GetComponent<DemoClassItem>().image_Pic.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.zero);
             }
         }
     }

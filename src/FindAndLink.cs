@@ -153,7 +153,8 @@ public class FindAndLink : MonoBehaviour {
                 {
                     return;
                 }
-                if (isLink)
+                // findThread is cleared when the component is destroyed, which ends the scan.
+                if (isLink || findThread == null)
                 {
                     return;
                 }
@@ -164,24 +165,21 @@ public class FindAndLink : MonoBehaviour {
                 Thread linkThread = new Thread(linking.run);
                 linkThread.Start();
                 
-                // Waits until the probe connects or EndTime seconds have passed. keepTime only
-                // advances in FindAndLink_UIController.Update, so the timeout counts frame time.
+                // Waits until this probe connects or EndTime seconds have passed since it started.
+                // keepTime only advances in FindAndLink_UIController.Update, so the timeout counts
+                // frame time; each probe keeps its own start, as several blocks wait at once.
+                float begin = FindAndLink_UIController.keepTime;
                 while (true)
                 {
-                    if (isLink)
+                    if (linking.isLink)
                     {
-                        FindAndLink_UIController.keepTime = 0;
                         linking.clientSocket.Close();
                         linkThread.Abort();
-                        // Clears the flag so the next address is probed. isLink is shared, so a
-                        // success in one block can also end another block's wait.
-                        isLink = false;
                         break;
                     }
-                    if (FindAndLink_UIController.keepTime >= EndTime)
+                    if (FindAndLink_UIController.keepTime - begin >= EndTime || findThread == null)
                     {
-                        FindAndLink_UIController.keepTime = 0;
-                        linking.clientSocket.Close();
+                        if (linking.clientSocket != null) linking.clientSocket.Close();
                         linkThread.Abort();
                         break;
                     }
@@ -196,6 +194,9 @@ public class FindAndLink : MonoBehaviour {
     {
         public Socket clientSocket;
         public string IP;
+        // Set once this probe has connected (each probe has its own, so one block's find does
+        // not end another block's scan).
+        public bool isLink;
         public void run()
         {
             SocketConnect(IP);
@@ -219,6 +220,7 @@ public class FindAndLink : MonoBehaviour {
                 clientSocket.Connect(ipep);
                 // Stores the address in the first empty slot of the 255 available. Slots fill in
                 // the order connections succeed.
+                lock (PianoIP)
                 for (int i = 0; i < PianoIP.Length; i++)
                 {
                     if (PianoIP[i] == null)
@@ -249,8 +251,13 @@ public class FindAndLink : MonoBehaviour {
         string mHostName = Dns.GetHostName();
         IPHostEntry mIPHostEntry = Dns.GetHostEntry(mHostName);
         IPAddress[] mIPAddress = mIPHostEntry.AddressList;
-        // Uses the last entry of the host's address list as this device's address. The scan builds
-        // its target addresses from it.
+        // Uses the last IPv4 entry of the host's address list as this device's address. The scan
+        // builds its target addresses from it.
+        for (int i = mIPAddress.Length - 1; i >= 0; i--)
+        {
+            if (mIPAddress[i].AddressFamily == AddressFamily.InterNetwork)
+                return mIPAddress[i].ToString();
+        }
         return mIPAddress[mIPAddress.Length - 1].ToString();
     }
     void OnDestroy()
@@ -258,6 +265,7 @@ public class FindAndLink : MonoBehaviour {
         if (findThread == null)
             return;
         findThread.Abort();
+        findThread = null;
     }
     
 }

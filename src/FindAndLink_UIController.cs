@@ -46,7 +46,7 @@ public class FindAndLink_UIController : MonoBehaviour {
                     log.text += "正在寻找钢琴列表,时间在30秒左右,请您耐心等待...\n";
                 }
             }
-            else if (log.text.IndexOf(temp) < 0)
+            else if (!log.text.EndsWith("\n" + temp))
             {
                 string text = log.text;
                 // Cuts the log back to the end of the waiting message's "..." before the found

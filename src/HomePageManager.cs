@@ -57,8 +57,6 @@ public class HomePageManager : MonoBehaviour
                 //返回了有效的时间戳
                 if (jd["detail"].ToString() != null)
                 {
-                    // If the update check fails, timesTamp stays null and the Equals call below
-                    // throws on a stored stamp.
                     timesTamp = jd["detail"].ToString();
                 }
             }
@@ -71,8 +69,8 @@ public class HomePageManager : MonoBehaviour
         // every greeting key is dropped and refetched.
         if (PlayerPrefs.GetString("timesTamp") != string.Empty)
         {
-            //说明有记录过时间
-            if (timesTamp.Equals(PlayerPrefs.GetString("timesTamp")))
+            //说明有记录过时间（检查失败时沿用本地记录）
+            if (timesTamp == null || timesTamp.Equals(PlayerPrefs.GetString("timesTamp")))
             {
                 //两次时间一致， 则默认老师无问候语更新
                 Debuger.Log("相同");
@@ -91,21 +89,14 @@ public class HomePageManager : MonoBehaviour
                 PlayerPrefs.DeleteKey("Night");//晚上
                 PlayerPrefs.DeleteKey("Dawn");//凌晨
 
-                // The new stamp is stored before the greetings arrive, so a failed fetch leaves a
-                // matching stamp with empty caches.
-                PlayerPrefs.SetString("timesTamp", timesTamp);
-
-                //重新请求问候语
+                //重新请求问候语（问候语保存后才记录新时间戳）
                 StartCoroutine(GetAllGreetings(GameData.GetAllGreetings + "clientType=1"));
 
             }
         }
         else
         {
-            //没有记录过时间戳，则保存时间戳
-            PlayerPrefs.SetString("timesTamp", timesTamp);
-
-            //请求问候语
+            //没有记录过时间戳，请求问候语（保存后记录时间戳）
             StartCoroutine(GetAllGreetings(GameData.GetAllGreetings + "clientType=1"));
         }
     }
@@ -208,6 +199,7 @@ public class HomePageManager : MonoBehaviour
                         }
                     }
                 }
+                PlayerPrefs.SetString("timesTamp", timesTamp);
                 //取得问候语列表
                 GetTipsList();
             }
@@ -225,6 +217,8 @@ public class HomePageManager : MonoBehaviour
         List_Tips.Clear();
         //取出本地保存的常用问候语
         string str_Common = PlayerPrefs.GetString("Common");
+        //问候语尚未保存（首次请求未返回），保存后会再次调用
+        if (str_Common == string.Empty) return;
         // Common greetings are always included; the time-of-day set is added on top.
         JsonData jd1 = JsonMapper.ToObject(str_Common);
         for (int i = 0; i < jd1.Count; i++)

@@ -93,9 +93,10 @@ public class InClassManager : MonoBehaviour
             // two log messages.
             if (path_Image != null)
             {
-                float ratio = www.texture.width / Img_SheetMusic.rectTransform.sizeDelta.x;  //原图和Image的宽度之比
-                Img_SheetMusic.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.zero);
-                Img_SheetMusic.rectTransform.sizeDelta = new Vector2(Img_SheetMusic.rectTransform.sizeDelta.x, www.texture.height / ratio);
+                Texture2D tex = www.texture;
+                float ratio = tex.width / Img_SheetMusic.rectTransform.sizeDelta.x;  //原图和Image的宽度之比
+                Img_SheetMusic.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.zero);
+                Img_SheetMusic.rectTransform.sizeDelta = new Vector2(Img_SheetMusic.rectTransform.sizeDelta.x, tex.height / ratio);
             }
             else
             {

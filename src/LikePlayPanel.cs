@@ -155,7 +155,8 @@ public class LikePlayPanel : MonoBehaviour {
 
             // The sprite spans the whole texture and its pivot is at the bottom-left corner
             // (Vector2.zero).
-            go.GetComponent<songItem>().songImage.sprite = Sprite.Create(w.texture, new Rect(0, 0, w.texture.width, w.texture.height), Vector2.zero);
+            Texture2D tex = w.texture;
+            go.GetComponent<songItem>().songImage.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.zero);
         }
         else
         {

@@ -318,7 +318,8 @@ public class LikePlayTipsManager : MonoBehaviour {
         {
             Rect rect = go.GetComponent<songItem>().songImage.GetComponent<RectTransform>().rect;
 
-          go.GetComponent<songItem>().songImage.sprite = Sprite.Create(w.texture, new Rect(0, 0, w.texture.width, w.texture.height), Vector2.zero);
+          Texture2D tex = w.texture;
+          go.GetComponent<songItem>().songImage.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.zero);
         }
         else
         {

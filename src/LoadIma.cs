@@ -22,7 +22,8 @@ public class LoadIma : MonoBehaviour {
             yield return new WaitForEndOfFrame();
         }
         if (w.isDone) { 
-            ima.sprite = Sprite.Create(w.texture,new Rect(0,0,w.texture.width,w.texture.height) , Vector2.zero);
+            Texture2D tex = w.texture;
+            ima.sprite = Sprite.Create(tex,new Rect(0,0,tex.width,tex.height) , Vector2.zero);
          
         }
 

@@ -68,11 +68,12 @@ public class MusicVideoManager : MonoBehaviour{
         if (www != null && string.IsNullOrEmpty(www.error)) {
             // Scales the sheet to the image's width and keeps its aspect ratio, e.g. a 1200x600
             // texture in a 400-wide image gives ratio 3 and height 200.
-            float ratio = www.texture.width / Img_SheetMusic.rectTransform.sizeDelta.x;
-            Img_SheetMusic.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.zero);
+            Texture2D tex = www.texture;
+            float ratio = tex.width / Img_SheetMusic.rectTransform.sizeDelta.x;
+            Img_SheetMusic.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.zero);
             Img_SheetMusic.rectTransform.sizeDelta = new Vector2(Img_SheetMusic.rectTransform.sizeDelta.x,
-                                www.texture.height / ratio);
-            Img_SheetMusic.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height),
+                                tex.height / ratio);
+            Img_SheetMusic.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height),
                 new Vector2(0.5f, 0.5f));
         } else {
             Debuger.Log(www.error);

@@ -29,15 +29,15 @@ public class PanelMe_Class : MonoBehaviour
 		if (w.error != null)
 		{
 			Debuger.Log("错误:" + w.error);
+			Panel_Loading.gameObject.SetActive(false);
 		}
 		else
 		{
 			Debuger.Log("服务器成功返回:" + w.text);
 			JsonData jd = JsonMapper.ToObject(w.text);
-			// Reads detail.list before the null check, so a response without detail throws here.
-			Debuger.Log(jd["detail"]["list"].Count);
 			if (jd["detail"]!=null)
 			{
+				Debuger.Log(jd["detail"]["list"].Count);
 				for(int i = 0; i< jd["detail"]["list"].Count ;i++ )
 				{
 					DemoClass item = new DemoClass();						
@@ -66,6 +66,10 @@ public class PanelMe_Class : MonoBehaviour
 					AddItem(item);
 				}
 				AboutMeManager._instance.updateSongAmount();
+			}
+			else
+			{
+				Panel_Loading.gameObject.SetActive(false);
 			}
 			
 		}
@@ -99,7 +103,8 @@ public class PanelMe_Class : MonoBehaviour
 			// A blank pic_path leaves only the prefix, so no sprite is made for it.
 			if (url != GameData.InterQZ)
 			{
-				go.GetComponent<DemoClassItem>().image_Pic.sprite = Sprite.Create(w.texture,new Rect(0.0f,0.0f,w.texture.width,w.texture.height),Vector2.zero);
+				Texture2D tex = w.texture;
+				go.GetComponent<DemoClassItem>().image_Pic.sprite = Sprite.Create(tex,new Rect(0.0f,0.0f,tex.width,tex.height),Vector2.zero);
 			}
 		}
 		// Loading is hidden by whichever picture finishes first; with no items it is never hidden.

@@ -50,35 +50,41 @@ public class PianoWifiLink : MonoBehaviour
 
     void Update()
     {
-        // The receive thread only appends to these lists; Update applies them on the main thread
-        // so coroutines can be started here.
-        if (ResetKeyDown.Count > 0)
+        // The receive thread only appends to these lists (under the same locks); Update applies
+        // them on the main thread so coroutines can be started here.
+        lock (ResetKeyDown)
         {
-            for (int i = 0; i < ResetKeyDown.Count; i++){
-                // Key numbers at or past 89 are dropped; the coroutines below also ignore 0 and
-                // negatives, so those stay set.
-                if((int)ResetKeyDown[i] >= keysDown.Length){
-                    continue;
+            if (ResetKeyDown.Count > 0)
+            {
+                for (int i = 0; i < ResetKeyDown.Count; i++){
+                    // Key numbers at or past 89 are dropped; the coroutines below also ignore 0 and
+                    // negatives, so those stay set.
+                    if((int)ResetKeyDown[i] >= keysDown.Length){
+                        continue;
+                    }
+                    StartCoroutine(ReSetDownKey((int)ResetKeyDown[i]));
+                    // keysDown is true for one frame: ReSetDownKey clears it after the next yield.
+                    keysDown[((int)ResetKeyDown[i])] = true;
+                    keys[((int)ResetKeyDown[i])] = true;
                 }
-                StartCoroutine(ReSetDownKey((int)ResetKeyDown[i]));
-                // keysDown is true for one frame: ReSetDownKey clears it after the next yield.
-                keysDown[((int)ResetKeyDown[i])] = true;
-                keys[((int)ResetKeyDown[i])] = true;
+                ResetKeyDown.Clear();
             }
-            ResetKeyDown.Clear();
         }
 
-        if (ResetKeyUp.Count > 0)
+        lock (ResetKeyUp)
         {
-            for (int i = 0; i < ResetKeyUp.Count; i++){
-                if((int)ResetKeyUp[i] >= keysUp.Length){
-                    continue;
+            if (ResetKeyUp.Count > 0)
+            {
+                for (int i = 0; i < ResetKeyUp.Count; i++){
+                    if((int)ResetKeyUp[i] >= keysUp.Length){
+                        continue;
+                    }
+                    keysUp[((int)ResetKeyUp[i])] = true;
+                    StartCoroutine(ReSetUpKey((int)ResetKeyUp[i]));
+                    keys[((int)ResetKeyUp[i])] = false;
                 }
-                keysUp[((int)ResetKeyUp[i])] = true;
-                StartCoroutine(ReSetUpKey((int)ResetKeyUp[i]));
-                keys[((int)ResetKeyUp[i])] = false;
+                ResetKeyUp.Clear();
             }
-            ResetKeyUp.Clear();
         }
     }
 
@@ -395,6 +401,8 @@ public class PianoWifiLink : MonoBehaviour
             // Blocks until bytes arrive; the shared data buffer is also reused below for message
             // payloads.
             int len = clientSocket.Receive(data);
+            // 0 bytes: the piano closed the link; closing here ends the read loop on the next read.
+            if (len == 0) { clientSocket.Close(); return; }
             for (int i = 0; i < len; i++)
             {
                 queueBuffer.Enqueue(data[i]);
@@ -426,7 +434,7 @@ public class PianoWifiLink : MonoBehaviour
                             data[i] = (byte)queueBuffer.Dequeue();
                         }
                         // Key number minus 20 gives the array index; 21 maps to key 1.
-                        ResetKeyDown.Add(data[0] - 20);
+                        lock (ResetKeyDown) ResetKeyDown.Add(data[0] - 20);
                         break;
 
                     case 0x8f://钢琴按键弹起
@@ -435,7 +443,7 @@ public class PianoWifiLink : MonoBehaviour
                             data[i] = (byte)queueBuffer.Dequeue();
                         }
 
-                        ResetKeyUp.Add(data[0] - 20);
+                        lock (ResetKeyUp) ResetKeyUp.Add(data[0] - 20);
                         break;
 
                     case 0xfe:

@@ -469,9 +469,8 @@ public class Player : MonoBehaviour
         if (GameData.isInClass == true)
         {
             GameData.List_Score.Add(score);
-            // The score is used as the dictionary key, so two runs with the same score in one
-            // class make Add throw.
-            GameData.Dic_Notes.Add(score, GameData.Str_Record + "%" + GameData.Str_Misstake);
+            // The score is the dictionary key; a later run with the same score keeps its record.
+            GameData.Dic_Notes[score] = GameData.Str_Record + "%" + GameData.Str_Misstake;
 
             // Cleared only in class, so outside class the bars remain for the next replay.
             LineList.Clear();

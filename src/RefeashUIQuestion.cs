@@ -119,7 +119,8 @@ public class RefeashUIQuestion : MonoBehaviour
             Debuger.Log("Error:" + w.error);
         } else {
             // Pivot is bottom-left; the sprite covers the whole downloaded texture.
-            go.transform.GetChild(1).GetChild(0).GetComponent<Image>().sprite = Sprite.Create(w.texture, new Rect(0, 0, w.texture.width, w.texture.height), Vector2.zero);
+            Texture2D tex = w.texture;
+            go.transform.GetChild(1).GetChild(0).GetComponent<Image>().sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.zero);
         }
     }
 }

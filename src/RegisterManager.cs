@@ -95,7 +95,7 @@ public class RegisterManager : MonoBehaviour
     {
         currentPassWord = InputField_PassWord.text;
         InputField_PassWord.text = string.Empty;
-        StartCoroutine(LoginMethod(GameData.InternetLogin + "phone=" + WWW.EscapeURL(currentID) + "&password=" + WWW.EscapeURL(currentPassWord) + "&user_type=1"));
+        StartCoroutine(LoginMethod(GameData.InternetLogin + "phone=" + WWW.EscapeURL(currentID) + "&user_type=1"));
     }
 
     //注册第一界面的验证码按键
@@ -110,7 +110,7 @@ public class RegisterManager : MonoBehaviour
     {
         currentPassWord = InputField_Register_PassWord.text;
         currentVerify = InputField_Register_Verify.text;
-        StartCoroutine(RegisterNumMethod(GameData.InternetRegister + "reg_nickname=" + WWW.EscapeURL(currentID) + "&reg_password=" + WWW.EscapeURL(currentPassWord) + "&reg_phone=" + WWW.EscapeURL(currentID) + "&valicode=" + WWW.EscapeURL(currentVerify) + "&user_type=1"));
+        StartCoroutine(RegisterNumMethod(GameData.InternetRegister + "reg_nickname=" + WWW.EscapeURL(currentID) + "&reg_phone=" + WWW.EscapeURL(currentID) + "&valicode=" + WWW.EscapeURL(currentVerify) + "&user_type=1"));
     }
 
     //修改密码界面，获取验证码
@@ -136,7 +136,7 @@ public class RegisterManager : MonoBehaviour
         EnsurePassWord = InputField_EnsurePassWord.text;
         if (currentPassWord == EnsurePassWord)
         {
-            StartCoroutine(SetNewPWDMethod(GameData.InternetSetNewPWD + "phone=" + WWW.EscapeURL(currentID) + "&newpwd=" + WWW.EscapeURL(currentPassWord) + "&valicode=" + WWW.EscapeURL(currentVerify)));
+            StartCoroutine(SetNewPWDMethod(GameData.InternetSetNewPWD + "phone=" + WWW.EscapeURL(currentID) + "&valicode=" + WWW.EscapeURL(currentVerify)));
         }
         Debuger.Log("重置密码成功！");
     }
@@ -243,6 +243,7 @@ public class RegisterManager : MonoBehaviour
 
         WWWForm form = new WWWForm();
         form.AddField("url", urlname);
+        form.AddField("reg_password", currentPassWord);
         WWW w = new WWW(url, form);
         Manager._instance.OpenLoading();
         yield return w;
@@ -286,6 +287,7 @@ public class RegisterManager : MonoBehaviour
         string urlname = string.Empty;
         WWWForm form = new WWWForm();
         form.AddField("url", urlname);
+        form.AddField("password", currentPassWord);
         WWW w = new WWW(url, form);
         Manager._instance.OpenLoading();
         yield return w;
@@ -447,6 +449,7 @@ public class RegisterManager : MonoBehaviour
         string urlname = string.Empty;
         WWWForm form = new WWWForm();
         form.AddField("url", urlname);
+        form.AddField("newpwd", currentPassWord);
         WWW w = new WWW(url, form);
         Manager._instance.OpenLoading();
         yield return w;

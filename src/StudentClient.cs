@@ -66,23 +66,28 @@ public class StudentClient : MonoBehaviour
 
     void Update()
     {
-        if (MessageArray.Count > 0)
+        // The receive thread adds under the same lock.
+        lock (MessageArray)
         {
-            if (MessageArray[0].IndexOf("|") < 0)
+            if (MessageArray.Count > 0)
             {
+                if (MessageArray[0].IndexOf("|") < 0)
+                {
 
-                StudentId = MessageArray[0];
-                sendMes(1, GameData.StudentMessage.Phone);
-                sendMes(10, "lessonID");
-                MessageArray.Remove(MessageArray[0]);
-            }
-            else
-            {
+                    StudentId = MessageArray[0];
+                    sendMes(1, GameData.StudentMessage.Phone);
+                    sendMes(10, "lessonID");
+                    MessageArray.Remove(MessageArray[0]);
+                }
+                else
+                {
 
-                int i = int.Parse(MessageArray[0].Split('|')[0]);
-                string mes = MessageArray[0].Split('|')[1];
-                getMes(i, mes);
-                MessageArray.Remove(MessageArray[0]);
+                    // A message whose id is not a number is removed unread.
+                    int i;
+                    string mes = MessageArray[0].Split('|')[1];
+                    if (int.TryParse(MessageArray[0].Split('|')[0], out i)) getMes(i, mes);
+                    MessageArray.Remove(MessageArray[0]);
+                }
             }
         }
     }
@@ -114,7 +119,7 @@ public class StudentClient : MonoBehaviour
                 Debuger.Log("服务器断开");
                 continue;
             }
-            MessageArray.Add(message);
+            lock (MessageArray) MessageArray.Add(message);
             #endregion
         }
     }
@@ -713,7 +718,7 @@ public class StudentClient : MonoBehaviour
                         int high = GameData.List_Score.Count - 1;
                         GameData.scoreHighest = GameData.List_Score[high];
                         GameData.Str_Synthesize = GameData.Dic_Notes[GameData.scoreHighest];
-                        int Score = (int)((GameData.scoreHighest / GameData.Score_Z) * 100);
+                        int Score = (int)GameData.scoreHighest;
                         GameData.List_ScoreAll.Add(Score);
                         sendMes(4, Score.ToString());
                         sendMes(5, GameData.Str_Synthesize);
@@ -721,7 +726,7 @@ public class StudentClient : MonoBehaviour
                         Player._instance.Clear();
 
                     }
-                    else
+                    else if (GameData.List_Score.Count == 1)
                     {
                         GameData.scoreHighest = GameData.List_Score[0];
                         GameData.Str_Synthesize = GameData.Dic_Notes[GameData.scoreHighest];
@@ -933,7 +938,7 @@ public class StudentClient : MonoBehaviour
                         sum += sc;
 
                     }
-                    int score = sum / GameData.List_ScoreAll.Count;
+                    int score = GameData.List_ScoreAll.Count == 0 ? 0 : sum / GameData.List_ScoreAll.Count;
                     sendMes(4, score.ToString());
                     StartCoroutine(SendScoreALL(GameData.UploadOrUpdateStuResult + "sid=" + GameData.StudentMessage.ID
                     + "&part_id=" + int.Parse(GameData.LessonID) + "&score=" + score));

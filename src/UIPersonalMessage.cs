@@ -74,7 +74,8 @@ public class UIPersonalMessage : MonoBehaviour
 						// A URL that is only the prefix means there is no avatar, so the head
 						// image is left unchanged.
 						if (url != GameData.InterQZ) {
-								Img_Head.sprite = Sprite.Create (w.texture, new Rect (0, 0, w.texture.width, w.texture.height), Vector2.zero);
+								Texture2D tex = w.texture;
+								Img_Head.sprite = Sprite.Create (tex, new Rect (0, 0, tex.width, tex.height), Vector2.zero);
 						} else {
 								Debuger.Log ("No Picture！");
 						}

@@ -120,7 +120,7 @@ public class Udp
 			int timeout = 1000;
 			//检验IP可用性
 			PingReply replyResult = myPing.Send(strIP, timeout);
-			return true;
+			return replyResult.Status == IPStatus.Success;
 		}
 		catch
 		{

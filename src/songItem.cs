@@ -40,7 +40,8 @@ public class songItem : MonoBehaviour {
             // A URL equal to GameData.InterQZ means no picture, and the sprite is left as it was.
             if (url01 != GameData.InterQZ)
             {
-                songImage.sprite = Sprite.Create(w.texture, new Rect(0, 0, w.texture.width, w.texture.height), Vector2.zero);
+                Texture2D tex = w.texture;
+                songImage.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.zero);
             }
             else {
                 Debuger.Log("无图片！");

@@ -28,7 +28,7 @@ public abstract class ClassTest : AccountTest
     {
         Teacher.Send("9|0");
         PlayAlong(() => GameData.isOpenEva);
-        int score = GameData.List_Score.Single();
+        int score = GameData.List_Score.Max();
         Assert.True(score > 0);
         Frames(1.1f);
         Send("7|0");
@@ -83,6 +83,11 @@ public class InClassTests : ClassTest
         Assert.EndsWith("/1/18,105/18,182,2/rhythm2_finish.mp4", Video);
         Assert.Equal(18, GameData.courseID);
         Assert.Equal(3, Player._instance.LineList.Count);
+        // played twice, as well both times: the teacher gets the best score as one play's
+        Teacher.Send("9|0");
+        PlayAlong(() => GameData.isOpenEva);
+        Frames(1.1f);
+        Send("1|61,0");
         PlayAndSendTheScore();
         Send("1|41,0");
         Assert.EndsWith("/1/16,103/16,162,2/play2_q1_follow1.mp4", Video);

@@ -35,11 +35,20 @@ public class HomePageTests : HomeTest
     public void NewStampRefreshesTheCachedGreetings()
     {
         Until(() => PlayerPrefs.GetString("Common") != "");
+        JsonData greetings;
         lock (Server.Store)
         {
             Server.Store["greetingsStamp"] = "1765800000";
-            Server.Store["greetings"][0]["greetings"][0]["content"] = "新的问候";
+            greetings = Server.Store["greetings"];
+            greetings[0]["greetings"][0]["content"] = "新的问候";
+            ((System.Collections.IDictionary)Server.Store).Remove("greetings");
         }
+        // the new greetings fail to arrive: the new stamp is not stored, so the next launch fetches again
+        Scene.Build();
+        LogIn("13800000001", "123456");
+        Frames(1);
+        Assert.NotEqual("1765800000", PlayerPrefs.GetString("timesTamp"));
+        lock (Server.Store) Server.Store["greetings"] = greetings;
         Scene.Build();
         LogIn("13800000001", "123456");
         Until(() => PlayerPrefs.GetString("timesTamp") == "1765800000" && PlayerPrefs.GetString("Common") != "" && JsonMapper.ToObject(PlayerPrefs.GetString("Common"))[0]["content"].ToString() == "新的问候");
@@ -103,6 +112,18 @@ public class AboutMeTests : HomeTest
         Assert.Contains("WorksNum \"0\"", Show(A + "/personMessage"));
         Do("call " + A + "/Btn_ChangePWD AboutMeManager.OnBtn_AboutMeChangePWDClick");
         Assert.Contains("inputField_ID [13800000001]", Show("Canvas/Panel_ChangePWD"));
+    }
+}
+
+public class AboutMeClassesTests : HomeTest
+{
+    [Fact]
+    public void ClassListFailureHidesItsLoading()
+    {
+        Server.Stop();
+        Do("call Canvas/Panel_HomePage/Btn_AboutMe HomePageManager.OnBtn_AboutMeClick");
+        Frames(1);
+        Assert.False(Shown("Canvas/Panel_AboutMe/panel_Like/panel_Class/Panel_Loading"));
     }
 }
 

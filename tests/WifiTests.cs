@@ -20,6 +20,9 @@ public class WifiPianoTests : AppTest
             Until(() => { lock (piano.Received) return piano.Received.Any(f => f.SequenceEqual(new byte[] { 0xf0, 0x3d, 0x3d, 60, 1, 0xf7 })); });
             piano.Key(false, 60, 0);
             Until(() => Show("Canvas_Wifi/Keyboard/Key (40)").Contains("{whiteUP}"));
+            // the piano closes the link: the app sees it gone
+            piano.Close();
+            Until(() => !PianoWifiLink.isLink);
         }
         finally { piano.Close(); }
     }
@@ -40,6 +43,7 @@ public class TeacherLinkTests : AccountTest
             // Link queues what arrives; Client takes it out each frame
             Client client = Object.FindObjectOfType<Client>();
             client.enabled = false;
+            lock (Link.activeLock) Link.active.Add("no separator");
             teacher.SendTcp(5, "你好");
             Until(() => { lock (Link.activeLock) return Link.active.Contains("5#你好"); });
             client.enabled = true;
