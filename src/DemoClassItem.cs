@@ -16,6 +16,7 @@ public class DemoClassItem : MonoBehaviour {
 
     public static bool isUnderEditor; // 是否处在删除编辑状态
     public static bool isSelectAll; // 是否全选
+    static int selectAllFrame = -1; // 全选生效的帧
     /// <summary>
     /// Polls the shared static flags every frame. Leaving edit mode hides and unchecks the toggle,
     /// so selections do not survive.
@@ -34,12 +35,15 @@ public class DemoClassItem : MonoBehaviour {
                 }
             }
 
-            // The flag is cleared for all items as soon as one item finds its toggle already on.
+            // The flag is cleared by an item already on in a frame after the one it was first seen
+            // in, once every item has had its turn with it.
             if (isSelectAll) {
+                if (selectAllFrame < 0) selectAllFrame = Time.frameCount;
                 if (!toggle_Select.isOn) {
                     toggle_Select.isOn = true;
-                } else {
+                } else if (Time.frameCount > selectAllFrame) {
                     isSelectAll = false;
+                    selectAllFrame = -1;
                 }
 
             }

@@ -17,8 +17,8 @@ public class InitVedioItem : MonoBehaviour {
         string name3 = "ed_1024_512kb.mp4";
         string name4 = "my.mp4";
 
-        // Awake adds to a static list without clearing it, so each new instance appends the four
-        // names again.
+        // The static list is cleared first, so a new instance does not append the names again.
+        VedioNames.Clear();
         VedioNames.Add(name1);
         VedioNames.Add(name2);
         VedioNames.Add(name3);

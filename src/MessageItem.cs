@@ -41,7 +41,8 @@ public class MessageItem : MonoBehaviour {
            // GameData.InterQZ stands for no picture, and the head portrait keeps its sprite.
            if (url01 != GameData.InterQZ)
            {
-               HeadPortrait.sprite = Sprite.Create(w1.texture, new Rect(0, 0, w1.texture.width, w1.texture.height), Vector2.zero);
+               Texture2D tex = w1.texture;
+               HeadPortrait.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.zero);
            }
            else {
                Debuger.Log("无图片！");

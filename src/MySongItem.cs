@@ -13,6 +13,7 @@ public class MySongItem : MonoBehaviour {
     public  int grade; //评价
 
 	public static bool isSelectAll=false;
+	static int selectAllFrame = -1;//全选生效的帧
 	public static bool isUnderEditor=false;
 
 	public bool isUploaded = false;
@@ -44,14 +45,16 @@ public class MySongItem : MonoBehaviour {
 
 		if(isSelectAll)
 		{
+			if(selectAllFrame < 0) selectAllFrame = Time.frameCount;
 			if(!toggle_Select.isOn)
 			{
 				toggle_Select.isOn = true;
-			}else
+			}else if(Time.frameCount > selectAllFrame)
 			{
-				// isSelectAll is cleared by the first item that is already on, so items later in
-				// the update order may not get selected.
+				// isSelectAll is cleared by an item already on in a later frame than the one it
+				// was first seen in, so every item has had its turn with it.
 				isSelectAll = false;
+				selectAllFrame = -1;
 			}
 		}
 

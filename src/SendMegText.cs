@@ -78,6 +78,7 @@ public class SendMegText : MonoBehaviour
         fs.Seek(0, SeekOrigin.Begin);
         byte[] date = new byte[(int)fs.Length];
         fs.Read(date, 0, date.Length);
+        fs.Close();
         //保存文件
         FileStream wfs = new FileStream(Application.persistentDataPath + "/DemoClass.mp4", FileMode.Create, FileAccess.Write, FileShare.None);
         wfs.Write(date, 0, date.Length);

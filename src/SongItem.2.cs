@@ -10,6 +10,7 @@ public class SongItem : MonoBehaviour
     public Toggle toggle_Select;
     public static bool isUnderEditor;
     public static bool isSelectAll = false;
+    static int selectAllFrame = -1; // 全选生效的帧
     // Use this for initialization
     void Start()
     {
@@ -35,13 +36,16 @@ public class SongItem : MonoBehaviour
         }
         if (isSelectAll)
         {
+            if (selectAllFrame < 0) selectAllFrame = Time.frameCount;
             if (!toggle_Select.isOn)
             {
                 toggle_Select.isOn = true;
             }
-            else
+            else if (Time.frameCount > selectAllFrame)
             {
+                // cleared once every item has had a frame with it
                 isSelectAll = false;
+                selectAllFrame = -1;
             }
         }
     }

@@ -128,7 +128,8 @@ public class UIMissQuestionItem : MonoBehaviour
 						// A URL equal to the bare InterQZ prefix or "0" means no image, so the
 						// slot keeps its old sprite.
 						if (url0 != GameData.InterQZ && url0 != "0") {
-								Img_0.sprite = Sprite.Create (w0.texture, new Rect (0, 0, w0.texture.width, w0.texture.height), Vector2.zero);
+								Texture2D tex = w0.texture;
+								Img_0.sprite = Sprite.Create (tex, new Rect (0, 0, tex.width, tex.height), Vector2.zero);
 						} else {
 								Debuger.Log ("无图片！");
 						}
@@ -140,7 +141,8 @@ public class UIMissQuestionItem : MonoBehaviour
 				yield return w1;
 				if (w1.isDone) {
 						if (url1 != GameData.InterQZ && url1 != "0") {
-								Img_1.sprite = Sprite.Create (w1.texture, new Rect (0, 0, w1.texture.width, w1.texture.height), Vector2.zero);
+								Texture2D tex = w1.texture;
+								Img_1.sprite = Sprite.Create (tex, new Rect (0, 0, tex.width, tex.height), Vector2.zero);
 						} else {
 								Debuger.Log ("无图片！");
 						}
@@ -152,7 +154,8 @@ public class UIMissQuestionItem : MonoBehaviour
 				yield return w2;
 				if (w2.isDone) {
 						if (url2 != GameData.InterQZ && url2 != "0") {
-								Img_2.sprite = Sprite.Create (w2.texture, new Rect (0, 0, w2.texture.width, w2.texture.height), Vector2.zero);
+								Texture2D tex = w2.texture;
+								Img_2.sprite = Sprite.Create (tex, new Rect (0, 0, tex.width, tex.height), Vector2.zero);
 						} else {
 								Debuger.Log ("无图片！");
 						}
@@ -164,7 +167,8 @@ public class UIMissQuestionItem : MonoBehaviour
 				yield return w3;
 				if (w3.isDone) {
 						if (url3 != GameData.InterQZ && url3 != "0") {
-								Img_3.sprite = Sprite.Create (w3.texture, new Rect (0, 0, w3.texture.width, w3.texture.height), Vector2.zero);
+								Texture2D tex = w3.texture;
+								Img_3.sprite = Sprite.Create (tex, new Rect (0, 0, tex.width, tex.height), Vector2.zero);
 						} else {
 								Debuger.Log ("无图片！");
 						}

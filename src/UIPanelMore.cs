@@ -63,7 +63,8 @@ public class UIPanelMore : MonoBehaviour {
         {
 
             Rect rect = go.GetComponent<songItem>().authorImage.GetComponent<RectTransform>().rect;
-            go.GetComponent<songItem>().authorImage.sprite = Sprite.Create(m.texture, new Rect(0, 0, m.texture.width, m.texture.height), Vector2.zero);
+            Texture2D tex = m.texture;
+            go.GetComponent<songItem>().authorImage.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.zero);
         }
         else
         {

@@ -159,7 +159,8 @@ public class UIQuestionPanel : MonoBehaviour
         {
             if (url0 != GameData.InterQZ&&url0!="0")
             {
-                Img_0.sprite = Sprite.Create(w0.texture, new Rect(0f, 0f, w0.texture.width, w0.texture.height), Vector2.zero);
+                Texture2D tex = w0.texture;
+                Img_0.sprite = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), Vector2.zero);
                
             }
             else
@@ -178,7 +179,8 @@ public class UIQuestionPanel : MonoBehaviour
         {
             if (url1 != GameData.InterQZ && url1 != "0")
             {
-                Img_1.sprite = Sprite.Create(w1.texture, new Rect(0f, 0f, w1.texture.width, w1.texture.height), Vector2.zero);
+                Texture2D tex = w1.texture;
+                Img_1.sprite = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), Vector2.zero);
 
             }
             else
@@ -197,7 +199,8 @@ public class UIQuestionPanel : MonoBehaviour
         {
             if (url2 != GameData.InterQZ && url2 != "0")
             {
-                Img_2.sprite = Sprite.Create(w2.texture, new Rect(0f, 0f, w2.texture.width, w2.texture.height), Vector2.zero);
+                Texture2D tex = w2.texture;
+                Img_2.sprite = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), Vector2.zero);
 
             }
             else
@@ -216,7 +219,8 @@ public class UIQuestionPanel : MonoBehaviour
         {
             if (url3 != GameData.InterQZ && url3 != "0")
             {
-                Img_3.sprite = Sprite.Create(w3.texture, new Rect(0f, 0f, w3.texture.width, w3.texture.height), Vector2.zero);
+                Texture2D tex = w3.texture;
+                Img_3.sprite = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), Vector2.zero);
 
             }
             else

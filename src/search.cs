@@ -29,7 +29,11 @@ public class search : MonoBehaviour {
             IsOpen_IF = true;
         }
         else if (IF_Search.text == string.Empty)
-                { IF_Search.gameObject.SetActive(false); IsOpen_IF = false; }
+                {
+                    IF_Search.gameObject.SetActive(false); IsOpen_IF = false;
+                    // closing the box shows every row again
+                    foreach (songItem row in GetComponentsInChildren<songItem>(true)) row.gameObject.SetActive(true);
+                }
                  else
                   {
                     ClickToSearch();
@@ -42,6 +46,9 @@ public class search : MonoBehaviour {
 
         string songName = IF_Search.text;
         Debuger.Log("输入框文字："+songName);
+        // each search starts from the current songs
+        List_SongName.Clear();
+        List_SearchedSongName.Clear();
 
        if (SongItemManager.list_SongInfo.Count> 0) {
             for (int i = 0; i < SongItemManager.list_SongInfo.Count; i++) {
@@ -62,21 +69,12 @@ public class search : MonoBehaviour {
                }
            }
 
-           // Rows are found by the tag "songItem" and compared by GameObject name, so each row's
-           // name must equal its song name.
-           GameObject[] songItems = GameObject.FindGameObjectsWithTag("songItem");
-
-           foreach (GameObject item in songItems)
+           // Rows are this panel's songItems, hidden ones included (an earlier search hid them),
+           // compared by GameObject name, so each row's name must equal its song name.
+           foreach (songItem row in GetComponentsInChildren<songItem>(true))
            {
-               for (int i = 0; i < List_SearchedSongName.Count; i++)
-               {
-
-                   if (item.name != List_SearchedSongName[i])
-                   {
-
-                       item.SetActive(false);
-                   }
-               }
+               GameObject item = row.gameObject;
+               item.SetActive(List_SearchedSongName.Contains(item.name));
            }
            
         }

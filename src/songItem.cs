@@ -21,6 +21,7 @@ public class songItem : MonoBehaviour {
         // integer.
         songLevel.text = "Lv."+int.Parse( item.songLevel.ToString());
         authorName.text = item.authorName;
+        StartCoroutine(LoadPictrue(GameData.InterQZ + item.songImage, GameData.InterQZ + item.authorImage));
 
     }
 
@@ -58,7 +59,8 @@ public class songItem : MonoBehaviour {
         {
             if (url02 != GameData.InterQZ)
             {
-                authorImage.sprite = Sprite.Create(w2.texture, new Rect(0, 0, w2.texture.width, w2.texture.height), Vector2.zero);
+                Texture2D tex = w2.texture;
+                authorImage.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.zero);
             }
             else {
                 Debuger.Log("无图片！");

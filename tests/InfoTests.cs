@@ -104,6 +104,8 @@ public class AboutMeTests : HomeTest
         Assert.DoesNotContain("欢乐颂", Show(A + "/panel_Like/panel_Song"));
         Do("click " + A + "/Tabs/Tg_MySong");
         Do("call " + A + "/panel_My/Btn_Editor AboutMeManager.OnBtn_MyEditorClick");
+        // one song already chosen, then all of them
+        Do("click " + A + "/panel_My/MySongListContent/#1/panel_Toggle/toggle_Select");
         Do("call " + A + "/panel_My/panel_MyEditorBtns/Btn_SelectAll AboutMeManager.OnBtn_MyBtn_SelectAllClick");
         Frames(0.2f);
         Do("call " + A + "/panel_My/panel_MyEditorBtns/Btn_Delete AboutMeManager.OnBtn_MyDeleteClick");

@@ -45,6 +45,9 @@ public class SongBrowserTests : HomeTest
             Do("call " + page + "/back_Btn UIPanelMore.OnClickToBack");
         }
         Do("call " + P + "/Btn_Search search.Btn_Search");
+        Do("type " + P + "/IF_Search 两只老虎和欢乐颂");
+        Do("call " + P + "/Btn_Search search.Btn_Search");
+        Assert.Equal(2, Commands.Find(P + "/VerticalLayout").GetComponentsInChildren<songItem>().Length);
         Do("type " + P + "/IF_Search 欢乐颂");
         Do("call " + P + "/Btn_Search search.Btn_Search");
         Assert.Single(Commands.Find(P + "/VerticalLayout").GetComponentsInChildren<songItem>());

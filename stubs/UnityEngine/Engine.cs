@@ -284,6 +284,7 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static float realtimeSinceStartup { get { return (float)Engine.clock.Elapsed.TotalSeconds; } }
+        public static int frameCount { get { return Engine.frameCount; } }
     }
 
     static class Cloner
