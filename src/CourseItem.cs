@@ -71,10 +71,12 @@ public class CourseItem : MonoBehaviour
                     obj.GetComponent<UILessonModule>().Init(lmd);
                 }
                 // Starts at child 1, not 0, so Content_Module is expected to hold a child ahead of
-                // the spawned modules. With fewer than two children this call throws.
-                Content_Module.GetChild(1).GetComponent<UILessonModule>().HideLeftBg();
-                // With no children at all, childCount - 1 is -1 and this call throws.
-                Content_Module.GetChild(Content_Module.childCount - 1).GetComponent<UILessonModule>().HideRightBg();
+                // the spawned modules; with no module spawned there is nothing to trim.
+                if (Content_Module.childCount > 1)
+                {
+                    Content_Module.GetChild(1).GetComponent<UILessonModule>().HideLeftBg();
+                    Content_Module.GetChild(Content_Module.childCount - 1).GetComponent<UILessonModule>().HideRightBg();
+                }
 
             }
             else

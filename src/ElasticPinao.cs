@@ -76,7 +76,7 @@ public class ElasticPinao : MonoBehaviour {
 			}
 			
 		}
-		else
+		else if (clickKey != 0)
 		{
 			StudentClient.sendMes (2, "0");
 			

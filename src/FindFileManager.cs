@@ -81,7 +81,7 @@ public class FindFileManager : MonoBehaviour
     /// </summary>
     public bool FindCourse(string LessonID)
     {
-		string mPathAddress=Application.persistentDataPath+"/"+GameData.LessonID;
+		string mPathAddress=Application.persistentDataPath+"/"+LessonID;
         if (Directory.Exists(mPathAddress))
         {
             Debuger.Log("课程存在");
@@ -864,7 +864,7 @@ public class FindFileManager : MonoBehaviour
         {
             mNum++;
         }
-        if (Arr_HappyPlay1GenZou1.Length > 0)
+        if (Array.Exists(Arr_HappyPlay1GenZou1, p => p != null))
         {
             mNum++;
         }
@@ -872,11 +872,11 @@ public class FindFileManager : MonoBehaviour
         {
             mNum++;
         }
-        if (Arr_HappyPlay1WanZou1.Length > 0)
+        if (Array.Exists(Arr_HappyPlay1WanZou1, p => p != null))
         {
             mNum++;
         }
-        if (Arr_HappyPlay1WanZou2.Length > 0)
+        if (Array.Exists(Arr_HappyPlay1WanZou2, p => p != null))
         {
             mNum++;
         }
@@ -884,7 +884,7 @@ public class FindFileManager : MonoBehaviour
         {
             mNum++;
         }
-        if (Arr_HappyPlay2GenZou1_Q1.Length > 0)
+        if (Array.Exists(Arr_HappyPlay2GenZou1_Q1, p => p != null))
         {
             mNum++;
         }
@@ -892,11 +892,11 @@ public class FindFileManager : MonoBehaviour
         {
             mNum++;
         }
-        if (Arr_HappyPlay2WanZou1_Q1.Length > 0)
+        if (Array.Exists(Arr_HappyPlay2WanZou1_Q1, p => p != null))
         {
             mNum++;
         }
-        if (Arr_HappyPlay2WanZou2_Q1.Length > 0)
+        if (Array.Exists(Arr_HappyPlay2WanZou2_Q1, p => p != null))
         {
             mNum++;
         }
@@ -912,7 +912,7 @@ public class FindFileManager : MonoBehaviour
         {
             mNum++;
         }
-        if (Arr_RhythmWanZou.Length > 0)
+        if (Array.Exists(Arr_RhythmWanZou, p => p != null))
         {
             mNum++;
         }
@@ -941,6 +941,10 @@ public class FindFileManager : MonoBehaviour
         List_HappyPlay2GenZou2_Q1.Clear();
         Arr_HappyPlay2WanZou1_Q1 = new string[2];
         Arr_HappyPlay2WanZou2_Q1 = new string[4];
+        Arr_HappyPlay2GenZou1_Q2 = new string[2];
+        List_HappyPlay2GenZou2_Q2.Clear();
+        Arr_HappyPlay2WanZou1_Q2 = new string[2];
+        Arr_HappyPlay2WanZou2_Q2 = new string[4];
         List_ListenEar.Clear();
         List_MusicAppreciate.Clear();
         List_RhythmShiFanZou.Clear();

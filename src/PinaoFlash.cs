@@ -168,16 +168,21 @@ public class PinaoFlash : MonoBehaviour
                 _clickKey = clickKeys[timer];
                 // The next note lights after 0.5 s, letting the previous one switch off first.
                 Invoke("SetPinaoKey", 0.5f);
-                // image1, image2 and line are null until StartTween runs; this path assumes the
-                // scroll was already started.
-                image1.Play();
-                image2.Play();
-                line.Play();
+                // image1, image2 and line are null until StartTween runs, so they are played only
+                // once the scroll has started.
+                if (image1 != null) { image1.Play(); image2.Play(); line.Play(); }
 
                 isDown = false;
 
             } else if (timer >= note.Length && isDown)
             {
+                // A last note pressed before it was lit is lit now, so the delayed call does not
+                // light it again after it is cleared below and the end of the lesson is seen.
+                if (IsInvoking("SetPinaoKey"))
+                {
+                    CancelInvoke("SetPinaoKey");
+                    SetPinaoKey();
+                }
                 note[timer - 1].enabled = false;
                 keys[Staff[timer - 1]].enabled = false;
                 if (Application.platform == RuntimePlatform.Android)
@@ -188,9 +193,7 @@ public class PinaoFlash : MonoBehaviour
                 isDown = false;
                 if (isFrist == 1)
                 {
-                    image1.Play();
-                    image2.Play();
-                    line.Play();
+                    if (image1 != null) { image1.Play(); image2.Play(); line.Play(); }
                     // Switches to the second staff and restarts at note 1 after the tweens move
                     // on.
                     isFrist = 2;
@@ -233,9 +236,7 @@ public class PinaoFlash : MonoBehaviour
         // During the first pass the scroll pauses at each note until the player presses the key.
         if (x_position > playFlashPostion && isFrist == 1)
         {
-            image1.Pause();
-            image2.Pause();
-            line.Pause();
+            if (image1 != null) { image1.Pause(); image2.Pause(); line.Pause(); }
         }
     }
 

@@ -122,7 +122,8 @@ public class PinaoFlash1 : MonoBehaviour {
     void KeysFlash(Image[] note, Image[] keys, Dictionary<int, int> Staff, int[] shouldClickKey) {
        
         //判断点击下去的键盘是否正确，并且计数器为正常时
-        if (Manager._instance.ClickDown == shouldClickKey[timer] && fireTime == coolTime) {
+        // Past the end of the part (timer may reach the array's length) the last key is expected.
+        if (Manager._instance.ClickDown == shouldClickKey[System.Math.Min(timer, shouldClickKey.Length - 1)] && fireTime == coolTime) {
             isDown = true;
             fireTime = 0;
         }
@@ -175,9 +176,7 @@ public class PinaoFlash1 : MonoBehaviour {
                 // The next note appears after 0.5 s, matching the cool-down; timer advances there,
                 // not here.
                 Invoke("SetPinaoKey", 0.5f);
-                image1.Play();
-                image2.Play();
-                line.Play();
+                if (image1 != null) { image1.Play(); image2.Play(); line.Play(); }
 
 
             isDown = false;
@@ -200,9 +199,7 @@ public class PinaoFlash1 : MonoBehaviour {
                 // End of part one: resume the line animation and restart timer at 1 for part two
                 // after 0.5 s.
                 if (isFrist == 1) {
-                    image1.Play();
-                    image2.Play();
-                    line.Play();
+                    if (image1 != null) { image1.Play(); image2.Play(); line.Play(); }
                     isFrist = 2;
                     Invoke("initTimer", 0.5f);
                 }
@@ -263,9 +260,7 @@ public class PinaoFlash1 : MonoBehaviour {
 
         // In part one, pause the guide line while waiting for the next press.
         if (x_position > playFlashPostion&&isFrist==1) {
-            image1.Pause();
-            image2.Pause();
-            line.Pause();
+            if (image1 != null) { image1.Pause(); image2.Pause(); line.Pause(); }
         }
         // timer moves on only here, so a press during the 0.5 s delay is checked against the old
         // step.

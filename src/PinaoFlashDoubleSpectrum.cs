@@ -140,7 +140,7 @@ public class PinaoFlashDoubleSpectrum : MonoBehaviour {
 
             }
             //否则表示错误
-            else {
+            else if (clickKey != 0) {
                 // Any mismatch, including a correct key pressed during the cool-down, is reported
                 // as wrong.
                 StudentClient.sendMes(2, "0");
@@ -205,9 +205,7 @@ public class PinaoFlashDoubleSpectrum : MonoBehaviour {
                 //如果提示线走的足够远，就开启动画
                 if (x_position > playFlashPostion) {
                     //如果琴键提示并没有到达边缘需要等待一段时间，在此期间先调用动画再调用变色，然后直接立刻变色 
-                    image1.Play();
-                    image2.Play();
-                    line.Play();
+                    if (image1 != null) { image1.Play(); image2.Play(); line.Play(); }
                
 
                 }
@@ -226,9 +224,7 @@ public class PinaoFlashDoubleSpectrum : MonoBehaviour {
 
                 isDown = false;
                 if (isFrist == 1) {
-                    image1.Play();
-                    image2.Play();
-                    line.Play();
+                    if (image1 != null) { image1.Play(); image2.Play(); line.Play(); }
                     isFrist = 2;
                     Invoke("initTimer", 0.5f);
                 }
@@ -266,9 +262,7 @@ public class PinaoFlashDoubleSpectrum : MonoBehaviour {
 
         }
         if (x_position > playFlashPostion && isFrist == 1) {
-            image1.Pause();
-            image2.Pause();
-            line.Pause();
+            if (image1 != null) { image1.Pause(); image2.Pause(); line.Pause(); }
 
            
             
@@ -280,7 +274,7 @@ public class PinaoFlashDoubleSpectrum : MonoBehaviour {
     void initTimer() {
         // Show the second part's first note at once through the timer == 1 branch.
         timer = 1;
-        ChangePianoTween(timer);
+        ChangePianoTween(0);
     }
 
 
@@ -346,7 +340,8 @@ public class PinaoFlashDoubleSpectrum : MonoBehaviour {
     /// position and score, then lights note 1.
     /// </summary>
     public void RefreshTime() {
-         
+        // a note still waiting to light would light again after the reset
+        CancelInvoke("SetPinaoKey");
         if (timer>1) {
             _note.enabled = false;
             _key.enabled = false;
@@ -368,9 +363,7 @@ public class PinaoFlashDoubleSpectrum : MonoBehaviour {
         }
         
         
-        image1.Pause();
-        image2.Pause();
-        line.Pause();
+        if (image1 != null) { image1.Pause(); image2.Pause(); line.Pause(); }
         note_1.fillAmount = 1;
         note_2.fillAmount = 0;
         Line.SetActive(false);
@@ -384,6 +377,7 @@ public class PinaoFlashDoubleSpectrum : MonoBehaviour {
         _clickKey = 0;
         x_position = 0;
         ClickNum = 0;
+        isFinish = false;
         note_1Images[timer].enabled = true;
         keys_1Images[Staffs1[timer]].enabled = true;
         if (Application.platform == RuntimePlatform.Android) {

@@ -332,7 +332,7 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
                 float schedule = ScheduleNumber();
                 StudentClient.sendMes(3,schedule.ToString());
             }
-            else {
+            else if (clickKey != 0) {
                 StudentClient.sendMes(2,"0");
             }
 
@@ -394,9 +394,7 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
                 // line are null here.
                 if (x_position > playFlashPostion)
                 {
-                    image1.Play();
-                    image2.Play();
-                    line.Play();
+                    if (image1 != null) { image1.Play(); image2.Play(); line.Play(); }
                 }
 
 
@@ -414,22 +412,16 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
                 isDown = false;
                 if (isFrist==1)
                 {
-                    image1.Play();
-                    image2.Play();
-                    line.Play();
+                    if (image1 != null) { image1.Play(); image2.Play(); line.Play(); }
                 }
                 if (isFrist == 2)
                 {
-                    image1.Play();
-                    image2.Play();
-                    line.Play();
+                    if (image1 != null) { image1.Play(); image2.Play(); line.Play(); }
                 }
               
                 if (isFrist == 3)
                 {
-                    image1.Play();
-                    image2.Play();
-                    line.Play();
+                    if (image1 != null) { image1.Play(); image2.Play(); line.Play(); }
                 }
 
                 if ((isFrist == 4) && isFinish)
@@ -477,9 +469,7 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
         // resumes it on each correct press past playFlashPostion.
         if (x_position > playFlashPostion && isFrist < 4)
         {
-            image1.Pause();
-            image2.Pause();
-            line.Pause();
+            if (image1 != null) { image1.Pause(); image2.Pause(); line.Pause(); }
         }
 
 
@@ -497,7 +487,7 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
         Line.transform.localPosition = LinePostion;
         isFrist = isFrist + 1;
         timer = 1;
-        ChangePianoTween(timer);
+        ChangePianoTween(0);
     }
 
     /// <summary>
@@ -632,10 +622,9 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
             _isFrist = true;
             Line.transform.localPosition = LinePostion;
         }
-        // Passing timer, which is 1, as the pressed key means a real key value of 1 at index 1 of
-        // that card's clickKeys would count as a hit.
+        // 0 is no key: this shows the card's first note without counting a press.
         timer = 1;
-        ChangePianoTween(timer);
+        ChangePianoTween(0);
     }
 
 
@@ -671,6 +660,8 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
     /// </summary>
     public void RefreshTime()
     {
+        // a note still waiting to light would light again after the reset
+        CancelInvoke("SetPinaoKey");
 
         // Clears whatever note and key are lit before restarting from card 1; at timer 1 only
         // cards 2 to 4 are cleared since card 1's first note is relit below.
@@ -724,9 +715,7 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
         }
 
         // The tweens must exist before a reset, as Pause is called on them unconditionally.
-        image1.Pause();
-        image2.Pause();
-        line.Pause();
+        if (image1 != null) { image1.Pause(); image2.Pause(); line.Pause(); }
         // Card 1 starts full and filling from the right, the others empty and filling from the
         // left, matching the state before the first handover.
         note_1.fillAmount = 1;

@@ -144,7 +144,7 @@ public class PinaoFlashOneSpectrum : MonoBehaviour
                 StudentClient.sendMes(3, clickNum.ToString());
 
             }
-            else
+            else if (clickKey != 0)
             {
                 StudentClient.sendMes(2, "0");
             }
@@ -231,7 +231,7 @@ public class PinaoFlashOneSpectrum : MonoBehaviour
     void initTimer()
     {
         timer = 1;
-        ChangePianoTween(timer);
+        ChangePianoTween(0);
     }
 
     public float ScheduleNumber()

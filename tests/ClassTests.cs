@@ -78,6 +78,11 @@ public class InClassTests : ClassTest
     {
         DownloadLesson1();
         Send("2|1");
+        // the lesson chosen again: its second tune's files are found once
+        int q2 = FindFileManager._instance.List_HappyPlay2GenZou2_Q2.Count;
+        Assert.True(q2 > 0);
+        Send("2|1");
+        Assert.Equal(q2, FindFileManager._instance.List_HappyPlay2GenZou2_Q2.Count);
         Send("5|0");
         Send("1|61,0");
         Assert.EndsWith("/1/18,105/18,182,2/rhythm2_finish.mp4", Video);
@@ -135,6 +140,8 @@ public class FollowPlayTests : ClassTest
         Assert.NotNull(Commands.Find("Canvas/Panel_InClass/#3").GetComponent<PinaoFlashOneSpectrum>());
         Frames(0.6f);
         int right = Count("1|2|1"), wrong = Count("1|2|0");
+        // showing the first note is no wrong key
+        Assert.Equal(0, wrong);
         Key(60);
         Until(() => Count("1|2|1") == right + 1 && Heard("1|3|0.08333334"));
         Frames(0.6f);
@@ -156,6 +163,7 @@ public class FollowPlayTests : ClassTest
         Send("1|21,0");
         Assert.NotNull(Commands.Find("Canvas/Panel_InClass/#3").GetComponent(exercise));
         Frames(0.6f);
+        Assert.False(Heard("1|2|0"));
         int replies;
         lock (Teacher.Received) replies = Teacher.Received.Count;
         Key(60);

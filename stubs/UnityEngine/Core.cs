@@ -340,6 +340,7 @@ namespace UnityEngine
         }
         public bool IsInvoking() { return invokes.Count > 0; }
         public bool IsInvoking(string methodName) { return invokes.Any(i => i.method == methodName); }
+        public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
     }
 
     public class UnityException : Exception { public UnityException(string message) : base(message) { } }
