@@ -323,12 +323,15 @@ public class Manager : MonoBehaviour {
 
 	private void GetScore()
 	{
-		//计算得分
+		//计算得分（所有音都已评过时不再计分）
+		if (index_01 >= Player._instance.LineList.Count) return;
 		float nowTime = Player._instance.LineList[index_01].startTime;
 		float afterTime = Player._instance.LineList[index_01].startTime + Player._instance.LineList[index_01].deltaTime;
 		Debuger.Log("按下时间 开始时间：" + GameData.ClickTime + "____" + nowTime);
 			if (Player._instance.shouldClickNum == ClickDown && GameData.ClickTime > nowTime *0.1 && GameData.ClickTime <= nowTime * 1.9)
 			{
+				// 一个音只前进一次：节奏miss已前进时，时值判定不再前进
+				int index = index_01;
 				Debuger.Log("++++Time OK++++");
 				Debuger.Log("++++Key OK++++");
 				Score_Pitch += 50;
@@ -395,7 +398,7 @@ public class Manager : MonoBehaviour {
 							}
 						}
 					}
-					index_01++;
+					if (index_01 == index) index_01++;
 				}
 				else if (GameData.ClickTime > afterTime + offset || GameData.UpTime < nowTime - offset)
 				{
@@ -427,7 +430,7 @@ public class Manager : MonoBehaviour {
 						GameData.Str_Misstake += Player._instance.LineList[i].pos.ToString() + "/" + Player._instance.LineList[i].size + "]";
 						List_Sign.Add(Img);
 					}
-					index_01++;
+					if (index_01 == index) index_01++;
 				}
 			}
 			else

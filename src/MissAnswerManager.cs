@@ -7,7 +7,7 @@ public class MissAnswerManager : MonoBehaviour {
     public GameObject MissQuestionItem;
 
     /// <summary>
-    /// Runs on every enable and adds rows to Panel_MissQuestion each time.
+    /// Runs on every enable and lists the rows again in place of the earlier ones.
     /// </summary>
     void OnEnable() {
         Initialization();
@@ -15,6 +15,7 @@ public class MissAnswerManager : MonoBehaviour {
     }
 
     private void Initialization() {
+        foreach (Transform row in Panel_MissQuestion) Destroy(row.gameObject);
 
         for (int i = 0; i < MusicTheory.questionInfo.Count; i++)
         {

@@ -192,16 +192,19 @@ public class MusicTheoryManager : MonoBehaviour {
 
     /// <summary>
     /// Called once the number of picks equals Str_Answer's length. For multi-letter answers the
-    /// picked names are joined in click order and must contain Str_Answer as a substring, e.g.
-    /// answer "AC" is marked right for picks A then C but wrong for C then A.
+    /// picked names and the answer's letters are both put in order before they are compared, so
+    /// answer "AC" is marked right for picks A then C and for C then A.
     /// </summary>
     public void JudgeAnswer() {
         if (Str_Answer.Length > 1) {
             string ChooseAnswer = string.Empty;
+            List_Choose.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
             for (int i = 0; i < List_Choose.Count; i++) {
                 ChooseAnswer += List_Choose[i].name;
             }
-            if (ChooseAnswer.IndexOf(Str_Answer) >= 0) {
+            char[] answer = Str_Answer.ToCharArray();
+            System.Array.Sort(answer);
+            if (ChooseAnswer.IndexOf(new string(answer)) >= 0) {
                 Score++;
             }else {
                 for (int i = 0; i < List_Choose.Count; i++) {

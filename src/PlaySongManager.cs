@@ -55,6 +55,8 @@ public class PlaySongManager : MonoBehaviour
     /// </summary>
     private void GetScore()
     {
+        // every line has been scored already
+        if (index_01 >= Player._instance.LineList.Count) return;
         float startTime = Player._instance.LineList[index_01].startTime;
         float endTime = Player._instance.LineList[index_01].startTime + Player._instance.LineList[index_01].deltaTime;
 
@@ -68,6 +70,8 @@ public class PlaySongManager : MonoBehaviour
         {
             Debuger.Log("++++Time OK++++");
             Debuger.Log("++++Key OK++++");
+            // The line is passed once: after a rhythm miss passed it, the duration check does not.
+            int index = index_01;
             // Pitch gains 50 per hit. Rhythm adds 5, 5, 10 and 10 for the ±20, 15, 10 and 5 %
             // windows, so at most 30.
             Manager._instance.Score_Pitch = Manager._instance.Score_Pitch + 50;
@@ -142,7 +146,7 @@ public class PlaySongManager : MonoBehaviour
                         }
                     }
                 }
-                index_01++;
+                if (index_01 == index) index_01++;
             }
             else if (GameData.ClickTime > endTime + offset || GameData.UpTime < startTime-offset)//时间Miss
             {
@@ -176,7 +180,7 @@ public class PlaySongManager : MonoBehaviour
                     GameData.Str_Misstake += Player._instance.LineList[Num].pos.ToString() + "/" + Player._instance.LineList[Num].size + "]";
                     List_Sign.Add(clone);
                 }
-                index_01++;
+                if (index_01 == index) index_01++;
             }
         }
         else//按键Miss

@@ -110,9 +110,9 @@ public class Player : MonoBehaviour
         path_MIDItxt = _path_MIDItxt;
 
         //播放过程中如果需要显示过程，则开启
+        str = null;
         LoadTxt02((@"file://" + path_txt));
-        // Parsing waits 0.4 s as a rough guess that the bar file has loaded; if loading is slower,
-        // str is still unset when PlayNext reads it.
+        // Parsing starts after 0.4 s and waits on for the bar file while it is still loading.
         Invoke("PlayNext", 0.4f);
     }
     /// <summary>
@@ -122,7 +122,8 @@ public class Player : MonoBehaviour
     {
         path_MIDItxt = _path_MIDItxt;
         // Only the MIDI file is loaded; no bar data, so no highlight bar is drawn for this
-        // playback.
+        // playback. ClickToPlay waits for it while it is still loading.
+        midiFile = null;
         LoadItem();  //midi重播会出问题
 
         Invoke("ClickToPlay", 0.5f);
@@ -130,6 +131,8 @@ public class Player : MonoBehaviour
 
     private void PlayNext()
     {
+        //乐谱数据还在读取
+        if (str == null) { Invoke("PlayNext", 0.1f); return; }
         Debuger.Log("sss"+str);
 
         PointPosition = new string[str.Split('\n').Length];
@@ -182,6 +185,8 @@ public class Player : MonoBehaviour
     /// </summary>
     public void ClickToPlay()
     {
+        //Midi还在读取
+        if (midiFile == null) { Invoke("ClickToPlay", 0.1f); return; }
 
         players.startPulseTime = players.options.shifttime;
         players.currentPulseTime = players.options.shifttime;

@@ -93,6 +93,7 @@ public class Tg_LessonItem : MonoBehaviour {
 		if (w.error != null) 
 		{
 			Debuger.LogError("Error:" + w.error);
+			Panel_Loading.SetActive(false);
 		} 
 		else 
 		{
@@ -112,8 +113,6 @@ public class Tg_LessonItem : MonoBehaviour {
 				}
 				else
 				{
-					// The loading panel is hidden only on these paths; if the request fails it
-					// stays shown.
 					Panel_Loading.SetActive(false);
 					Panel_NoHomework.gameObject.SetActive(true);
 					Tips.text = "本节课没有作业哟，快去练习其他曲目吧";
@@ -123,6 +122,7 @@ public class Tg_LessonItem : MonoBehaviour {
 			else 
 			{
 				Debuger.LogError(jd["description"].ToString());
+				Panel_Loading.SetActive(false);
 			}
 		}	
 	}

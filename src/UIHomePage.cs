@@ -68,8 +68,7 @@ public class UIHomePage : MonoBehaviour
 				Debuger.LogError(jd["description"].ToString());
 			}
 		}
-		// Runs even on a failed request; Initializtion then needs at least one lesson, since child
-		// 1 is read directly.
+		// Runs even on a failed request; Initializtion selects the first lesson when there is one.
 		IsScroll();
 		Initializtion();
 	}
@@ -92,7 +91,8 @@ public class UIHomePage : MonoBehaviour
 	//初始化
 	private void Initializtion()
 	{
-		Tg_Content.GetChild(1).GetComponent<Tg_LessonItem>().ClickToTgLesson();
+		if (Tg_Content.childCount > 1)
+			Tg_Content.GetChild(1).GetComponent<Tg_LessonItem>().ClickToTgLesson();
 	}
 	//刷新
 	public void Refeash()

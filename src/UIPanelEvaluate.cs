@@ -326,12 +326,17 @@ public class UIPanelEvaluate : MonoBehaviour {
 
         if (!(w.error == null))
         {
+            Debuger.LogError("错误:" + w.error);
         }
         else
         {
             JsonData jd = JsonMapper.ToObject(w.text);
             if (jd["code"].ToString().Equals("200"))
             {
+            }
+            else
+            {
+                Debuger.LogError(jd["description"].ToString());
             }
 
         }

@@ -124,7 +124,7 @@ public class UIPanelPlaying : MonoBehaviour {
 
     private void RefreshUI_Rep()
     {
-        for (int i = 0; i < StarCount; i++) {
+        for (int i = 0; i < Panel_Star.childCount; i++) {
             Panel_Star.GetChild(i).gameObject.SetActive(false);
         }
 

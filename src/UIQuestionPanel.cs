@@ -147,8 +147,8 @@ public class UIQuestionPanel : MonoBehaviour
 
     /// <summary>
     /// Loads the four pictures one after another, so a slow first URL delays the rest. A URL equal
-    /// to GameData.InterQZ or "0" means that slot has no picture, and its previous sprite is left
-    /// in place.
+    /// to GameData.InterQZ or "0" means that slot has no picture, and its previous sprite is
+    /// cleared.
     /// </summary>
     IEnumerator WWWImage(string url0,string url1,string url2,string url3)
     {
@@ -165,6 +165,7 @@ public class UIQuestionPanel : MonoBehaviour
             }
             else
             {
+                Img_0.sprite = null;
                 Debuger.Log("无图片！");
             }
           
@@ -185,6 +186,7 @@ public class UIQuestionPanel : MonoBehaviour
             }
             else
             {
+                Img_1.sprite = null;
                 Debuger.Log("无图片！");
             }
 
@@ -205,6 +207,7 @@ public class UIQuestionPanel : MonoBehaviour
             }
             else
             {
+                Img_2.sprite = null;
                 Debuger.Log("无图片！");
             }
 
@@ -225,6 +228,7 @@ public class UIQuestionPanel : MonoBehaviour
             }
             else
             {
+                Img_3.sprite = null;
                 Debuger.Log("无图片！");
             }
 

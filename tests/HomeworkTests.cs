@@ -52,7 +52,7 @@ public class TheoryTests : HomeworkTest
     }
 
     /// <summary>Answers the three questions (the first with first, which shows mark) and goes back to the homework page.</summary>
-    void Quiz(string first, string mark)
+    void Quiz(string first, string mark, string second = "AC")
     {
         Do("call " + H + "/Hw_MusicTheory HomeworkManager.ClickToBtn_MusTheory");
         Answer("Text", first);
@@ -61,7 +61,7 @@ public class TheoryTests : HomeworkTest
         Assert.Contains("正确答案：Re", Show(T + "/AnswerEx"));
         Do("call " + T + "/Btn_Next MusicTheoryManager.ClickToNext");
         Until(() => Show(T + "/Panel_Question/Text_QuestionCount").Contains("2 / 3"));
-        Answer("Text", "A", "C");
+        Answer("Text", second.Substring(0, 1), second.Substring(1));
         Assert.DoesNotContain("{yuan3}", Show(A + "Text"));
         Do("call " + T + "/Btn_Next MusicTheoryManager.ClickToNext");
         Answer("Img", "A");
@@ -85,10 +85,11 @@ public class TheoryTests : HomeworkTest
         Assert.Contains("Star2 {toumingxingxing}", Show(H + "/Hw_MusicTheory"));
         Assert.False(Shown(H + "/Hw_Rhythm/Panel_Lock"));
         Assert.True(Shown(H + "/Hw_Music/Panel_Lock"));
-        Quiz("B", "B {yuan2}");
+        // the two-letter answer picked in the other order is right as well
+        Quiz("B", "B {yuan2}", "CA");
         Assert.Contains("3颗星", Show(M + "/Panel_Evaluate/text_Evaluate"));
         Until(() => Stored("results")[0]["score"].ToString() == "100" && StoredAnswers()[0] == "B");
-        Assert.Equal(new[] { "B", "AC", "A" }, StoredAnswers());
+        Assert.Equal(new[] { "B", "CA", "A" }, StoredAnswers());
         Until(() => Show(H + "/Hw_MusicTheory/Panel_Star/Star2").Contains("{xingxing}"));
     }
 }

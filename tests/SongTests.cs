@@ -138,6 +138,10 @@ public class TheoryQuizTests : HomeTest
         Assert.Equal(2, missed.Length);
         Assert.Equal(Color.red, missed[0].transform.Find("AnswerPanel01/B/Image/Text").GetComponent<Text>().color);
         Assert.Equal(Color.green, missed[0].transform.Find("AnswerPanel01/A/Image/Text").GetComponent<Text>().color);
+        // shown again: the same two rows
+        Commands.Find(Z + "/Panel_Miss").SetActive(false);
+        Do("click " + Z + "/Btn_Misstake");
+        Assert.Equal(2, Commands.Find(Z + "/Panel_Miss").GetComponentsInChildren<UIMissQuestionItem>().Length);
         // a second try, all right, from question 1
         Assert.Contains("1 / 3", Show(Q + "/questionNum"));
         foreach (string[] picks in new[] { new[] { "01/A" }, new[] { "02/A", "02/C" }, new[] { "01/B" } })
