@@ -31,7 +31,9 @@ public class MIDIRePlay : MonoBehaviour {
     //解析并弹奏
     public void PlayRecord(string Str_Record)
     {
-        // Cleared first so a new replay never contains notes left from the previous one.
+        // An earlier replay still running is stopped, and the list cleared, so a new replay never
+        // contains notes left from the previous one.
+        StopAllCoroutines();
         List_MIDI.Clear();
         // A malformed record makes parsing throw; it is treated the same as an empty record and
         // nothing plays.
