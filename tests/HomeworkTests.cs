@@ -37,6 +37,11 @@ public class LessonTabsTests : HomeworkTest
         Do("call " + M + "/Panel_MusHomePage/Tg_Group/Tg_Content/#2 Tg_LessonItem.ClickToTgLesson");
         Until(() => Show(M + "/Panel_MusHomePage/Tips").Contains("本节课没有作业"));
         Assert.False(Shown(H));
+        // the server gone: the lesson's request fails and its loading is taken down
+        Server.Stop();
+        Do("call " + M + "/Panel_MusHomePage/Tg_Group/Tg_Content/#1 Tg_LessonItem.ClickToTgLesson");
+        Frames(1);
+        Assert.False(Shown(M + "/Panel_MusHomePage/Panel_Loading"));
     }
 }
 
