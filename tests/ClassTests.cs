@@ -55,6 +55,9 @@ public class InClassTests : ClassTest
         Send("2|1");
         Send("5|0");
         Assert.True(Shown("Canvas/Panel_InClass") && Shown("Canvas/Panel_Teacher"));
+        // the overall score asked before anything was played
+        Send("70|0");
+        Assert.True(Heard("1|4|0"));
         Send("1|2,0");
         Assert.EndsWith("/1/12,101/12,121,1/demo.mp4", Video);
         Frames(0.5f);
