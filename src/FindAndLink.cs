@@ -10,7 +10,6 @@ using System.Runtime.Serialization.Json;
 public class FindAndLink : MonoBehaviour {
     private static int ThreadNumber = 10;
     public static string[] PianoIP=new string[255];
-    static bool isLink = false;
     static float EndTime = 0.2f;
     static Thread findThread;
     public static float schedule = 0;
@@ -154,7 +153,7 @@ public class FindAndLink : MonoBehaviour {
                     return;
                 }
                 // findThread is cleared when the component is destroyed, which ends the scan.
-                if (isLink || findThread == null)
+                if (findThread == null)
                 {
                     return;
                 }

@@ -710,7 +710,8 @@ public class StudentClient : MonoBehaviour
                     isGetMes07 = false;
                     Manager._instance.OnBtnPutOutAllLightClick();
                   
-                    if (GameData.List_Score.Count > 1)
+                    // One play or several: the best score (0-100) is sent.
+                    if (GameData.List_Score.Count > 0)
                     {
                         //向上排序
                         GameData.List_Score.Sort();
@@ -724,19 +725,6 @@ public class StudentClient : MonoBehaviour
                         sendMes(5, GameData.Str_Synthesize);
                         StartCoroutine(SendMeg(GameData.UploadOrUpdateStuResult + "sid=" + GameData.StudentMessage.ID + "&part_id=" + GameData.courseID + "&score=" + (Score) + "&playRecord=" + GameData.Str_Synthesize));
                         Player._instance.Clear();
-
-                    }
-                    else if (GameData.List_Score.Count == 1)
-                    {
-                        GameData.scoreHighest = GameData.List_Score[0];
-                        GameData.Str_Synthesize = GameData.Dic_Notes[GameData.scoreHighest];
-                        int Score = (int)GameData.scoreHighest;
-                        GameData.List_ScoreAll.Add(Score);
-                        sendMes(4, Score.ToString());
-                        sendMes(5, GameData.Str_Synthesize);
-                        StartCoroutine(SendMeg(GameData.UploadOrUpdateStuResult + "sid=" + GameData.StudentMessage.ID + "&part_id=" + GameData.courseID + "&score=" + (Score) + "&playRecord=" + GameData.Str_Synthesize));
-                        Player._instance.Clear();
-
 
                     }
                 }
