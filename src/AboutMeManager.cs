@@ -239,7 +239,6 @@ public class AboutMeManager : MonoBehaviour {
     /// name, so renaming updateSongAmount breaks it silently.
     /// </summary>
     public void OnBtn_LikeDeleteClick() {
-        SongItem[] _songItemArray = new SongItem[SongListContent.childCount - 1];
         for (int i = 0; i < SongListContent.childCount; i++) {
             if (SongListContent.GetChild(i).GetComponent<SongItem>().toggle_Select.isOn) {
                 if (SongListContent.GetChild(i).gameObject.activeSelf) {

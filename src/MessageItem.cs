@@ -37,7 +37,6 @@ public class MessageItem : MonoBehaviour {
        yield return w1;
        if (w1.isDone)
        {
-           Rect rect =  HeadPortrait.GetComponent<RectTransform>().rect;
            // GameData.InterQZ stands for no picture, and the head portrait keeps its sprite.
            if (url01 != GameData.InterQZ)
            {

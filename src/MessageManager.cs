@@ -228,7 +228,7 @@ public class MessageManager : MonoBehaviour {
         obj.GetComponent<RectTransform>().localPosition = Vector3.zero;
         // Only system rows are set active here; message rows keep the active state of the
         // MessageItem prefab.
-        obj.gameObject.SetActive(true);
+        obj.SetActive(true);
         obj.GetComponent<SystemMessageItem>().RefreshUI(sysitem,i);
 
         ObjList_SystemMessage.Add(obj);

@@ -98,8 +98,6 @@ public class PanelMe_Class : MonoBehaviour
 		yield return w;
 		if (w.isDone)
 		{
-			Rect rect = go.GetComponent<DemoClassItem>().image_Pic.GetComponent<RectTransform>().rect;
-			
 			// A blank pic_path leaves only the prefix, so no sprite is made for it.
 			if (url != GameData.InterQZ)
 			{

@@ -48,7 +48,7 @@ public class RectControl : MonoBehaviour
     {
         page = 1;
         // Start positions are captured on every enable.
-        startPos = Rects.transform.localPosition;
+        startPos = Rects.localPosition;
         startChildPos = new Vector3[Rects.childCount];
         for (int i = 0; i < Rects.childCount; i++)
         {
@@ -63,7 +63,7 @@ public class RectControl : MonoBehaviour
         if (isMove)
         {
             // Lerp by Time.deltaTime * 10 eases toward the page and only approaches the target.
-            Rects.transform.localPosition = new Vector3(Mathf.Lerp(Rects.localPosition.x, -startChildPos[index].x, Time.deltaTime * 10), Rects.transform.localPosition.y, 0);
+            Rects.localPosition = new Vector3(Mathf.Lerp(Rects.localPosition.x, -startChildPos[index].x, Time.deltaTime * 10), Rects.localPosition.y, 0);
         }
     }
 

@@ -209,7 +209,6 @@ public class RegisterManager : MonoBehaviour
         {
             //analysis json data
             JsonData jd = JsonMapper.ToObject(w.text);
-            CheckPhoneNumData data = new CheckPhoneNumData();
 
             //数据转移
             if (jd["code"] + "" == "200")   //返回数据为200，进入注册界面
@@ -261,7 +260,6 @@ public class RegisterManager : MonoBehaviour
         {
             //analysis json data
             JsonData jd = JsonMapper.ToObject(w.text);
-            CheckPhoneNumData data = new CheckPhoneNumData();
 
             //数据转移
             if (jd["code"] + "" == "200")   //返回数据为200（注册成功！）

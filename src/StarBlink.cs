@@ -24,31 +24,31 @@ public class StarBlink : MonoBehaviour {
             //播放时灵光亮起
             Gradient.gameObject.SetActive(true);
             //渐变过程每次还原
-            if (Gradient.GetComponent<Image>().color.a == 0)
+            if (Gradient.color.a == 0)
             {
                 // Zero-duration tweens snap the gradient back to small and opaque, ready for the
                 // next pulse.
                 Gradient.transform.DOScale(0.8f, 0f);
-                Gradient.GetComponent<Image>().DOColor(new Color(1,1,1,1), 0f);
+                Gradient.DOColor(new Color(1,1,1,1), 0f);
 
             }
             //渐变过程
-            else if (Gradient.GetComponent<Image>().color.a == 1)
+            else if (Gradient.color.a == 1)
             {
                 Gradient.transform.DOScale(1.2f, gradientSpeed);
-                Gradient.GetComponent<Image>().DOColor(new Color(1, 1, 1,0), gradientSpeed);
+                Gradient.DOColor(new Color(1, 1, 1,0), gradientSpeed);
 
             }
 
             //Blink效果
-            if (Blink1.GetComponent<Image>().color.a == 1)
+            if (Blink1.color.a == 1)
             {
                 Blink2.DOColor(new Color(1,1,1,1), blinkSpeed);
                 Blink1.DOColor( new Color(1,1,1,0), blinkSpeed);
             }
             // This is a separate if, so a tween started above cannot fall through into it in the
             // same frame, because alpha has not yet reached 0.
-            if (Blink1.GetComponent<Image>().color.a == 0)
+            if (Blink1.color.a == 0)
             {
                 Blink1.DOColor(new Color(1, 1, 1, 1), blinkSpeed);
                 Blink2.DOColor(new Color(1, 1, 1, 0), blinkSpeed);

@@ -70,7 +70,6 @@ public class UIPersonalMessage : MonoBehaviour
 				if (w.error != null) {
 						Debuger.Log ("error:" + w.error);
 				} else {
-						Rect rect = Img_Head.GetComponent<RectTransform> ().rect;
 						// A URL that is only the prefix means there is no avatar, so the head
 						// image is left unchanged.
 						if (url != GameData.InterQZ) {

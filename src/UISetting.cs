@@ -16,9 +16,9 @@ public class UISetting : MonoBehaviour {
     {
         for (int i = 0; i < transform.GetChild(1).childCount; i++)
         {
-            transform.GetChild(1).GetChild(i).transform.GetComponent<Toggle>().isOn = false;
+            transform.GetChild(1).GetChild(i).GetComponent<Toggle>().isOn = false;
         }
-        transform.GetChild(1).GetChild(0).transform.GetComponent<Toggle>().isOn = true;
+        transform.GetChild(1).GetChild(0).GetComponent<Toggle>().isOn = true;
         Debuger.Log("sss");
     }
 

@@ -31,11 +31,9 @@ public class WriteTxt : MonoBehaviour
     //--读取文件----文件目录----文件名  
     public string fnLoadFile(string sPath, string sName)
     {
-        StreamReader sr = null;
-        string str = null;
         //将文件地址加载到StreamReader对象中  
-        sr = new StreamReader(sPath + "//" + sName + ".txt");
-        str = sr.ReadToEnd();        //读取  
+        StreamReader sr = new StreamReader(sPath + "//" + sName + ".txt");
+        string str = sr.ReadToEnd();        //读取  
         sr.Close();                //关闭  
         return str;                //返回字符串  
     }
