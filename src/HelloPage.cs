@@ -6,10 +6,10 @@ using DG.Tweening;
 public class HelloPage : MonoBehaviour, IBeginDragHandler, IEndDragHandler
 {
     private ScrollRect scrollRect;
-    private bool isDraging = false;
+    private bool isDragging = false;
     private float targetHorizontalPosition = 0f;
     public Toggle[] toggleArray;
-    private float Node = 0f;
+    private float dragStartPosition = 0f;
     private int Page = 0;
     /// <summary>
     /// Normalized scroll positions for exactly three pages; Page is clamped to 0..2 to index this
@@ -34,7 +34,7 @@ public class HelloPage : MonoBehaviour, IBeginDragHandler, IEndDragHandler
     }
     private void Update()
     {
-        if (!isDraging)
+        if (!isDragging)
         {
             // Eases toward the snapped page each frame, skipped while dragging so the user's
             // finger keeps control.
@@ -43,23 +43,23 @@ public class HelloPage : MonoBehaviour, IBeginDragHandler, IEndDragHandler
     }
     public void OnBeginDrag(PointerEventData eventData) //开始拖拽
     {
-        isDraging = true;
-        Node = scrollRect.horizontalNormalizedPosition;//返回当前滑动节点的位置
+        isDragging = true;
+        dragStartPosition = scrollRect.horizontalNormalizedPosition;//返回当前滑动节点的位置
     }
     public void OnEndDrag(PointerEventData eventData)//停止拖拽
     {
-        isDraging = false;
+        isDragging = false;
         // Positive offset means the content moved toward 0, so the page index goes back; zero
         // offset keeps the current page.
-        float offect = Node - scrollRect.horizontalNormalizedPosition;
-        if (offect > 0)   //前后滑动方向判断
+        float offset = dragStartPosition - scrollRect.horizontalNormalizedPosition;
+        if (offset > 0)   //前后滑动方向判断
         {
             if (Page > 0)
             {
                 Page--;
             }
         }
-        else if (offect < 0)
+        else if (offset < 0)
         {
             if (Page < 2)
             {

@@ -21,12 +21,12 @@ public class HomePageManager : MonoBehaviour
     public Text Tx_Tips;
     private List<string> List_Tips = new List<string>();//问候语列表
     private int systemTime;//获取系统时间
-    private string timesTamp;//接口请求问候语的时间戳
+    private string timeStamp;//接口请求问候语的时间戳
     private void Awake() 
     {
         // Runs once per object, while the time lookup in OnEnable runs on each show; both end in
         // GetTipsList, so the greeting may be picked twice.
-        StartCoroutine(CheackIsUpdate(GameData.checkIsUpdateGreetings + "type=1"));//查看问候语是否更新
+        StartCoroutine(CheckIsUpdate(GameData.checkIsUpdateGreetings + "type=1"));//查看问候语是否更新
     }
     private void OnEnable()
     {
@@ -37,7 +37,7 @@ public class HomePageManager : MonoBehaviour
         StartCoroutine(GetCurrentTime(GameData.GetCurrentTime));
     }
     //查看问候语是否更新
-    private IEnumerator CheackIsUpdate(string url)
+    private IEnumerator CheckIsUpdate(string url)
     {
         WWW w = new WWW(url);
         yield return w;
@@ -57,7 +57,7 @@ public class HomePageManager : MonoBehaviour
                 //返回了有效的时间戳
                 if (jd["detail"].ToString() != null)
                 {
-                    timesTamp = jd["detail"].ToString();
+                    timeStamp = jd["detail"].ToString();
                 }
             }
             else
@@ -70,7 +70,7 @@ public class HomePageManager : MonoBehaviour
         if (PlayerPrefs.GetString("timesTamp") != string.Empty)
         {
             //说明有记录过时间（检查失败时沿用本地记录）
-            if (timesTamp == null || timesTamp.Equals(PlayerPrefs.GetString("timesTamp")))
+            if (timeStamp == null || timeStamp.Equals(PlayerPrefs.GetString("timesTamp")))
             {
                 //两次时间一致， 则默认老师无问候语更新
                 Debuger.Log("相同");
@@ -199,7 +199,7 @@ public class HomePageManager : MonoBehaviour
                         }
                     }
                 }
-                PlayerPrefs.SetString("timesTamp", timesTamp);
+                PlayerPrefs.SetString("timesTamp", timeStamp);
                 //取得问候语列表
                 GetTipsList();
             }

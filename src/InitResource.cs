@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class InitResource : MonoBehaviour {
 
-    Sprite[] my;
+    Sprite[] sprites;
 
     public Item prefabItem;
     public Toggle prefabToggle;
@@ -29,18 +29,18 @@ public class InitResource : MonoBehaviour {
 
     void InitItem()
     {
-        my = Resources.LoadAll<Sprite>("WelComePic");
-        for (int y = 0; y < my.Length; y++)
+        sprites = Resources.LoadAll<Sprite>("WelComePic");
+        for (int y = 0; y < sprites.Length; y++)
         {
-            Item item = Instantiate(prefabItem) as Item;
+            Item item = Instantiate(prefabItem);
             item.gameObject.SetActive(true);
             item.transform.SetParent(prefabItem.transform.parent);
             item.transform.localScale = Vector3.one;
             item.transform.localPosition = Vector3.zero;
-            item.GetComponent<Image>().sprite = my[y];
+            item.GetComponent<Image>().sprite = sprites[y];
             // Only the last slide shows its button, so it appears once the final picture is
             // reached; with no sprites no slide is made.
-            if (y == my.Length - 1)
+            if (y == sprites.Length - 1)
             {
                 item.btn.gameObject.SetActive(true);
 
@@ -59,10 +59,10 @@ public class InitResource : MonoBehaviour {
     {
         // One toggle per slide, so the dot count always matches the slide count; the HelloPage
         // beside this lights the one of its page.
-        Toggle[] toggles = new Toggle[my.Length];
-        for (int y = 0; y < my.Length; y++)
+        Toggle[] toggles = new Toggle[sprites.Length];
+        for (int y = 0; y < sprites.Length; y++)
         {
-            Toggle item = Instantiate(prefabToggle) as Toggle;
+            Toggle item = Instantiate(prefabToggle);
             item.gameObject.SetActive(true);
             item.transform.SetParent(prefabToggle.transform.parent);
             item.transform.localScale = Vector3.one;

@@ -9,7 +9,7 @@ public class PanelMessage : MonoBehaviour {
 
         public Transform Panel_Share;public Transform Panel_Comment;public Transform Panel_Praise;public Transform Panel_SystemMessage;
         public Transform Panel_All;
-        private bool IsClassIfy = false;
+        private bool isClassified = false;
 
 
 	void Start () {
@@ -19,7 +19,7 @@ public class PanelMessage : MonoBehaviour {
     public void ClickToClassify()
     {
         // The flag stops the rows from being moved twice; ClassifyAllMessage clears it.
-        if (!IsClassIfy) {
+        if (!isClassified) {
             if (MessageManager.Instance.ObjList_Share.Count > 0) {
                 for (int i = 0; i < MessageManager.Instance.ObjList_Share.Count; i++)
                 {
@@ -50,7 +50,7 @@ public class PanelMessage : MonoBehaviour {
                     MessageManager.Instance.ObjList_SystemMessage[i].transform.SetParent(Panel_SystemMessage);
                 }
             }
-            IsClassIfy = true;
+            isClassified = true;
         }
     }
 
@@ -61,7 +61,7 @@ public class PanelMessage : MonoBehaviour {
                 // SetParent appends each row as the last child, so Panel_All gets the rows back in
                 // ObjList_AllMessage order, which is creation order.
                 MessageManager.Instance.ObjList_AllMessage[i].transform.SetParent(Panel_All);
-                IsClassIfy = false;
+                isClassified = false;
             }
         }
 

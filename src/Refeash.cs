@@ -7,7 +7,7 @@ public class Refeash : MonoBehaviour
     public Image img_1;
     public Image shuxian;
 
-    bool isa;
+    bool isPending;
 
     bool isRefeash = true;
 
@@ -21,8 +21,8 @@ public class Refeash : MonoBehaviour
     {
         // Re-arms RefeashImg every 0.05 s whenever none is pending. isRefeash is never cleared in
         // this class, so it repeats without end.
-        isa = IsInvoking("RefeashImg");
-        if (isRefeash && isa == false)
+        isPending = IsInvoking("RefeashImg");
+        if (isRefeash && isPending == false)
         {
             Invoke("RefeashImg", 0.05f);
         }

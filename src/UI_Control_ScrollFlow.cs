@@ -56,13 +56,13 @@ public class UI_Control_ScrollFlow : MonoBehaviour, IDragHandler
         return (0.5f - Mathf.Repeat(v, 1f)) * Height;
     }
 
-    public float GetApa(float v)
+    public float GetAlpha(float v)
     {
         return 1f - Mathf.Abs(Mathf.Repeat(v, 1f) - 0.5f) * 2f;
     }
 
     public float GetScale(float v)
     {
-        return Mathf.Lerp(MinScale, MaxScale, GetApa(v));
+        return Mathf.Lerp(MinScale, MaxScale, GetAlpha(v));
     }
 }

@@ -71,7 +71,7 @@ public class UI_Control_ScrollFlow_Item : MonoBehaviour {
         rect.localPosition = p;
 
         // Even without an img this alpha is still applied to the image and text lists.
-        color.a = parent.GetApa(v);
+        color.a = parent.GetAlpha(v);
 
         if (img != null)
         {
