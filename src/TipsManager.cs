@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Exit prompt on the home screen.
+/// Prompt shown when settings are left while a course is downloading.
 /// </summary>
 public class TipsManager : MonoBehaviour {
     public Transform Panel_Download;
