@@ -19,17 +19,17 @@ public class Client : MonoBehaviour
     void Update()
     {
         // Messages are "id#text" with an integer id. Any other form is removed unread.
-        List<string> _String = new List<string>();
+        List<string> handled = new List<string>();
         lock (Link.activeLock)
         {
             if (Link.active.Count != 0)
             {
                 for (int i = 0; i < Link.active.Count; i++)
                 {
-                    string[] Strs = Link.active[i].Split('#');
+                    string[] parts = Link.active[i].Split('#');
                     int id;
-                    if (Strs.Length > 1 && int.TryParse(Strs[0], out id)) getMes(id, Strs[1]);
-                    _String.Add(Link.active[i]);
+                    if (parts.Length > 1 && int.TryParse(parts[0], out id)) getMes(id, parts[1]);
+                    handled.Add(Link.active[i]);
                 }
             }
 
@@ -37,7 +37,7 @@ public class Client : MonoBehaviour
 
             // Removed after the loop so indices don't shift during it. Remove takes the first
             // equal string, once per handled entry.
-            foreach (string str in _String)
+            foreach (string str in handled)
             {
                 Link.active.Remove(str);
             }

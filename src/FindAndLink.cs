@@ -83,36 +83,36 @@ public class FindAndLink : MonoBehaviour {
                 // integer division.
                 if (i == ThreadNumber)
                 {
-                    FindServerIP m = new FindServerIP();
-                    m.startFindIpNumber = (i-1) * (254 / ThreadNumber) + 1;
-                    m.endFindIpNumber = 254;
+                    FindServerIP finder = new FindServerIP();
+                    finder.startFindIpNumber = (i-1) * (254 / ThreadNumber) + 1;
+                    finder.endFindIpNumber = 254;
 
-                    Debuger.Log(m.startFindIpNumber + "---------------" + m.endFindIpNumber);
+                    Debuger.Log(finder.startFindIpNumber + "---------------" + finder.endFindIpNumber);
 
-                    Thread t1 = new Thread(m.run);
-                    t1.Start();
+                    Thread finderThread = new Thread(finder.run);
+                    finderThread.Start();
                     
                     break;
                 }
                 else if(i==1)
                 {
-                    FindServerIP m = new FindServerIP();
+                    FindServerIP finder = new FindServerIP();
                     // Takes endFindIpNumber's initial value of 1 as the start, so the first block
                     // begins at host 1.
-                    m.startFindIpNumber = m.endFindIpNumber;
-                    m.endFindIpNumber = (254 / ThreadNumber);
-                    Debuger.Log(m.startFindIpNumber + "---------------" + m.endFindIpNumber);
-                    Thread t1 = new Thread(m.run);
-                    t1.Start();
+                    finder.startFindIpNumber = finder.endFindIpNumber;
+                    finder.endFindIpNumber = (254 / ThreadNumber);
+                    Debuger.Log(finder.startFindIpNumber + "---------------" + finder.endFindIpNumber);
+                    Thread finderThread = new Thread(finder.run);
+                    finderThread.Start();
                 }
                 else
                 {
-                    FindServerIP m = new FindServerIP();
-                    m.startFindIpNumber = (i - 1) * (254 / ThreadNumber) + 1;
-                    m.endFindIpNumber = i * (254 / ThreadNumber);
-                    Debuger.Log(m.startFindIpNumber + "---------------" + m.endFindIpNumber);
-                    Thread t1 = new Thread(m.run);
-                    t1.Start();
+                    FindServerIP finder = new FindServerIP();
+                    finder.startFindIpNumber = (i - 1) * (254 / ThreadNumber) + 1;
+                    finder.endFindIpNumber = i * (254 / ThreadNumber);
+                    Debuger.Log(finder.startFindIpNumber + "---------------" + finder.endFindIpNumber);
+                    Thread finderThread = new Thread(finder.run);
+                    finderThread.Start();
                 }
             }
         }

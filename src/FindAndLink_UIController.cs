@@ -27,18 +27,18 @@ public class FindAndLink_UIController : MonoBehaviour {
         // show up here.
         if (onFind == true && IP != null)
         {
-            string temp = string.Empty;
-            // Stops at the first empty slot, so temp ends up as the most recently added address.
+            string lastIP = string.Empty;
+            // Stops at the first empty slot, so lastIP ends up as the most recently added address.
             for (int i = 0; i < IP.Length; i++)
             {
                 if (IP[i] != null)
                 {
-                    temp = IP[i];
+                    lastIP = IP[i];
                 }
                 else
                     break;
             }
-            if (temp.Equals(string.Empty))
+            if (lastIP.Equals(string.Empty))
             {
                 // The IndexOf check keeps the waiting message from being appended on every frame.
                 if (log.text.IndexOf("正在寻找钢琴列表,时间在30秒左右,请您耐心等待...") < 0)
@@ -46,15 +46,15 @@ public class FindAndLink_UIController : MonoBehaviour {
                     log.text += "正在寻找钢琴列表,时间在30秒左右,请您耐心等待...\n";
                 }
             }
-            else if (!log.text.EndsWith("\n" + temp))
+            else if (!log.text.EndsWith("\n" + lastIP))
             {
                 string text = log.text;
                 // Cuts the log back to the end of the waiting message's "..." before the found
                 // address is added.
                 log.text = text.Substring(0, text.IndexOf("...") + 3);
-                Debuger.Log("temp:" + temp);
-                addInInterPianoItem(temp);
-                log.text += "\n感谢您的等待,寻找到的钢琴如下:\n" + temp;
+                Debuger.Log("lastIP:" + lastIP);
+                addInInterPianoItem(lastIP);
+                log.text += "\n感谢您的等待,寻找到的钢琴如下:\n" + lastIP;
                 
             }
         }

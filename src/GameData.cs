@@ -100,7 +100,7 @@ public class GameData : MonoBehaviour
     public static bool isOpenEva = false;
     public static bool isScreen = false;
     public static bool isSendMeg = false;
-    public static bool isOKa = false;
+    public static bool isLinkOK = false;
     public static bool isPianoLink = false;
     public static bool isRepeat = false;
     public static bool isPercussion = false;

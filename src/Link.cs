@@ -17,7 +17,7 @@ public class Link : MonoBehaviour
 	private static int ThreadNumber = 1;
 	private static string MyIP;
 	private static int serverPort = 1110;
-	public static List<string> PianoIP = new List<string>();
+	public static List<string> TeacherIP = new List<string>();
 	public static Linking read;
 	public static Thread readIP;
 	private static bool isLink = false;
@@ -75,7 +75,7 @@ public class Link : MonoBehaviour
 		public void indexServerIP(int firstIp, int lastIp)
 		{
 			// The bound is lastIp + 1 so the loop reaches 255, sets over and returns. Update then
-			// starts a new scan if PianoIP is still empty.
+			// starts a new scan if TeacherIP is still empty.
 			for(; firstIp <= lastIp + 1; firstIp++)
 			{
 
@@ -157,9 +157,9 @@ public class Link : MonoBehaviour
 				
 				Debuger.Log("Try To Link：" + TestserverIP);
 				clientSocket.Connect(server);
-				// The address is added before isLink is set, so the scan loop sees PianoIP filled
+				// The address is added before isLink is set, so the scan loop sees TeacherIP filled
 				// once it notices isLink.
-				PianoIP.Add(IP);
+				TeacherIP.Add(IP);
 				Debuger.Log("添加成功+++++++++++++++++++++++++++" + IP);
 				clientSocket.Close();
 				isLink = true;
@@ -191,8 +191,8 @@ public class Link : MonoBehaviour
 		}
 		else
 		{
-			PianoIP.Clear();
-			PianoIP.Add(GameData.teacherIP);
+			TeacherIP.Clear();
+			TeacherIP.Add(GameData.teacherIP);
 			over = true;
 		}
 	}
@@ -206,10 +206,10 @@ public class Link : MonoBehaviour
 			{
 				keepTime[i] = 0;
 			}
-			if (PianoIP.Count > 0)
+			if (TeacherIP.Count > 0)
 			{
 				socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-				IPEndPoint server = new IPEndPoint(IPAddress.Parse(PianoIP[0]), serverPort);
+				IPEndPoint server = new IPEndPoint(IPAddress.Parse(TeacherIP[0]), serverPort);
 				socket.Connect(server);
 				myThread = new Thread(getMSG);
 				myThread.Start();
@@ -217,26 +217,26 @@ public class Link : MonoBehaviour
 				receiveThread.Start();
 				System.Random num = new System.Random();
 				// Message type 0 carries a random id in 1..99998. It is sent before the phone
-				// number, which goes out as type 1 once isOKa is seen.
+				// number, which goes out as type 1 once isLinkOK is seen.
 				text_id = num.Next(1, 99999);
 				sendMSG(0, text_id.ToString());
-				GameData.isOKa = true;
+				GameData.isLinkOK = true;
 			}
 			else
 			{
 				StartFindAndLink(1, 0.2f);
 			}
-			// PianoIP is cleared after use, so the next reconnect scans again or adds teacherIP
+			// TeacherIP is cleared after use, so the next reconnect scans again or adds teacherIP
 			// again.
 			over = false;
-			PianoIP.Clear();
+			TeacherIP.Clear();
 		}
 		//链接钢琴成功
-		if (GameData.isOKa)
+		if (GameData.isLinkOK)
 		{
 			Debuger.Log("链接成功");
 			sendMSG(1, GameData.StudentMessage.Phone);
-			GameData.isOKa = false;
+			GameData.isLinkOK = false;
 		}
 
 		for (int i = 0; i < ThreadNumber; i++)
@@ -255,12 +255,12 @@ public class Link : MonoBehaviour
             {
                     // Heartbeat frame: type -1 with payload "1", sent each second. A failed send
                     // marks cut and starts a reconnect.
-                    byte[] onefir = ByteUtil.int2ByteArray(-1);
-                    byte[] twofir = ByteUtil.string2ByteArray("1");
-                    int lensen = onefir.Length + twofir.Length;
-                    byte[] lensen1 = ByteUtil.int2ByteArray(lensen);
-                    byte[] lensenOut = MergerArray(lensen1, MergerArray(onefir, twofir));
-					socket.Send(lensenOut, 0);
+                    byte[] typeBytes = ByteUtil.int2ByteArray(-1);
+                    byte[] textBytes = ByteUtil.string2ByteArray("1");
+                    int length = typeBytes.Length + textBytes.Length;
+                    byte[] lengthBytes = ByteUtil.int2ByteArray(length);
+                    byte[] frame = MergerArray(lengthBytes, MergerArray(typeBytes, textBytes));
+					socket.Send(frame, 0);
 					// cut stays false only while heartbeats keep being sent.
 					cut = false; 
             }
@@ -275,8 +275,8 @@ public class Link : MonoBehaviour
                 }
                 else
                 {
-                    PianoIP.Clear();
-                    PianoIP.Add(GameData.teacherIP);
+                    TeacherIP.Clear();
+                    TeacherIP.Add(GameData.teacherIP);
                     over = true;
                 }
                 Debuger.Log(e.ToString());
@@ -329,14 +329,14 @@ public class Link : MonoBehaviour
 				Buffer.BlockCopy(buffer, 0, larger, 0, rec);
 				buffer = larger;
 			}
-			int rec2 = socket.Receive(buffer, rec, buffer.Length - rec, SocketFlags.None);
+			int received = socket.Receive(buffer, rec, buffer.Length - rec, SocketFlags.None);
 			// A zero-byte receive means the peer closed the link, so it is raised as a reset to
 			// end getMSG.
-			if (rec2 <= 0)
+			if (received <= 0)
 			{
 				throw new SocketException((int)SocketError.ConnectionReset);
 			}
-			rec = rec + rec2;
+			rec = rec + received;
 		}
 		return buffer;
 	}
@@ -347,12 +347,12 @@ public class Link : MonoBehaviour
 		try
 		{
 			// Frame layout: length of type plus payload, then the type, then the payload.
-			byte[] onefir = ByteUtil.int2ByteArray(i);
-			byte[] twofir = ByteUtil.string2ByteArray(meg);
-			int lensen = onefir.Length + twofir.Length;
-			byte[] lensen1 = ByteUtil.int2ByteArray(lensen);
-			byte[] lensenOut = MergerArray(lensen1, MergerArray(onefir, twofir));
-			socket.Send(lensenOut, 0);
+			byte[] typeBytes = ByteUtil.int2ByteArray(i);
+			byte[] textBytes = ByteUtil.string2ByteArray(meg);
+			int length = typeBytes.Length + textBytes.Length;
+			byte[] lengthBytes = ByteUtil.int2ByteArray(length);
+			byte[] frame = MergerArray(lengthBytes, MergerArray(typeBytes, textBytes));
+			socket.Send(frame, 0);
 		}
 		catch (Exception e)
 		{
@@ -376,11 +376,10 @@ public class Link : MonoBehaviour
 		{
 			return;
 		}
-		byte[] b_length = new byte[] { bytes[0], bytes[1], bytes[2], bytes[3] };
-		int length = ByteUtil.byteArray2Int(b_length, 0);
+		int type = ByteUtil.byteArray2Int(bytes, 0);
 		// Type -1 heartbeats are dropped, type 0 is only logged, and every other type is queued as
 		// "type#text" under activeLock.
-		if (length == -1)
+		if (type == -1)
 		{
 			return;
 		}
@@ -390,16 +389,16 @@ public class Link : MonoBehaviour
 			btMessage[i] = bytes[i + 4];
 		}
 		string strMessage = ByteUtil.byte2StringArray(btMessage, 0);
-		switch (length)
+		switch (type)
 		{
 			default:
 				lock (activeLock)
 				{
-					active.Add(length + "#" + strMessage);
+					active.Add(type + "#" + strMessage);
 				}
 				break;
 			case 0:
-				Debuger.Log(length + "    " + strMessage);
+				Debuger.Log(type + "    " + strMessage);
 				break;
 		}
 	}
