@@ -25,7 +25,7 @@ public class PianoWifiLink : MonoBehaviour
     public static int LED_ALL_DROWN = 0;
     public static int LED_VELOCITY = 3;
 
-    public static PianoWifiLink instan;
+    public static PianoWifiLink instance;
 
     public static string serverIP = "10.10.10.254";
     public static int serverPort = 8000;
@@ -44,9 +44,6 @@ public class PianoWifiLink : MonoBehaviour
     static private ArrayList ResetKeyUp = new ArrayList();
 
     static private bool isRead = false;
-
-    int a = 0;
-    float i = 0;
 
     void Update()
     {
@@ -91,7 +88,7 @@ public class PianoWifiLink : MonoBehaviour
 
     void Awake()
     {
-        instan = this;
+        instance = this;
         str = "连接中....";
         LinkStart();
 
@@ -138,7 +135,7 @@ public class PianoWifiLink : MonoBehaviour
             // thread.
             while (isRead)
             {
-                if (PianoWifiLink.instan == null)
+                if (PianoWifiLink.instance == null)
                 {
                     return;
                 }
@@ -343,11 +340,11 @@ public class PianoWifiLink : MonoBehaviour
         Send(bytes);
     }
 
-    private static void starSendThreed(byte[] bytes)
+    private static void startSendThread(byte[] bytes)
     {
-        Thread threed = new Thread(Send);
-        threed.IsBackground = true;
-        threed.Start(bytes);
+        Thread thread = new Thread(Send);
+        thread.IsBackground = true;
+        thread.Start(bytes);
     }
 
     /// <summary>

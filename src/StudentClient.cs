@@ -109,8 +109,7 @@ public class StudentClient : MonoBehaviour
             byte[] recvData = client.Receive(ref sender); //接收数据
             #region 解析消息
             //解析消息
-            string message = Encoding.Default.GetString(recvData);
-            message = toBase64(recvData);
+            string message = toBase64(recvData);
 
             message = Base64StringToString(message);
             if ("!!!Servershutdown!!!".Equals(message))
@@ -719,7 +718,7 @@ public class StudentClient : MonoBehaviour
                         int high = GameData.List_Score.Count - 1;
                         GameData.scoreHighest = GameData.List_Score[high];
                         GameData.Str_Synthesize = GameData.Dic_Notes[GameData.scoreHighest];
-                        int Score = (int)GameData.scoreHighest;
+                        int Score = GameData.scoreHighest;
                         GameData.List_ScoreAll.Add(Score);
                         sendMes(4, Score.ToString());
                         sendMes(5, GameData.Str_Synthesize);

@@ -39,8 +39,8 @@ public class Udp
 	{
 		//发送数据线程启动
 		Debuger.Log( "发送线程启动");
-		SendMessagesThread sendTHD = new SendMessagesThread();
-		System.Threading.Thread sendThread = new System.Threading.Thread(sendTHD.run);
+		SendMessagesThread sendMessagesThread = new SendMessagesThread();
+		Thread sendThread = new Thread(sendMessagesThread.run);
 		sendThread.Start();
 		Debuger.Log("-----发送数据---");
 
@@ -86,7 +86,7 @@ public class Udp
 	{
 		while (isReceive)
 		{
-			if(PianoWifiLink.instan == null)
+			if(PianoWifiLink.instance == null)
             {
 				return;
 			}
@@ -129,13 +129,11 @@ public class Udp
 	}
 	bool GetHostIPAddress()
 	{
-		string hostip = string.Empty;
 		IPHostEntry host = Dns.GetHostEntry(Dns.GetHostName());
 		foreach (IPAddress ip in host.AddressList)
 		{
 			if (ip.AddressFamily == AddressFamily.InterNetwork)
 			{
-				hostip = ip.ToString();
 				Debuger.Log(ip.ToString()+"----------444-----------------------"+ PianoWifiLink.serverIP);
 				return PianoWifiLink.serverIP.Equals(ip.ToString());
 			}
@@ -149,14 +147,14 @@ public class Udp
 		{
 			while (isReceive)
             {
-				if (PianoWifiLink.instan == null)
+				if (PianoWifiLink.instance == null)
                 {
 					sendUdpClient.Close();
 					return;
 				}
 				if (count % 400000 == 0)
                 {
-					if (PianoWifiLink.instan == null)
+					if (PianoWifiLink.instance == null)
                     {
 						sendUdpClient.Close();
 						return;
