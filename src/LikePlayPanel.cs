@@ -57,12 +57,12 @@ public class LikePlayPanel : MonoBehaviour {
     {
         // OnEnable runs every time the panel is shown, so the tabs and the scroll position reset
         // on each return to it.
-        Initaization();
+        Initialization();
     }
     /// <summary>
     /// 初始化界面元素
     /// </summary>
-    void Initaization()
+    void Initialization()
     {
         Debuger.Log("LikePlay界面初始化");
         // Only the first tab is switched on and the rest are set off, so exactly one tab is
@@ -151,8 +151,6 @@ public class LikePlayPanel : MonoBehaviour {
         yield return m;
         if (w.isDone)
         {
-            Rect rect = go.GetComponent<songItem>().songImage.GetComponent<RectTransform>().rect;
-
             // The sprite spans the whole texture and its pivot is at the bottom-left corner
             // (Vector2.zero).
             Texture2D tex = w.texture;
@@ -164,8 +162,6 @@ public class LikePlayPanel : MonoBehaviour {
         }
         if (m.isDone)
         {
-          Rect rect = go.GetComponent<songItem>().authorImage.GetComponent<RectTransform>().rect;
-
             Texture2D tex = m.texture;
             go.GetComponent<songItem>().authorImage.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.zero);
         }

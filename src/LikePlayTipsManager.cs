@@ -108,7 +108,6 @@ public class LikePlayTipsManager : MonoBehaviour {
     {
         // Moves the list back to y = -35 and keeps x and z each time the page is shown.
         VerticalLayout.localPosition = new Vector3(VerticalLayout.localPosition.x, -35, VerticalLayout.localPosition.z);
-        Obj_name = null;
         // The object name must equal a TipsType name exactly, such as "PopSong". Any other name
         // starts no request.
         Obj_name = this.gameObject.name;
@@ -316,8 +315,6 @@ public class LikePlayTipsManager : MonoBehaviour {
         yield return m;
         if (w.isDone)
         {
-            Rect rect = go.GetComponent<songItem>().songImage.GetComponent<RectTransform>().rect;
-
           Texture2D tex = w.texture;
           go.GetComponent<songItem>().songImage.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.zero);
         }
@@ -327,8 +324,6 @@ public class LikePlayTipsManager : MonoBehaviour {
         }
         if (m.isDone)
         {
-            Rect rect = go.GetComponent<songItem>().authorImage.GetComponent<RectTransform>().rect;
-
             Texture2D tex = m.texture;
             go.GetComponent<songItem>().authorImage.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.zero);
         }

@@ -35,8 +35,8 @@ public class PanelVideoPlay : MonoBehaviour
     // Update is called once per frame
     void Update()
     {       
-        startTime = TimeFormat.HMS((int)mediaPlayer.GetSeekPosition() / 1000);
-        endTime = TimeFormat.HMS((int)mediaPlayer.GetDuration() / 1000);
+        startTime = TimeFormat.HMS(mediaPlayer.GetSeekPosition() / 1000);
+        endTime = TimeFormat.HMS(mediaPlayer.GetDuration() / 1000);
         text_CRTime.text = startTime;
         text_AllTime.text = endTime;
         if (slider_Time.GetComponent<ClickObject>().isDrag)

@@ -183,7 +183,6 @@ public class SongItemManager : MonoBehaviour {
         // Loads "Json_textforSongInfo" from a Resources folder. If the file is absent, asset is
         // null and the next line throws.
         TextAsset asset = Resources.Load<TextAsset>("Json_textforSongInfo");
-        string a = asset.text;
         JsonData jd = JsonMapper.ToObject(asset.text);
             
         //特别产品

@@ -50,7 +50,6 @@ public class UIPanelMore : MonoBehaviour {
         yield return m;
         if (w.isDone)
         {
-            Rect rect = go.GetComponent<songItem>().songImage.GetComponent<RectTransform>().rect;
             Texture2D tex = w.texture;
             go.GetComponent<songItem>().songImage.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.zero);
         }
@@ -62,7 +61,6 @@ public class UIPanelMore : MonoBehaviour {
         if (m.isDone)
         {
 
-            Rect rect = go.GetComponent<songItem>().authorImage.GetComponent<RectTransform>().rect;
             Texture2D tex = m.texture;
             go.GetComponent<songItem>().authorImage.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.zero);
         }

@@ -17,9 +17,8 @@ public class songItem : MonoBehaviour {
 
     public void RefreshUI(SongItemManager.songInfo item) {
         songName.text = item.songName;
-        // Shows "Lv.3" for level 3. int.Parse throws FormatException if the level's text is not an
-        // integer.
-        songLevel.text = "Lv."+int.Parse( item.songLevel.ToString());
+        // Shows "Lv.3" for level 3.
+        songLevel.text = "Lv." + item.songLevel;
         authorName.text = item.authorName;
         StartCoroutine(LoadPictrue(GameData.InterQZ + item.songImage, GameData.InterQZ + item.authorImage));
 
