@@ -12,17 +12,12 @@ public class InitVedioItem : MonoBehaviour {
     {
       //添加视频列表
 
-        string name1 = "gg.mp4";
-        string name2 = "EasyMovieTexture.mp4";
-        string name3 = "ed_1024_512kb.mp4";
-        string name4 = "my.mp4";
-
         // The static list is cleared first, so a new instance does not append the names again.
         VedioNames.Clear();
-        VedioNames.Add(name1);
-        VedioNames.Add(name2);
-        VedioNames.Add(name3);
-        VedioNames.Add(name4);
+        VedioNames.Add("gg.mp4");
+        VedioNames.Add("EasyMovieTexture.mp4");
+        VedioNames.Add("ed_1024_512kb.mp4");
+        VedioNames.Add("my.mp4");
     }
 
     void Update()

@@ -5,7 +5,7 @@ public class NewSongsManager : MonoBehaviour {
 	public Transform panel_HomePage;
 	public Transform panel_NewSongs;
 
-	void star () 
+	void Start () 
 	{
 	
 	}

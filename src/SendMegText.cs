@@ -53,7 +53,7 @@ public class SendMegText : MonoBehaviour
         System.Random r = new System.Random();
         // Next(0, 100) gives 0 to 99 inclusive.
         int a = r.Next(0, 100);
-        Client.sendMes(4, (a).ToString());
+        Client.sendMes(4, a.ToString());
     }
     public void Btn_6()
     {
@@ -76,12 +76,12 @@ public class SendMegText : MonoBehaviour
         // Reads the whole streaming-assets demo video into memory in one pass. Files over
         // int.MaxValue bytes cannot be held this way.
         fs.Seek(0, SeekOrigin.Begin);
-        byte[] date = new byte[(int)fs.Length];
-        fs.Read(date, 0, date.Length);
+        byte[] data = new byte[(int)fs.Length];
+        fs.Read(data, 0, data.Length);
         fs.Close();
         //保存文件
         FileStream wfs = new FileStream(Application.persistentDataPath + "/DemoClass.mp4", FileMode.Create, FileAccess.Write, FileShare.None);
-        wfs.Write(date, 0, date.Length);
+        wfs.Write(data, 0, data.Length);
         wfs.Flush();
         wfs.Close();
         wfs.Dispose();
@@ -121,8 +121,6 @@ public class SendMegText : MonoBehaviour
     public void Btn_FindFreeLesson()
     {
         List<string> all = new List<string>();
-        // Clears a list that was just created, so the call has no effect.
-        all.Clear();
         all.Add("135");
         all.Add("148");
         // Clears the results of any earlier search first, so the check below only sees the lessons
@@ -165,7 +163,7 @@ public class SendMegText : MonoBehaviour
         {
             GameObject obj = Instantiate(C2_Flash);
             obj.transform.SetParent(this.transform.parent);
-            obj.gameObject.SetActive(true);
+            obj.SetActive(true);
             obj.transform.localPosition = Vector3.zero;
             obj.transform.localScale = Vector3.one;
             obj.GetComponent<RectTransform>().sizeDelta = new Vector2(800, 500);
