@@ -132,10 +132,10 @@ public class FindFileManager : MonoBehaviour
                     // part, 3 and 4 the two accompaniment parts. Renaming folders so they sort
                     // differently moves files into the wrong slots, and any folder past index 4 is
                     // ignored.
-                    int mCom1101 = 0;
+                    int mFolderIndex = 0;
                     foreach (DirectoryInfo mDir02 in Sorted(mDir01))
                     {
-                        switch (mCom1101)
+                        switch (mFolderIndex)
                         {
                             case 0:
                                 foreach (FileInfo mFile02 in mDir02.GetFiles())
@@ -218,7 +218,7 @@ public class FindFileManager : MonoBehaviour
                             default:
                                 break;
                         }
-                        mCom1101++;
+                        mFolderIndex++;
                     }
                 }
 				else if (mDir01.Name.IndexOf("102") > 0)
@@ -236,10 +236,10 @@ public class FindFileManager : MonoBehaviour
                     // Positions 1 to 4 fill the _Q1 fields and positions 5 to 8 fill the _Q2
                     // fields in the same order, so the folder count and sort order must line up
                     // exactly.
-                    int mCom103 = 0;
+                    int mFolderIndex = 0;
 					foreach (DirectoryInfo mDir02 in Sorted(mDir01))
 					{
-                        switch (mCom103)
+                        switch (mFolderIndex)
                         {
                             case 0:
                                 foreach (FileInfo mFile02 in mDir02.GetFiles())
@@ -374,7 +374,7 @@ public class FindFileManager : MonoBehaviour
                             default:
                                 break;
                         }
-                        mCom103++;
+                        mFolderIndex++;
 					}
 				}
 				else if (mDir01.Name.IndexOf("104") > 0)
@@ -390,10 +390,10 @@ public class FindFileManager : MonoBehaviour
 				{
                     // Only two positions are used here: 0 is the demo list and 1 the four-slot
                     // accompaniment array. Further subfolders are skipped.
-                    int mCom105 = 0;
+                    int mFolderIndex = 0;
 					foreach (DirectoryInfo mDir02 in Sorted(mDir01))
 					{
-                        switch (mCom105)
+                        switch (mFolderIndex)
                         {
                             case 0:
                                 foreach (FileInfo mFile02 in mDir02.GetFiles())
@@ -429,7 +429,7 @@ public class FindFileManager : MonoBehaviour
                             default:
                                 break;
                         }
-                        mCom105++;
+                        mFolderIndex++;
 					}
 				}
 				else{
@@ -471,11 +471,11 @@ public class FindFileManager : MonoBehaviour
                             // Position 0 feeds the demo list and position 1 the four-slot array in
                             // the 0 = video, 1 = Point, 2 = MIDI, 3 = image layout. Other
                             // positions are ignored.
-                            int mCom1101 = 0;
+                            int mFolderIndex = 0;
                             foreach (DirectoryInfo mDir03 in Sorted(mDir02))
                             {
                                 string mPathAddress04 = mPathAddress03 + "/" + mDir03.Name;
-                                switch (mCom1101)
+                                switch (mFolderIndex)
                                 {
                                     case 0:
                                         foreach (FileInfo mFile02 in mDir03.GetFiles())
@@ -511,7 +511,7 @@ public class FindFileManager : MonoBehaviour
                                     default:
                                         break;
                                 }
-                                mCom1101++;
+                                mFolderIndex++;
                             }
                         }
 
@@ -519,11 +519,11 @@ public class FindFileManager : MonoBehaviour
                         {
                             string mPathAddress03 = mPathAddress02 + "/" + mDir02.Name;
                             Debuger.Log("address01: " + mPathAddress03);
-                            int mCom1101 = 0;
+                            int mFolderIndex = 0;
                             foreach (DirectoryInfo mDir03 in Sorted(mDir02))
                             {
                                 string mPathAddress04 = mPathAddress03 + "/" + mDir03.Name;
-                                switch (mCom1101)
+                                switch (mFolderIndex)
                                 {
                                     case 0:
                                         foreach (FileInfo mFile02 in mDir03.GetFiles())
@@ -559,7 +559,7 @@ public class FindFileManager : MonoBehaviour
                                     default:
                                         break;
                                 }
-                                mCom1101++;
+                                mFolderIndex++;
                             }
                         }
                     }
@@ -612,10 +612,10 @@ public class FindFileManager : MonoBehaviour
                         }
                         else if (mDir02.Name.IndexOf("101") > 0)
                         {
-                            int mCom1101 = 0;
+                            int mFolderIndex = 0;
                             foreach (DirectoryInfo mDir03 in Sorted(mDir02))
                             {
-                                switch (mCom1101)
+                                switch (mFolderIndex)
                                 {
                                     case 0:
                                         foreach (FileInfo mFile02 in mDir03.GetFiles())
@@ -689,7 +689,7 @@ public class FindFileManager : MonoBehaviour
                                     default:
                                         break;
                                 }
-                                mCom1101++;
+                                mFolderIndex++;
                             }
                         }
                         else if (mDir02.Name.IndexOf("102") > 0)
@@ -705,10 +705,10 @@ public class FindFileManager : MonoBehaviour
                         {
                             // Only positions 0 to 4 are mapped, into the _Q1 fields. Further
                             // subfolders fall to default and are skipped.
-                            int mCom103 = 0;
+                            int mFolderIndex = 0;
                             foreach (DirectoryInfo mDir03 in Sorted(mDir02))
                             {
-                                switch (mCom103)
+                                switch (mFolderIndex)
                                 {
                                     case 0:
                                         foreach (FileInfo mFile02 in mDir03.GetFiles())
@@ -782,7 +782,7 @@ public class FindFileManager : MonoBehaviour
                                     default:
                                         break;
                                 }
-                                mCom103++;
+                                mFolderIndex++;
                             }
                         }
                         else if (mDir02.Name.IndexOf("104") > 0)
@@ -796,10 +796,10 @@ public class FindFileManager : MonoBehaviour
                         }
                         else if (mDir02.Name.IndexOf("105") > 0)
                         {
-                            int mCom105 = 0;
+                            int mFolderIndex = 0;
                             foreach (DirectoryInfo mDir03 in Sorted(mDir02))
                             {
-                                switch (mCom105)
+                                switch (mFolderIndex)
                                 {
                                     case 0:
                                         foreach (FileInfo mFile02 in mDir03.GetFiles())
@@ -835,7 +835,7 @@ public class FindFileManager : MonoBehaviour
                                     default:
                                         break;
                                 }
-                                mCom105++;
+                                mFolderIndex++;
                             }
                         }
                         else

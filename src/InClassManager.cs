@@ -69,7 +69,6 @@ public class InClassManager : MonoBehaviour
         fs.Read(bytes, 0, (int)fs.Length);
         fs.Close();
         fs.Dispose();
-        fs = null;
         int Width = 300;
         int height = 200;
         // The 300x200 size is only a placeholder; LoadImage replaces it with the decoded image's
@@ -148,7 +147,7 @@ public class InClassManager : MonoBehaviour
             int[] NoteArr = new int[] { 0, 39, 41, 43, 39, 41, 43, 43, 41, 39, 43, 41, 39 };
             // InitObj must run first: the spawned copy is what provides the exercise _instance
             // this call uses.
-            PinaoFlashOneSpectrum._instance._InIt(NumberArr, NoteArr);
+            PinaoFlashOneSpectrum._instance.Init(NumberArr, NoteArr);
         }
         else if (GameData.LessonID.Equals("376") || GameData.LessonID.Equals("632"))
         {
@@ -157,7 +156,7 @@ public class InClassManager : MonoBehaviour
             int[] NumberArr_R = new int[] { 0, 9, 10, 11, 9, 10, 10, 11, 10, 9, 10, 9, 9 };
             int[] NoteArr_L = new int[] { 0, 39, 41, 43, 39, 41, 41, 43, 39, 41, 41, 39, 39 };
             int[] NoteArr_R = new int[] { 0, 39, 41, 43, 39, 41, 41, 43, 41, 39, 41, 39, 39 };
-            PinaoFlashDoubleSpectrum._instance._InIt(NumberArr_L, NumberArr_R, NoteArr_L, NoteArr_R);
+            PinaoFlashDoubleSpectrum._instance.Init(NumberArr_L, NumberArr_R, NoteArr_L, NoteArr_R);
         }
         else if (GameData.LessonID.Equals("451") || GameData.LessonID.Equals("633"))
         {
@@ -166,7 +165,7 @@ public class InClassManager : MonoBehaviour
             int[] NumberArr_R = new int[] { 0, 8, 8, 7, 7, 8, 8, 8, 8, 7, 7, 6, 6 };
             int[] NoteArr_L = new int[] { 0, 36, 36, 38, 38, 36, 36, 36, 36, 38, 38, 39, 39 };
             int[] NoteArr_R = new int[] { 0, 39, 39, 38, 38, 39, 39, 39, 39, 38, 38, 36, 36 };
-            PinaoFlashDoubleSpectrum._instance._InIt(NumberArr_L, NumberArr_R, NoteArr_L, NoteArr_R);
+            PinaoFlashDoubleSpectrum._instance.Init(NumberArr_L, NumberArr_R, NoteArr_L, NoteArr_R);
         }
         else if (GameData.LessonID.Equals("1011") || GameData.LessonID.Equals("1335"))
         {
@@ -179,7 +178,7 @@ public class InClassManager : MonoBehaviour
             int[] NoteArr_R1 = new int[] { 0, 39, 43, 41, 39, 43, 41, 43, 39, 41, 43, 39, 39 };
             int[] NoteArr_L2 = new int[] { 0, 39, 39, 36, 39, 39, 36, 39, 38, 36, 38, 39, 36 };
             int[] NoteArr_R2 = new int[] { 0, 39, 43, 41, 39, 43, 41, 43, 39, 41, 43, 39, 39 };
-            PinaoFlashFourSpectrum._instance._InIt(NumberArr_L1, NumberArr_R1, NumberArr_L2, NumberArr_R2, NoteArr_L1, NoteArr_R1, NoteArr_L2, NoteArr_R2);
+            PinaoFlashFourSpectrum._instance.Init(NumberArr_L1, NumberArr_R1, NumberArr_L2, NumberArr_R2, NoteArr_L1, NoteArr_R1, NoteArr_L2, NoteArr_R2);
         }
         else if (GameData.LessonID.Equals("1083") || GameData.LessonID.Equals("1402"))
         {
@@ -194,7 +193,7 @@ public class InClassManager : MonoBehaviour
             int[] NoteArr_R1 = new int[] { 0, 39, 39, 38, 36, 38, 39, 38, 38 };
             int[] NoteArr_L2 = new int[] { 0, 39, 39, 41, 43, 41, 39, 39, 39, 41, 43, 41, 39 };
             int[] NoteArr_R2 = new int[] { 0, 43, 43, 41, 39, 41, 38, 39, 39 };
-            PinaoFlashFourSpectrum._instance._InIt(NumberArr_L1, NumberArr_R1, NumberArr_L2, NumberArr_R2, NoteArr_L1, NoteArr_R1, NoteArr_L2, NoteArr_R2);
+            PinaoFlashFourSpectrum._instance.Init(NumberArr_L1, NumberArr_R1, NumberArr_L2, NumberArr_R2, NoteArr_L1, NoteArr_R1, NoteArr_L2, NoteArr_R2);
         }
         else if (GameData.LessonID.Equals("1167") || GameData.LessonID.Equals("1480"))
         {
@@ -207,7 +206,7 @@ public class InClassManager : MonoBehaviour
             int[] NoteArr_R1 = new int[] { 0, 39, 39, 41, 41, 43, 44, 46, 39, 38, 36, 38, 39 };
             int[] NoteArr_L2 = new int[] { 0, 39, 39, 41, 41, 43, 44, 46, 39, 39, 41, 41, 39, 38 };
             int[] NoteArr_R2 = new int[] { 0, 39, 39, 41, 41, 43, 44, 46, 39, 38, 36, 38, 39 };
-            PinaoFlashFourSpectrum._instance._InIt(NumberArr_L1, NumberArr_R1, NumberArr_L2, NumberArr_R2, NoteArr_L1, NoteArr_R1, NoteArr_L2, NoteArr_R2);
+            PinaoFlashFourSpectrum._instance.Init(NumberArr_L1, NumberArr_R1, NumberArr_L2, NumberArr_R2, NoteArr_L1, NoteArr_R1, NoteArr_L2, NoteArr_R2);
         }
         else if (GameData.LessonID.Equals("1202") || GameData.LessonID.Equals("1554"))
         {
@@ -220,7 +219,7 @@ public class InClassManager : MonoBehaviour
             int[] NoteArr_R1 = new int[] { 0, 39, 39, 43, 46, 39, 39, 41, 43, 44, 41, 39 };
             int[] NoteArr_L2 = new int[] { 0, 44, 41, 41, 43, 39, 39, 36, 38, 39, 41 };
             int[] NoteArr_R2 = new int[] { 0, 39, 39, 43, 46, 39, 38, 39, 41, 41, 39 };
-            PinaoFlashFourSpectrum._instance._InIt(NumberArr_L1, NumberArr_R1, NumberArr_L2, NumberArr_R2, NoteArr_L1, NoteArr_R1, NoteArr_L2, NoteArr_R2);
+            PinaoFlashFourSpectrum._instance.Init(NumberArr_L1, NumberArr_R1, NumberArr_L2, NumberArr_R2, NoteArr_L1, NoteArr_R1, NoteArr_L2, NoteArr_R2);
         }
         else
         {
@@ -254,7 +253,7 @@ public class InClassManager : MonoBehaviour
             InitObj(C3_Flash);
             int[] NumberArr = new int[] { 0, 9, 10, 11, 9, 10, 11, 11, 10, 9, 11, 10, 9 };
             int[] NoteArr = new int[] { 0, 39, 41, 43, 39, 41, 43, 43, 41, 39, 43, 41, 39 };
-            PinaoFlashOneSpectrum._instance._InIt(NumberArr, NoteArr);
+            PinaoFlashOneSpectrum._instance.Init(NumberArr, NoteArr);
         }
         else if (GameData.LessonID.Equals("397") || GameData.LessonID.Equals("633"))
         {
@@ -263,7 +262,7 @@ public class InClassManager : MonoBehaviour
             int[] NumberArr_R = new int[] { 0, 9, 10, 11, 9, 10, 10, 11, 10, 9, 10, 9, 9 };
             int[] NoteArr_L = new int[] { 0, 39, 41, 43, 39, 41, 41, 43, 39, 41, 41, 39, 39 };
             int[] NoteArr_R = new int[] { 0, 39, 41, 43, 39, 41, 41, 43, 41, 39, 41, 39, 39 };
-            PinaoFlashDoubleSpectrum._instance._InIt(NumberArr_L, NumberArr_R, NoteArr_L, NoteArr_R);
+            PinaoFlashDoubleSpectrum._instance.Init(NumberArr_L, NumberArr_R, NoteArr_L, NoteArr_R);
         }
         else if (GameData.LessonID.Equals("474") || GameData.LessonID.Equals("1335"))
         {
@@ -272,7 +271,7 @@ public class InClassManager : MonoBehaviour
             int[] NumberArr_R = new int[] { 0, 8, 8, 7, 7, 8, 8, 8, 8, 7, 7, 6, 6 };
             int[] NoteArr_L = new int[] { 0, 36, 36, 38, 38, 36, 36, 36, 36, 38, 38, 39, 39 };
             int[] NoteArr_R = new int[] { 0, 39, 39, 38, 38, 39, 39, 39, 39, 38, 38, 36, 36 };
-            PinaoFlashDoubleSpectrum._instance._InIt(NumberArr_L, NumberArr_R, NoteArr_L, NoteArr_R);
+            PinaoFlashDoubleSpectrum._instance.Init(NumberArr_L, NumberArr_R, NoteArr_L, NoteArr_R);
         }
         else if (GameData.LessonID.Equals("1031") || GameData.LessonID.Equals("1402"))
         {
@@ -285,7 +284,7 @@ public class InClassManager : MonoBehaviour
             int[] NoteArr_R1 = new int[] { 0, 39, 43, 41, 39, 43, 41, 43, 39, 41, 43, 39, 39 };
             int[] NoteArr_L2 = new int[] { 0, 39, 39, 36, 39, 39, 36, 39, 38, 36, 38, 39, 36 };
             int[] NoteArr_R2 = new int[] { 0, 39, 43, 41, 39, 43, 41, 43, 39, 41, 43, 39, 39 };
-            PinaoFlashFourSpectrum._instance._InIt(NumberArr_L1, NumberArr_R1, NumberArr_L2, NumberArr_R2, NoteArr_L1, NoteArr_R1, NoteArr_L2, NoteArr_R2);
+            PinaoFlashFourSpectrum._instance.Init(NumberArr_L1, NumberArr_R1, NumberArr_L2, NumberArr_R2, NoteArr_L1, NoteArr_R1, NoteArr_L2, NoteArr_R2);
         }
         else if (GameData.LessonID.Equals("1105") || GameData.LessonID.Equals("1480"))
         {
@@ -298,7 +297,7 @@ public class InClassManager : MonoBehaviour
             int[] NoteArr_R1 = new int[] { 0, 39, 39, 38, 36, 38, 39, 38, 38 };
             int[] NoteArr_L2 = new int[] { 0, 39, 39, 41, 43, 41, 39, 39, 39, 41, 43, 41, 39 };
             int[] NoteArr_R2 = new int[] { 0, 43, 43, 41, 39, 41, 38, 39, 39 };
-            PinaoFlashFourSpectrum._instance._InIt(NumberArr_L1, NumberArr_R1, NumberArr_L2, NumberArr_R2, NoteArr_L1, NoteArr_R1, NoteArr_L2, NoteArr_R2);
+            PinaoFlashFourSpectrum._instance.Init(NumberArr_L1, NumberArr_R1, NumberArr_L2, NumberArr_R2, NoteArr_L1, NoteArr_R1, NoteArr_L2, NoteArr_R2);
         }
         else if (GameData.LessonID.Equals("1183") || GameData.LessonID.Equals("1554"))
         {
@@ -311,7 +310,7 @@ public class InClassManager : MonoBehaviour
             int[] NoteArr_R1 = new int[] { 0, 39, 39, 41, 41, 43, 44, 46, 39, 38, 36, 38, 39 };
             int[] NoteArr_L2 = new int[] { 0, 39, 39, 41, 41, 43, 44, 46, 39, 39, 41, 41, 39, 38 };
             int[] NoteArr_R2 = new int[] { 0, 39, 39, 41, 41, 43, 44, 46, 39, 38, 36, 38, 39 };
-            PinaoFlashFourSpectrum._instance._InIt(NumberArr_L1, NumberArr_R1, NumberArr_L2, NumberArr_R2, NoteArr_L1, NoteArr_R1, NoteArr_L2, NoteArr_R2);
+            PinaoFlashFourSpectrum._instance.Init(NumberArr_L1, NumberArr_R1, NumberArr_L2, NumberArr_R2, NoteArr_L1, NoteArr_R1, NoteArr_L2, NoteArr_R2);
         }
         else if (GameData.LessonID.Equals("1243"))
         {
@@ -325,7 +324,7 @@ public class InClassManager : MonoBehaviour
             int[] NoteArr_R1 = new int[] { 0, 39, 39, 43, 44, 39, 39, 41, 43, 44, 41, 39 };
             int[] NoteArr_L2 = new int[] { 0, 44, 41, 41, 43, 39, 39, 36, 38, 39, 41 };
             int[] NoteArr_R2 = new int[] { 0, 39, 39, 43, 44, 39, 38, 39, 41, 41, 39 };
-            PinaoFlashFourSpectrum._instance._InIt(NumberArr_L1, NumberArr_R1, NumberArr_L2, NumberArr_R2, NoteArr_L1, NoteArr_R1, NoteArr_L2, NoteArr_R2);
+            PinaoFlashFourSpectrum._instance.Init(NumberArr_L1, NumberArr_R1, NumberArr_L2, NumberArr_R2, NoteArr_L1, NoteArr_R1, NoteArr_L2, NoteArr_R2);
         }
         else
         {
@@ -354,7 +353,7 @@ public class InClassManager : MonoBehaviour
             InitObj(C3_Flash);
             int[] NumberArr = new int[] { 0, 9, 10, 11, 9, 10, 11, 11, 10, 9, 11, 10, 9 };
             int[] NoteArr = new int[] { 0, 39, 41, 43, 39, 41, 43, 43, 41, 39, 43, 41, 39 };
-            PinaoFlashOneSpectrum._instance._InIt(NumberArr, NoteArr);
+            PinaoFlashOneSpectrum._instance.Init(NumberArr, NoteArr);
         }
         else if (GameData.LessonID.Equals("474") || GameData.LessonID.Equals("1335"))
         {
@@ -363,7 +362,7 @@ public class InClassManager : MonoBehaviour
             int[] NumberArr_R = new int[] { 0, 9, 10, 11, 9, 10, 10, 11, 10, 9, 10, 9, 9 };
             int[] NoteArr_L = new int[] { 0, 39, 41, 43, 39, 41, 41, 43, 39, 41, 41, 39, 39 };
             int[] NoteArr_R = new int[] { 0, 39, 41, 43, 39, 41, 41, 43, 41, 39, 41, 39, 39 };
-            PinaoFlashDoubleSpectrum._instance._InIt(NumberArr_L, NumberArr_R, NoteArr_L, NoteArr_R);
+            PinaoFlashDoubleSpectrum._instance.Init(NumberArr_L, NumberArr_R, NoteArr_L, NoteArr_R);
         }
         else if (GameData.LessonID.Equals("1031") || GameData.LessonID.Equals("1402"))
         {
@@ -372,7 +371,7 @@ public class InClassManager : MonoBehaviour
             int[] NumberArr_R = new int[] { 0, 8, 8, 7, 7, 8, 8, 8, 8, 7, 7, 6, 6 };
             int[] NoteArr_L = new int[] { 0, 36, 36, 38, 38, 36, 36, 36, 36, 38, 38, 39, 39 };
             int[] NoteArr_R = new int[] { 0, 39, 39, 38, 38, 39, 39, 39, 39, 38, 38, 36, 36 };
-            PinaoFlashDoubleSpectrum._instance._InIt(NumberArr_L, NumberArr_R, NoteArr_L, NoteArr_R);
+            PinaoFlashDoubleSpectrum._instance.Init(NumberArr_L, NumberArr_R, NoteArr_L, NoteArr_R);
         }
         else if (GameData.LessonID.Equals("1105") || GameData.LessonID.Equals("1480"))
         {
@@ -385,7 +384,7 @@ public class InClassManager : MonoBehaviour
             int[] NoteArr_R1 = new int[] { 0, 39, 43, 41, 39, 43, 41, 43, 39, 41, 43, 39, 39 };
             int[] NoteArr_L2 = new int[] { 0, 39, 39, 36, 39, 39, 36, 39, 38, 36, 38, 39, 36 };
             int[] NoteArr_R2 = new int[] { 0, 39, 43, 41, 39, 43, 41, 43, 39, 41, 43, 39, 39 };
-            PinaoFlashFourSpectrum._instance._InIt(NumberArr_L1, NumberArr_R1, NumberArr_L2, NumberArr_R2, NoteArr_L1, NoteArr_R1, NoteArr_L2, NoteArr_R2);
+            PinaoFlashFourSpectrum._instance.Init(NumberArr_L1, NumberArr_R1, NumberArr_L2, NumberArr_R2, NoteArr_L1, NoteArr_R1, NoteArr_L2, NoteArr_R2);
         }
         else if (GameData.LessonID.Equals("1183") || GameData.LessonID.Equals("1554"))
         {
@@ -398,7 +397,7 @@ public class InClassManager : MonoBehaviour
             int[] NoteArr_R1 = new int[] { 0, 39, 39, 38, 36, 38, 39, 38, 38 };
             int[] NoteArr_L2 = new int[] { 0, 39, 39, 41, 43, 41, 39, 39, 39, 41, 43, 41, 39 };
             int[] NoteArr_R2 = new int[] { 0, 43, 43, 41, 39, 41, 38, 39, 39 };
-            PinaoFlashFourSpectrum._instance._InIt(NumberArr_L1, NumberArr_R1, NumberArr_L2, NumberArr_R2, NoteArr_L1, NoteArr_R1, NoteArr_L2, NoteArr_R2);
+            PinaoFlashFourSpectrum._instance.Init(NumberArr_L1, NumberArr_R1, NumberArr_L2, NumberArr_R2, NoteArr_L1, NoteArr_R1, NoteArr_L2, NoteArr_R2);
         }
         else if (GameData.LessonID.Equals("1243"))
         {
@@ -411,7 +410,7 @@ public class InClassManager : MonoBehaviour
             int[] NoteArr_R1 = new int[] { 0, 39, 39, 41, 41, 43, 44, 46, 39, 38, 36, 38, 39 };
             int[] NoteArr_L2 = new int[] { 0, 39, 39, 41, 41, 43, 44, 46, 39, 39, 41, 41, 39, 38 };
             int[] NoteArr_R2 = new int[] { 0, 39, 39, 41, 41, 43, 44, 46, 39, 38, 36, 38, 39 };
-            PinaoFlashFourSpectrum._instance._InIt(NumberArr_L1, NumberArr_R1, NumberArr_L2, NumberArr_R2, NoteArr_L1, NoteArr_R1, NoteArr_L2, NoteArr_R2);
+            PinaoFlashFourSpectrum._instance.Init(NumberArr_L1, NumberArr_R1, NumberArr_L2, NumberArr_R2, NoteArr_L1, NoteArr_R1, NoteArr_L2, NoteArr_R2);
         }
         else
         {
@@ -437,7 +436,7 @@ public class InClassManager : MonoBehaviour
         // SetParent keeps world position by default, so local position and scale are reset
         // afterwards.
         flash.transform.SetParent(this.transform);
-        flash.gameObject.SetActive(true);
+        flash.SetActive(true);
         flash.transform.localPosition = Vector3.zero;
         flash.transform.localScale = Vector3.one;
         flash.GetComponent<RectTransform>().sizeDelta = new Vector2(800, 500);

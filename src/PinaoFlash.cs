@@ -10,9 +10,9 @@ public class PinaoFlash : MonoBehaviour
     private float x_position;
     private float playFlashPostion = 1100;
     private int timer = 1;
-    private int isFrist = 1;//第一遍弹奏时为1,第二遍弹奏的时候为2
+    private int part = 1;//第一遍弹奏时为1,第二遍弹奏的时候为2
     private bool isFlashPlaying;
-    private bool _isFrist = true;
+    private bool isFirst = true;
 
     public Image note_1;
     public Image note_2;
@@ -105,10 +105,10 @@ public class PinaoFlash : MonoBehaviour
 
     void ChangePianoTween(int clickKey)
     {
-        if (isFrist == 1)
+        if (part == 1)
         {
             KeysFlash(note_1Images, keys_1Images, Staffs, clickKeys1, clickKey);
-        } else if (isFrist == 2)
+        } else if (part == 2)
         {
             KeysFlash(note_2Images, keys_1Images, Staff, clickKeys2, clickKey);
         }
@@ -153,11 +153,11 @@ public class PinaoFlash : MonoBehaviour
                     USBData.SetLightOut(clickKeys[timer - 1]);
 
                 }
-                // Once the notes pass x 1100 the scroll tweens are created once, via _isFrist.
-                if (x_position > playFlashPostion && _isFrist)
+                // Once the notes pass x 1100 the scroll tweens are created once, via isFirst.
+                if (x_position > playFlashPostion && isFirst)
                 {
                     Line.SetActive(true);
-                    _isFrist = false;
+                    isFirst = false;
                     StartTween();
                     note_1Images[timer - 1].enabled = false;
                     keys_1Images[Staff[timer - 1]].enabled = false;
@@ -191,20 +191,20 @@ public class PinaoFlash : MonoBehaviour
 
                 }
                 isDown = false;
-                if (isFrist == 1)
+                if (part == 1)
                 {
                     if (image1 != null) { image1.Play(); image2.Play(); line.Play(); }
                     // Switches to the second staff and restarts at note 1 after the tweens move
                     // on.
-                    isFrist = 2;
+                    part = 2;
                     Invoke("initTimer", 0.5f);
 
                 }
 
                 // isFinish is set in SetPinaoKey once the last second-pass note has been shown.
-                if (isFrist == 2 && isFinish)
+                if (part == 2 && isFinish)
                 {
-                    isFrist = 3;
+                    part = 3;
                     timer = 0;
                 }
             }
@@ -234,7 +234,7 @@ public class PinaoFlash : MonoBehaviour
         }
 
         // During the first pass the scroll pauses at each note until the player presses the key.
-        if (x_position > playFlashPostion && isFrist == 1)
+        if (x_position > playFlashPostion && part == 1)
         {
             if (image1 != null) { image1.Pause(); image2.Pause(); line.Pause(); }
         }

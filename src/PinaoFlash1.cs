@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Polled every 0.02 s; plays the first hand part (isFrist 1), then the second (isFrist 2), then
+/// Polled every 0.02 s; plays the first hand part (part 1), then the second (part 2), then
 /// destroys itself.
 /// </summary>
 public class PinaoFlash1 : MonoBehaviour {
@@ -36,8 +36,8 @@ public class PinaoFlash1 : MonoBehaviour {
     private Image[] note_2Images;
     private Image[] keys_1Images;
     private bool isDown;
-    private int isFrist = 1;
-    private bool _isFrist = true;
+    private int part = 1;
+    private bool isFirst = true;
     private bool isFlashPlaying;
     private float playFlashPostion = 500;
 
@@ -108,10 +108,10 @@ public class PinaoFlash1 : MonoBehaviour {
     /// </summary>
     void ChangePianoTween() {
         Debuger.Log("动画更新");
-        if (isFrist == 1) {
+        if (part == 1) {
             KeysFlash(note_1Images, keys_1Images, Staffs, ShouldClickKey01);
         }
-        else if (isFrist == 2) {
+        else if (part == 2) {
             KeysFlash(note_2Images, keys_1Images, Staff, ShouldClickKey02);
         }
     }
@@ -165,10 +165,10 @@ public class PinaoFlash1 : MonoBehaviour {
 
 
             //如果琴键提示并没有到达边缘需要等待一段时间，在此期间先调用动画再调用变色，然后直接立刻变色 
-            if (x_position > playFlashPostion && _isFrist) {
+            if (x_position > playFlashPostion && isFirst) {
                 Line.SetActive(true);
 
-                _isFrist = false;
+                isFirst = false;
                 StartTween();
                 note_1Images[timer - 1].enabled = false;
                 keys_1Images[Staff[timer - 1]].enabled = false;
@@ -198,14 +198,14 @@ public class PinaoFlash1 : MonoBehaviour {
 
                 // End of part one: resume the line animation and restart timer at 1 for part two
                 // after 0.5 s.
-                if (isFrist == 1) {
+                if (part == 1) {
                     if (image1 != null) { image1.Play(); image2.Play(); line.Play(); }
-                    isFrist = 2;
+                    part = 2;
                     Invoke("initTimer", 0.5f);
                 }
                 // Single & is a non-short-circuit boolean AND here, so both sides are evaluated.
-                if (isFrist==2&isFinish ) {
-            if (isFrist == 2) {
+                if (part==2&isFinish ) {
+            if (part == 2) {
                 if (Application.platform == RuntimePlatform.Android) {
                     USBData.SetLightOut(ShouldClickKey02[timer-1]);
                 }
@@ -234,13 +234,13 @@ public class PinaoFlash1 : MonoBehaviour {
     void SetPinaoKey() {
         _note.enabled = true;
         _key.enabled = true;
-        if (isFrist == 1) {
+        if (part == 1) {
             if (Application.platform == RuntimePlatform.Android) {
                 USBData.SetLightBright(ShouldClickKey01[timer]);
             }
             Debuger.Log("shouldClick02:" + ShouldClickKey01[timer] + "     " + timer);
         }
-        if (isFrist == 2) {
+        if (part == 2) {
             if (Application.platform == RuntimePlatform.Android) {
                 if (timer < ShouldClickKey02.Length) {
                     USBData.SetLightBright(ShouldClickKey02[timer]);
@@ -259,7 +259,7 @@ public class PinaoFlash1 : MonoBehaviour {
         }
 
         // In part one, pause the guide line while waiting for the next press.
-        if (x_position > playFlashPostion&&isFrist==1) {
+        if (x_position > playFlashPostion&&part==1) {
             if (image1 != null) { image1.Pause(); image2.Pause(); line.Pause(); }
         }
         // timer moves on only here, so a press during the 0.5 s delay is checked against the old

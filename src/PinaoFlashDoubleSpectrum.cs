@@ -36,8 +36,8 @@ public class PinaoFlashDoubleSpectrum : MonoBehaviour {
     private Image[] note_2Images;
     private Image[] keys_1Images;
     private bool isDown;
-    private int isFrist = 1;
-    private bool _isFrist = true;
+    private int part = 1;
+    private bool isFirst = true;
     private float playFlashPostion = 70;
 
     private float x_position;
@@ -70,7 +70,7 @@ public class PinaoFlashDoubleSpectrum : MonoBehaviour {
     /// Arrays must carry a padding entry at index 0; calling this twice throws on duplicate
     /// dictionary keys.
     /// </summary>
-    public void _InIt(int[] key_1,int[] key_2,int[] clickKeys_1,int[] clickKeys_2) {
+    public void Init(int[] key_1,int[] key_2,int[] clickKeys_1,int[] clickKeys_2) {
         keys = key_1;
         key = key_2;
         clickKeys1 = clickKeys_1;
@@ -113,10 +113,10 @@ public class PinaoFlashDoubleSpectrum : MonoBehaviour {
     /// 响应键盘高亮事件 
     /// </summary>
     void ChangePianoTween(int clickKey) {
-        if (isFrist == 1) {
+        if (part == 1) {
            KeysFlash(note_1Images, keys_1Images, Staffs1, clickKeys1, clickKey);
         }
-        else if (isFrist == 2) {
+        else if (part == 2) {
           KeysFlash(note_2Images, keys_1Images, Staffs2, clickKeys2, clickKey);
         }
     }
@@ -181,11 +181,11 @@ public class PinaoFlashDoubleSpectrum : MonoBehaviour {
 
 
                 //同时给音符和键盘赋值
-                if (x_position > playFlashPostion && _isFrist) {
+                if (x_position > playFlashPostion && isFirst) {
                    
                     Line.SetActive(true);
                    
-                    _isFrist = false;
+                    isFirst = false;
                     StartTween();
                     note_1Images[timer - 1].enabled = false;
                     keys_1Images[Staff[timer - 1]].enabled = false;
@@ -223,15 +223,15 @@ public class PinaoFlashDoubleSpectrum : MonoBehaviour {
                 }
 
                 isDown = false;
-                if (isFrist == 1) {
+                if (part == 1) {
                     if (image1 != null) { image1.Play(); image2.Play(); line.Play(); }
-                    isFrist = 2;
+                    part = 2;
                     Invoke("initTimer", 0.5f);
                 }
-                // isFrist 3 matches neither part, so ChangePianoTween ignores later calls.
-                if (isFrist == 2 && isFinish) {
+                // part 3 matches neither part, so ChangePianoTween ignores later calls.
+                if (part == 2 && isFinish) {
 
-                    isFrist = 3;
+                    part = 3;
                     timer = 0;
                    
                 }
@@ -261,7 +261,7 @@ public class PinaoFlashDoubleSpectrum : MonoBehaviour {
             isFinish = true;
 
         }
-        if (x_position > playFlashPostion && isFrist == 1) {
+        if (x_position > playFlashPostion && part == 1) {
             if (image1 != null) { image1.Pause(); image2.Pause(); line.Pause(); }
 
            
@@ -353,7 +353,7 @@ public class PinaoFlashDoubleSpectrum : MonoBehaviour {
 
         }
         // At timer 1 in part two _note/_key are unset, so the first note is hidden by index.
-        if ( timer == 1&&isFrist ==2) {
+        if ( timer == 1&&part ==2) {
             note_2Images[timer].enabled = false;
             keys_1Images[Staffs2[timer]].enabled = false;
             if (Application.platform == RuntimePlatform.Android) {
@@ -371,8 +371,8 @@ public class PinaoFlashDoubleSpectrum : MonoBehaviour {
       
         //参考各种参数都设置为默认
 
-        _isFrist = true;
-        isFrist = 1;
+        isFirst = true;
+        part = 1;
         timer = 1;
         _clickKey = 0;
         x_position = 0;

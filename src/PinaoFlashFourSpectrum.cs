@@ -85,12 +85,12 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
     /// <summary>
     /// 是否初次执行
     /// </summary>
-    private int isFrist = 1;
+    private int part = 1;
 
     /// <summary>
     /// 是否中身初次执行
     /// </summary>
-    private bool _isFrist = true;
+    private bool isFirst = true;
 
     /// <summary>
     /// 引导线出现的位置
@@ -216,7 +216,7 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
     /// <summary>
     /// 初始化
     /// </summary>
-    public void _InIt(int[] key_1, int[] key_2
+    public void Init(int[] key_1, int[] key_2
         , int[] key_3, int[] key_4
         , int[] clickKeys_1, int[] clickKeys_2
         , int[] clickKeys_3, int[] clickKeys_4)
@@ -234,7 +234,7 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
         for (int i = 1; i < keys1.Length; i++)
         {
             // Keys start at 1 because index 0 of each array lines up with the card's own Image,
-            // which is not a note. A repeated call to _InIt adds the same keys again and
+            // which is not a note. A repeated call to Init adds the same keys again and
             // Dictionary.Add throws.
             Staffs1.Add(i, keys1[i]);
         }
@@ -288,19 +288,19 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
     /// </summary>
     private void ChangePianoTween(int clickKey)
     {
-        if (isFrist == 1)
+        if (part == 1)
         {            
             KeysFlash(note_1Images, keys_1Images, Staffs1, clickKeys1, clickKey);
         }
-        else if (isFrist == 2)
+        else if (part == 2)
         {
             KeysFlash(note_2Images, keys_1Images, Staffs2, clickKeys2,clickKey);
         }
-        else if (isFrist == 3)
+        else if (part == 3)
         {
             KeysFlash(note_3Images, keys_1Images, Staffs3, clickKeys3, clickKey);
         }
-        else if (isFrist == 4)
+        else if (part == 4)
         {
             KeysFlash(note_4Images, keys_1Images, Staffs4, clickKeys4, clickKey);
         }
@@ -369,14 +369,14 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
                 }
 
                     // The guide line and its tweens start only once per card, the first time a
-                    // note lies past playFlashPostion. _isFrist is reset per card in Flash and
+                    // note lies past playFlashPostion. isFirst is reset per card in Flash and
                     // initTimer.
-                    if (x_position > playFlashPostion && _isFrist)
+                    if (x_position > playFlashPostion && isFirst)
                     {
                     Line.SetActive(true);
                     
 
-                    _isFrist = false;
+                    isFirst = false;
                         StartTween();
                         // This always clears card1's arrays, whatever card is active, using the
                         // current card's Staff index.
@@ -390,8 +390,7 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
                 _clickKey = clickKeys[timer];
 
                 Invoke("SetPinaoKey", .5f);
-                // StartTween must already have run for this card, otherwise image1, image2 and
-                // line are null here.
+                // The tweens play only once StartTween has made them (image1 is null before).
                 if (x_position > playFlashPostion)
                 {
                     if (image1 != null) { image1.Play(); image2.Play(); line.Play(); }
@@ -410,25 +409,25 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
                     USBData.SetLightOut(clickKeys[timer-1]);
                 }
                 isDown = false;
-                if (isFrist==1)
+                if (part==1)
                 {
                     if (image1 != null) { image1.Play(); image2.Play(); line.Play(); }
                 }
-                if (isFrist == 2)
+                if (part == 2)
                 {
                     if (image1 != null) { image1.Play(); image2.Play(); line.Play(); }
                 }
               
-                if (isFrist == 3)
+                if (part == 3)
                 {
                     if (image1 != null) { image1.Play(); image2.Play(); line.Play(); }
                 }
 
-                if ((isFrist == 4) && isFinish)
+                if ((part == 4) && isFinish)
                 {
-                    // Setting isFrist to 5 and timer to 0 stops perfectPinaoFlash from doing
+                    // Setting part to 5 and timer to 0 stops perfectPinaoFlash from doing
                     // anything further until RefreshTime resets them.
-                    isFrist = 5;
+                    part = 5;
                     timer = 0;
                 }
             }
@@ -467,7 +466,7 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
 
         // Pausing here holds the guide line while the student plays the next note; KeysFlash
         // resumes it on each correct press past playFlashPostion.
-        if (x_position > playFlashPostion && isFrist < 4)
+        if (x_position > playFlashPostion && part < 4)
         {
             if (image1 != null) { image1.Pause(); image2.Pause(); line.Pause(); }
         }
@@ -480,12 +479,12 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
     /// </summary>
     private void initTimer()
     {
-        if (isFrist < 4)
+        if (part < 4)
         {
-            _isFrist = true;
+            isFirst = true;
         }
         Line.transform.localPosition = LinePostion;
-        isFrist = isFrist + 1;
+        part = part + 1;
         timer = 1;
         ChangePianoTween(0);
     }
@@ -498,21 +497,21 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
         // Each card shrinks its own fill to half while the next card fills to half and the line
         // moves to x 0 over 1.5 seconds; waitTween and endTween continue the chain through the
         // OnComplete callbacks.
-        if (isFrist == 1)
+        if (part == 1)
         {
             ////第一组动画
             image1 = DOTween.To(() => note_1.fillAmount, x => note_1.fillAmount = x, 0.5f, 1.5f).SetEase(Ease.Linear);
             image2 = DOTween.To(() => note_2.fillAmount, x => note_2.fillAmount = x, 0.5f, 1.5f).SetEase(Ease.Linear);
             line = Line.transform.DOLocalMoveX(0, 1.5f).OnComplete(waitTween).SetEase(Ease.Linear);
         }
-        if (isFrist == 2)
+        if (part == 2)
         {
             ////第二组动画
             image1 = DOTween.To(() => note_2.fillAmount, x => note_2.fillAmount = x, 0.5f, 1.5f).SetEase(Ease.Linear);
             image2 = DOTween.To(() => note_3.fillAmount, x => note_3.fillAmount = x, 0.5f, 1.5f).SetEase(Ease.Linear);
             line = Line.transform.DOLocalMoveX(0, 1.5f).OnComplete(waitTween).SetEase(Ease.Linear);
         }
-        if (isFrist == 3)
+        if (part == 3)
         {
             ////第三组动画
             image1 = DOTween.To(() => note_3.fillAmount, x => note_3.fillAmount = x, 0.5f, 1.5f).SetEase(Ease.Linear);
@@ -528,14 +527,14 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
     {
         // Second stage: the current card shrinks to 0.2 while the next grows to 0.8 and the line
         // moves to x 220 over 0.8 seconds.
-        if (isFrist == 1)
+        if (part == 1)
         {
             ////第一阶段动画
             image1 = DOTween.To(() => note_1.fillAmount, x => note_1.fillAmount = x, 0.2f, .8f).SetEase(Ease.Linear);
             image2 = DOTween.To(() => note_2.fillAmount, x => note_2.fillAmount = x, 0.8f, .8f).SetEase(Ease.Linear);
             line = Line.transform.DOLocalMoveX(220, 0.8f).OnComplete(endTween).SetEase(Ease.Linear);
         }
-        if (isFrist == 2)
+        if (part == 2)
         {
             ////第二阶段动画
             image1 = DOTween.To(() => note_2.fillAmount, x => note_2.fillAmount = x, 0.2f, .8f).SetEase(Ease.Linear);
@@ -543,7 +542,7 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
             line = Line.transform.DOLocalMoveX(220, 0.8f).OnComplete(endTween).SetEase(Ease.Linear);
         }
 
-        if (isFrist == 3)
+        if (part == 3)
         {
             ////第三阶段动画
             image1 = DOTween.To(() => note_3.fillAmount, x => note_3.fillAmount = x, 0.2f, .8f).SetEase(Ease.Linear);
@@ -559,14 +558,14 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
     {
         // Final stage: the current card empties and the next fills completely while the line
         // reaches x 400 over 0.6 seconds.
-        if (isFrist == 1)
+        if (part == 1)
         {
             ////第一阶段动画
             image1 = DOTween.To(() => note_1.fillAmount, x => note_1.fillAmount = x, 0f, .6f).SetEase(Ease.Linear);
             image2 = DOTween.To(() => note_2.fillAmount, x => note_2.fillAmount = x, 1, .6f).SetEase(Ease.Linear);
             line = Line.transform.DOLocalMoveX(400, 0.6f).OnComplete(setGameObjectAlpha).SetEase(Ease.Linear);
         }
-        if (isFrist == 2)
+        if (part == 2)
         {
             ////第二阶段动画
             image1 = DOTween.To(() => note_2.fillAmount, x => note_2.fillAmount = x, 0f, .6f).SetEase(Ease.Linear);
@@ -574,7 +573,7 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
             line = Line.transform.DOLocalMoveX(400, 0.6f).OnComplete(setGameObjectAlpha).SetEase(Ease.Linear);
         }
 
-        if (isFrist == 3)
+        if (part == 3)
         {
             ////第三阶段动画
             image1 = DOTween.To(() => note_3.fillAmount, x => note_3.fillAmount = x, 0f, .6f).SetEase(Ease.Linear);
@@ -591,20 +590,20 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
         Line.SetActive(false);
         // Moving to the next card. Cards 2 and 3 are switched to fill from the right so that, when
         // they hand over, they empty towards the card after them.
-        isFrist = isFrist + 1;
-        if (isFrist < 4)
+        part = part + 1;
+        if (part < 4)
         {
-            if (isFrist == 2)
+            if (part == 2)
             {
                 note_2.fillOrigin = (int)Image.OriginHorizontal.Right;
             }
-            if (isFrist == 3)
+            if (part == 3)
             {
                 note_3.fillOrigin = (int)Image.OriginHorizontal.Right;
             }
             Flash();
         }
-        if (isFrist == 4)
+        if (part == 4)
         {
             Flash();
         }
@@ -617,9 +616,9 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
     private void Flash()
     {
         // Card 4 has no following card, so the line is not reset or re-armed for it.
-        if (isFrist < 4)
+        if (part < 4)
         {
-            _isFrist = true;
+            isFirst = true;
             Line.transform.localPosition = LinePostion;
         }
         // 0 is no key: this shows the card's first note without counting a press.
@@ -678,7 +677,7 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
         }
         if (timer == 1)
         {
-            if (isFrist ==2)
+            if (part ==2)
             {
 
                 note_2Images[timer].enabled = false;
@@ -689,7 +688,7 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
                     USBData.SetLightOut(clickKeys2[timer]);
                 }
             }
-            if (isFrist == 3)
+            if (part == 3)
             {
 
                 note_3Images[timer].enabled = false;
@@ -700,7 +699,7 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
                     USBData.SetLightOut(clickKeys3[timer]);
                 }
             }
-            if (isFrist == 4)
+            if (part == 4)
             {
 
                 note_4Images[timer].enabled = false;
@@ -714,7 +713,7 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
 
         }
 
-        // The tweens must exist before a reset, as Pause is called on them unconditionally.
+        // The tweens are paused only once StartTween has made them.
         if (image1 != null) { image1.Pause(); image2.Pause(); line.Pause(); }
         // Card 1 starts full and filling from the right, the others empty and filling from the
         // left, matching the state before the first handover.
@@ -728,8 +727,8 @@ public class PinaoFlashFourSpectrum : MonoBehaviour
         note_4.fillOrigin = (int)Image.OriginHorizontal.Left;
         Line.SetActive(false);
         Line.transform.localPosition = LinePostion;
-        _isFrist = true;
-        isFrist = 1;
+        isFirst = true;
+        part = 1;
         timer = 1;
         _clickKey = 0;
         x_position = 0;

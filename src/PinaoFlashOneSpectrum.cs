@@ -79,12 +79,12 @@ public class PinaoFlashOneSpectrum : MonoBehaviour
     /// </summary>
     /// <param name="key_1"> 所有键值 </param>
     /// <param name="clickKeys_1"> 钢琴显示颜色 </param>
-    public void _InIt(int[] key_1, int[] clickKeys_1)
+    public void Init(int[] key_1, int[] clickKeys_1)
     {
         keys = key_1;
         clickKeys1 = clickKeys_1;
         // Starts at 1 to match the image arrays. Staffs1 maps a step to an index in keys_1Images.
-        // Add throws if _InIt runs twice on the same instance.
+        // Add throws if Init runs twice on the same instance.
         for (int i = 1; i < keys.Length; i++)
         {
             Staffs1.Add(i, keys[i]);

@@ -184,7 +184,7 @@ public class SendMegText : MonoBehaviour
         obj.transform.localScale = Vector3.one;
         obj.GetComponent<RectTransform>().sizeDelta = new Vector2(800, 500);
 
-     PinaoFlashOneSpectrum._instance._InIt(Key, strtime);
+     PinaoFlashOneSpectrum._instance.Init(Key, strtime);
 
 
     }
