@@ -370,7 +370,7 @@ public class DownLoadManager : MonoBehaviour {
                 Debuger.Log("地址：" + Application.persistentDataPath + "/" + path_save + "/" + url.Substring(url.LastIndexOf("/") + 1));
                 // Writes happen in 40960-byte chunks. For example, 100000 bytes gives 2 full
                 // chunks plus a 18080-byte remainder.
-                int totalNum = (int)(myByte.Length / 40960);
+                int totalNum = myByte.Length / 40960;
                 int lastNum = myByte.Length % 40960;
                 int i;
                 for (i = 1; i <= totalNum; i++)

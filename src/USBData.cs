@@ -36,7 +36,7 @@ public class USBData : MonoBehaviour
 	public static void SetLightBright(int index)
 	{
 		byte[] data = new byte[] { 4, 240, 77, 76, 4, 76, 69, (byte)(index + 21), 6, USBData.lightColor, 0, 247 };
-		jo.Call("setData", new object[] { (object)data });
+		jo.Call("setData", new object[] { data });
 	}
 	public static void SetLightOut(int index)
 	{
@@ -44,39 +44,39 @@ public class USBData : MonoBehaviour
 		{
 			//设置颜色
 			byte[] data = new byte[] { 4, 240, 77, 76, 4, 76, 69, (byte)(index + 21), 6, USBData.outBlue, 0, 247 };
-			jo.Call("setData", new object[] { (object)data });
+			jo.Call("setData", new object[] { data });
 		}
 		else
 		{
 			//设置颜色
 			byte[] data = new byte[] { 4, 240, 77, 76, 4, 76, 69, (byte)(index + 21), 6, USBData.outRed, 0, 247 };
-			jo.Call("setData", new object[] { (object)data });
+			jo.Call("setData", new object[] { data });
 		}
 	}
 	//设置全部静音
 	public static void AllMute()
 	{
 		byte[] data = new byte[] { 27, 191, 7, 0 };
-		jo.Call("setData", new object[] { (object)data });
+		jo.Call("setData", new object[] { data });
 	}
 	//灭音  没得音值 0才全灭
 	public static void KeyMute(int index)
 	{
 		byte[] data = new byte[] { 25, 143, (byte)(index + 21), 0 };
-		jo.Call("setData", new object[] { (object)data });
+		jo.Call("setData", new object[] { data });
 	}
 	//发声 音值应该是力度fe
 	public static void KeyVoice(int index)
 	{
 		byte[] data = new byte[] { 25, 159, (byte)(index + 21), 127 };
-		jo.Call("setData", new object[] { (object)data });
+		jo.Call("setData", new object[] { data });
 	}
 
 	//设置音色
 	public static void MusicType(int index)
 	{
 		byte[] data = new byte[] { 4, 240, 77, 76, 4, 76, 70, (byte)index, 6, 1, 0, 247 };
-		jo.Call("setData", new object[] { (object)data });
+		jo.Call("setData", new object[] { data });
 	}
 
 	//获取按键index
@@ -103,7 +103,7 @@ public class USBData : MonoBehaviour
 	public static void PercussionON()
 	{
 		byte[] data = new byte[] { 4, 240, 77, 76, 4, 76, 83, 1, 6, 0, 0, 247 };
-		jo.Call("setData", new object[] { (object)data });
+		jo.Call("setData", new object[] { data });
 		GameData.isPercussion = true;
 		Debuger.Log("打击乐开");
 	}
@@ -111,7 +111,7 @@ public class USBData : MonoBehaviour
 	public static void PercussionOFF()
 	{
 		byte[] data = new byte[] { 4, 240, 77, 76, 4, 76, 83, 0, 6, 0, 0, 247 };
-		jo.Call("setData", new object[] { (object)data });
+		jo.Call("setData", new object[] { data });
 		GameData.isPercussion = false;
 		Debuger.Log("打击乐关");
 	}
