@@ -64,7 +64,7 @@ public class MidiPlayer
          * and adjust it according to the speed percentage.
          * Pulses per millisec = (pulses/quarter) * (1000 / tempo)
          */
-        double tempoval = 1.0 / (double)midifile.Time.Tempo;
+        double tempoval = 1.0 / midifile.Time.Tempo;
         // Scales the tempo by speed percent, so options.tempo = tempo * 100 / speed. Speed 100
         // keeps it unchanged; 50 doubles it. Tempo must be nonzero.
         double percent = tempoval * speed / 100.0;

@@ -90,7 +90,6 @@ public class MusicVideoManager : MonoBehaviour{
         fs.Read(bt, 0, (int)fs.Length);
         fs.Close();
         fs.Dispose();
-        fs = null;
 
         int width = 300;
         int height = 200;

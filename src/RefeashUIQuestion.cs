@@ -70,14 +70,14 @@ public class RefeashUIQuestion : MonoBehaviour
         }
         for (int i = 0; i < list_answer.Count; i++)
         {
-            GameObject choose_text=Instantiate(Answer_Text) as GameObject;
+            GameObject choose_text=Instantiate(Answer_Text);
             choose_text.transform.SetParent(Panel_Answer_Text);
             choose_text.transform.localScale = Vector3.one;
             choose_text.transform.localPosition = Vector3.zero;
             // The name is the answer letter that JudgeAnswer and the answer panels look up with
             // FindChild.
             choose_text.name = ChooesName[i];
-            choose_text.gameObject.SetActive(true);
+            choose_text.SetActive(true);
             choose_text.transform.GetChild(0).GetComponent<Text>().text = option[i];
             choose_text.transform.GetChild(1).GetComponent<Text>().text = list_answer[i];
 
@@ -94,12 +94,12 @@ public class RefeashUIQuestion : MonoBehaviour
         }
         for (int i = 0; i < list_answer.Count; i++)
         {
-            GameObject choose_img = Instantiate(Answer_Img) as GameObject;
+            GameObject choose_img = Instantiate(Answer_Img);
             choose_img.transform.SetParent(Panel_Answer_Img);
             choose_img.transform.localScale = Vector3.one;
             choose_img.transform.localPosition = Vector3.zero;
             choose_img.name = ChooesName[i];
-            choose_img.gameObject.SetActive(true);
+            choose_img.SetActive(true);
             choose_img.transform.GetChild(0).GetComponent<Text>().text = option[i];
             // Images load in parallel, so they may appear in any order; each one is bound to its
             // own option object.
