@@ -25,9 +25,9 @@ public class Player : MonoBehaviour
     private SheetMusic sheetmusic = null;
     public static Player _instance;
     public string dataItem;
-    private string str;
-    private MidiPlayer players;
-    private float date = 0;
+    private string barText;
+    private MidiPlayer midiPlayer;
+    private float lastStartTime = 0;
 
 
     public List<float> List_StartTime = new List<float>();
@@ -48,7 +48,7 @@ public class Player : MonoBehaviour
     void Awake()
     {
         _instance = this;
-        players = new MidiPlayer();
+        midiPlayer = new MidiPlayer();
         Debuger.Log("new player");
 
         if (Application.platform == RuntimePlatform.Android)
@@ -65,7 +65,7 @@ public class Player : MonoBehaviour
     {
         // The MIDI timer only advances through this call, so playback stops while this object is
         // inactive.
-        players.timer.Update(Time.deltaTime);
+        midiPlayer.timer.Update(Time.deltaTime);
     }
 
 
@@ -74,8 +74,6 @@ public class Player : MonoBehaviour
     /// </summary>
     public void DrawSheetMusic(string path, string name)
     {
-        string url = Application.streamingAssetsPath;
-
         StartCoroutine(LoadTxtFromLocala(path + "/" + name));
     }
 
@@ -110,7 +108,7 @@ public class Player : MonoBehaviour
         path_MIDItxt = _path_MIDItxt;
 
         //播放过程中如果需要显示过程，则开启
-        str = null;
+        barText = null;
         LoadTxt02((@"file://" + path_txt));
         // Parsing starts after 0.4 s and waits on for the bar file while it is still loading.
         Invoke("PlayNext", 0.4f);
@@ -132,16 +130,16 @@ public class Player : MonoBehaviour
     private void PlayNext()
     {
         //乐谱数据还在读取
-        if (str == null) { Invoke("PlayNext", 0.1f); return; }
-        Debuger.Log("sss"+str);
+        if (barText == null) { Invoke("PlayNext", 0.1f); return; }
+        Debuger.Log("sss"+barText);
 
-        PointPosition = new string[str.Split('\n').Length];
+        PointPosition = new string[barText.Split('\n').Length];
         // The last line is skipped because the file ends with a newline, leaving an empty final
         // entry.
         for (int i = 0; i < PointPosition.Length - 1; i++)
         {
             //取数据
-            PointPosition = str.Split('\n');
+            PointPosition = barText.Split('\n');
 
             TxtRect t = new TxtRect();
             string[] s = PointPosition[i].Split('|');
@@ -188,14 +186,14 @@ public class Player : MonoBehaviour
         //Midi还在读取
         if (midiFile == null) { Invoke("ClickToPlay", 0.1f); return; }
 
-        players.startPulseTime = players.options.shifttime;
-        players.currentPulseTime = players.options.shifttime;
+        midiPlayer.startPulseTime = midiPlayer.options.shifttime;
+        midiPlayer.currentPulseTime = midiPlayer.options.shifttime;
         // Starting one quarter note before the shift time keeps the first note's start from being
         // skipped on the first tick.
-        players.prevPulseTime = players.options.shifttime - midiFile.Time.Quarter;
-        players.CreateMidiFile();
-        players.startTime = System.DateTime.Now.TimeOfDay;
-        players.timer.Start();//开始之后，绘图也要开始
+        midiPlayer.prevPulseTime = midiPlayer.options.shifttime - midiFile.Time.Quarter;
+        midiPlayer.CreateMidiFile();
+        midiPlayer.startTime = System.DateTime.Now.TimeOfDay;
+        midiPlayer.timer.Start();//开始之后，绘图也要开始
 
         Debuger.Log("Midi播放");
         GameData.MIDIplayState = GameData.MIDIPlayState.PLAYING;
@@ -227,8 +225,8 @@ public class Player : MonoBehaviour
         yield return www;
         if (www.isDone)
         {
-            str = www.text;
-            Debuger.Log(str);
+            barText = www.text;
+            Debuger.Log(barText);
         }
     }
     #endregion
@@ -272,12 +270,12 @@ public class Player : MonoBehaviour
     public void Pause()
     {
         GameData.MIDIplayState = GameData.MIDIPlayState.PAUSE;
-        players.timer.Stop();
+        midiPlayer.timer.Stop();
         // The pulse is cut down to an int, so on resume the playback restarts at the whole pulse.
-        players.options.pauseTime = (int)players.currentPulseTime;
+        midiPlayer.options.pauseTime = (int)midiPlayer.currentPulseTime;
 
 
-        Debuger.Log("Midi暂停：" + players.options.pauseTime);
+        Debuger.Log("Midi暂停：" + midiPlayer.options.pauseTime);
 
     }
 
@@ -287,8 +285,8 @@ public class Player : MonoBehaviour
     public void Stop()
     {
         GameData.MIDIplayState = GameData.MIDIPlayState.STOP;
-        players.timer.Stop();
-        players.options.pauseTime = 0;
+        midiPlayer.timer.Stop();
+        midiPlayer.options.pauseTime = 0;
 
         // Only practice types end with scoring; forceStop stops without scoring in every case.
         if (GameData.playType == GameData.PlayType.FINISHPLAY2 || GameData.playType == GameData.PlayType.RHYTHMPLAY1)
@@ -300,8 +298,8 @@ public class Player : MonoBehaviour
     public void forceStop()
     {
         GameData.MIDIplayState = GameData.MIDIPlayState.STOP;
-        players.timer.Stop();
-        players.options.pauseTime = 0;
+        midiPlayer.timer.Stop();
+        midiPlayer.options.pauseTime = 0;
     }
 
 
@@ -329,9 +327,9 @@ public class Player : MonoBehaviour
             for (int j = 0; j < midiFile.events[i].Count; j++)
             {
                 // Only note-on events with nonzero velocity count, since 144 with velocity 0 means
-                // a release; the date check keeps repeated calls for the same pulse from firing
+                // a release; the lastStartTime check keeps repeated calls for the same pulse from firing
                 // twice.
-                if (midiFile.events[i][j].StartTime == startTime && midiFile.events[i][j].EventFlag == 144 && midiFile.events[i][j].Velocity != 0 && startTime != date)
+                if (midiFile.events[i][j].StartTime == startTime && midiFile.events[i][j].EventFlag == 144 && midiFile.events[i][j].Velocity != 0 && startTime != lastStartTime)
                 {
                     // The MIDI note number minus 21 gives a key index with the lowest piano key,
                     // note 21, as 0.
@@ -365,7 +363,7 @@ public class Player : MonoBehaviour
 
         // Stored after the loop, so all notes sharing one start pulse still play together within
         // the same call.
-        date = startTime; //这两句使得在这里只调用一次
+        lastStartTime = startTime; //这两句使得在这里只调用一次
     }
 
 
@@ -433,13 +431,13 @@ public class Player : MonoBehaviour
         }
         MidiOptions options = GetMidiOptions();
         sheetmusic = new SheetMusic(midiFile, options);
-        players.SetMidiFile(midiFile, options, sheetmusic);
+        midiPlayer.SetMidiFile(midiFile, options, sheetmusic);
     }
 
     //获取当前节拍
     public double GetClickTiome()
     {
-        return players.currentPulseTime;
+        return midiPlayer.currentPulseTime;
     }
 
 
