@@ -228,7 +228,7 @@ public class PinaoFlashDoubleSpectrum : MonoBehaviour {
                     part = 2;
                     Invoke("initTimer", 0.5f);
                 }
-                // part 3 matches neither part, so ChangePianoTween ignores later calls.
+                // part 3 matches neither branch, so ChangePianoTween ignores later calls.
                 if (part == 2 && isFinish) {
 
                     part = 3;
