@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
+using System.Text.RegularExpressions;
 
 public class FindAndLink_UIController : MonoBehaviour {
 
@@ -46,7 +47,9 @@ public class FindAndLink_UIController : MonoBehaviour {
                     log.text += "正在寻找钢琴列表,时间在30秒左右,请您耐心等待...\n";
                 }
             }
-            else if (!log.text.EndsWith("\n" + lastIP))
+            // Listed once the log holds the address on a line of its own, whatever follows it; .1 is
+            // still listed after .10.
+            else if (!Regex.IsMatch(log.text, "\n" + Regex.Escape(lastIP) + "(?![0-9])"))
             {
                 string text = log.text;
                 // Cuts the log back to the end of the waiting message's "..." before the found

@@ -73,7 +73,7 @@ public class NetworkNamespaceTests
         Directory.CreateDirectory(data);
         string commands = string.Join("\n", new[] {
             "call Canvas_Wifi/Panel_Find/Btn_Find FindAndLink_UIController.OnFindButtonClick", "wait 55",
-            "show Canvas_Wifi/Panel_Find/Content",
+            "show Canvas_Wifi/Panel_Find/Content", "show Canvas_Wifi/Log",
             "call Canvas_Parts/Panel_Test Udp.init", "wait 2", "call Canvas_Parts/Panel_Test Udp.link home secret", "wait 1",
             "key J", "wait 1", "call Canvas_Parts/Panel_Test Link.LinkToTeacher", "wait 8", "quit" });
         File.WriteAllText(Path.Combine(data, "commands.txt"), commands + "\n");
@@ -85,7 +85,8 @@ public class NetworkNamespaceTests
         Process p = Process.Start(new ProcessStartInfo("unshare", "-n sh -c \"" + script.Replace("\"", "\\\"") + "\"") { UseShellExecute = false });
         Assert.True(p.WaitForExit(150000), "the run did not end");
         string app = File.ReadAllText(Path.Combine(data, "app.log")), piano = File.ReadAllText(Path.Combine(data, "piano.log")), teacher = File.ReadAllText(Path.Combine(data, "teacher.log"));
-        Assert.True(app.Contains("text_Name \"127.0.0.3\""), app + "\n--\n" + piano + "\n--\n" + teacher);
+        // the scan has ended: the piano is listed once and the log keeps the end message
+        Assert.True(app.Split(new[] { "text_Name \"127.0.0.3\"" }, System.StringSplitOptions.None).Length == 2 && app.Contains("搜索结束"), app + "\n--\n" + piano + "\n--\n" + teacher);
         Assert.Contains("cmd=setelianreconnect,ssid=home,pwd=secret", piano);
         Assert.Contains("app connected", piano);
         Assert.Contains("tcp from", teacher);
